@@ -6,7 +6,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using Pluralize.NET;
 using Pelvevan.Application;
-using Pelvevan.Blazor.Editor.Components.Actions.ActionServices;
+using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices;
 using Pelvevan.Blazor.Editor.Components.General.FileManagement;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Services;

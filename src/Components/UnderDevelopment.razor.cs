@@ -3,7 +3,6 @@ using Pelvevan.Core;
 using Blazored.Toast;
 using Pelvevan.Blazor.Editor.Components.PelvevanApplication;
 using Microsoft.AspNetCore.Components;
-using Pelvevan.BusinessEntities;
 
 namespace Pelvevan.Blazor.Editor.Components
 {

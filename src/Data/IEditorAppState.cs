@@ -1,4 +1,3 @@
-using Pelvevan.BusinessEntities;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.Blueprint;
 using Pelvevan.Models.EditModel;
@@ -19,15 +18,10 @@ using Pelvevan.Models.ExpressionObject;
 using Pelvevan.Models.ExpressionObject.PelvevanExpression;
 using Pelvevan.Models.PelvevanMenus;
 using Pelvevan.Models.ViewModels;
-using Pelvevan.Utilities.Extensions;
-using Pelvevan.Utilities.OData.Edm;
 using System.Reflection.Metadata;
 
-using Pelvevan.Constants;
 using Pelvevan.Core;
 using Pelvevan.Application;
-using Pelvevan.Models.Actions.ActionVariable;
-using Pelvevan.Core.Exceptions;
 using Pelvevan.Blazor.Editor.Services;
 using Microsoft.Extensions.Options;
 

@@ -456,6 +456,16 @@ namespace Pelvevan.Blazor.Editor.Services
             return new PelvevanActionResult(PelvevanActionResult.PelvevanActionsResults.Ok, Errors);
         }
 
+        public PelvevanActionResult RemoveCopyAction(PelvevanSolution solution, Pelvevan.Blazor.Editor.Models.CopyActionEditModel copyAction)
+        {
+            // The copy action's element is found by name (and source entity when the element has one).
+            foreach (XmlElement element in solution.ConfigurationManager.ConfigurationFile.SelectNodes($"//CopyActions/CopyAction[@name='{copyAction.Name}']")!.OfType<XmlElement>().ToList())
+                if (string.IsNullOrEmpty(copyAction.Source) || !element.HasAttribute("source") || element.GetAttribute("source") == copyAction.Source)
+                    element.ParentNode?.RemoveChild(element);
+            editorAppState.AddPendingSolution(solution);
+            return new PelvevanActionResult(PelvevanActionResult.PelvevanActionsResults.Success, Errors);
+        }
+
         public PelvevanActionResult RemoveLookup(PelvevanSolution solution, Pelvevan.Models.EditModel.Lookup.LookUpEditModel lookup)
         {
             //Remove from solution configuration

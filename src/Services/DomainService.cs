@@ -1,5 +1,4 @@
 using Pelvevan.Application;
-using Pelvevan.Basement;
 using Pelvevan.Blazor.Editor.Models.ODataEditModel;
 using Pelvevan.Blazor.Editor.Search.Services;
 using Pelvevan.Configuration;
@@ -119,7 +118,7 @@ namespace Pelvevan.Blazor.Editor.Services
 
                     // The metadata URL is joined with exactly one slash, using "$metadata" when
                     // Meta is null. For example, base "svc/" and meta "/meta" give "svc/meta".
-                    var res = await oDataService.GetEdmxObject(pelvevanOdataIdentifier.BaseURL.TrimEnd('/') + "/" + (pelvevanOdataIdentifier.Meta ?? "$metadata").TrimStart('/'), solution.Configuration.ID, pelvevanOdataIdentifier.AuthorizationProfileId);
+                    var res = await oDataService.GetEdmxObject(pelvevanOdataIdentifier.BaseURL.TrimEnd('/') + "/" + (pelvevanOdataIdentifier.Meta ?? "$metadata").TrimStart('/'));
 
                     // Entity types are matched by exact name, and every property of each match is
                     // offered. Unlike the OleDB branch, properties already on the entity are not

@@ -1,6 +1,5 @@
 using System.Text.Json;
 using Pelvevan.Application;
-using Pelvevan.Basement;
 using Pelvevan.Configuration;
 
 namespace Pelvevan.Blazor.Editor.Services

@@ -1,5 +1,4 @@
 using Pelvevan.Application;
-using Pelvevan.BusinessEntities;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel.Lookup;
 using Pelvevan.Services.EditorServices;

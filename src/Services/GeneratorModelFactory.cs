@@ -1,7 +1,6 @@
 using Blazored.Toast;
 using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Models;
-using Pelvevan.BusinessEntities;
 using Pelvevan.Configuration;
 using Pelvevan.Core;
 using Pelvevan.Models;

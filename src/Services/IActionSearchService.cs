@@ -4,7 +4,6 @@ using Pelvevan.Models.Actions;
 
 using Pelvevan.Models.EditModel.Controller.Method;
 using Pelvevan.Models.EditModel.BusinessEntity;
-using Pelvevan.Models.Actions.ActionVariable;
 using Pelvevan.Models.EditModel.Controller.Method.Variable;
 using Pelvevan.Models.EditModel.Lookup;
 using System.Collections.Generic;

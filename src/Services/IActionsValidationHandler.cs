@@ -1,4 +1,3 @@
-using Pelvevan.BusinessEntities;
 using Pelvevan.Models.EditModel.Controller.Method;
 using Pelvevan.Models.EditModel.Controller.Method.Action;
 using Pelvevan.Models.EditModel.Controller.Method.Action.View;
@@ -11,7 +10,6 @@ using Pelvevan.Models.EditModel.Controller.Method.View.View;
 using Pelvevan.Models.EditModel.Controller.Method.Action.Star;
 using Pelvevan.Models.EditModel.Controller.Method.Action.Star.Reader;
 using Pelvevan.Models.EditModel.Lookup;
-using Pelvevan.Models.Actions.ActionVariable;
 using Pelvevan.Application;
 
 

@@ -39,6 +39,7 @@ namespace Pelvevan.Blazor.Editor.Services
         /// </summary>
         PelvevanActionResult RemoveLinkedList(PelvevanSolution solution, PelvevanBusinessEntityEditModel sbe, string listName);
         PelvevanActionResult RemoveLookup(PelvevanSolution solution, LookUpEditModel lookup);
+        PelvevanActionResult RemoveCopyAction(PelvevanSolution solution, Pelvevan.Blazor.Editor.Models.CopyActionEditModel copyAction);
         PelvevanActionResult RemovePelvevanBusinessEntity(PelvevanSolution solution, PelvevanBusinessEntityEditModel sbe);
         /// <summary>
         /// Walks obj and its nested members, putting newValue wherever oldValue is found.

@@ -6,10 +6,7 @@ using Pelvevan.Models.EditModel.Lookup;
 using Pelvevan.Models.EditModel.Service;
 using Pelvevan.Models.ViewModels;
 using Pelvevan.Blazor.Editor.Data;
-using Pelvevan.Query.Factories;
 
-using Err = Pelvevan.Constants.Error;
-using Pelvevan.Core.Exceptions;
 using Microsoft.Extensions.Configuration;
 using Pelvevan.Models.EditModel.Security;
 using Pelvevan.Models.EditModel.DynamicMenu;

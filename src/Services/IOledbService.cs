@@ -1,9 +1,5 @@
-using Pelvevan.Constants;
 using Pelvevan.Core;
-using Pelvevan.Core.Exceptions;
 using Pelvevan.Models.Database;
-using Err = Pelvevan.Constants.Error;
-using Pelvevan.Query.General;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.BaseEntity;
 using Pelvevan.Models.EditModel.Security;

@@ -12,8 +12,6 @@ using Pelvevan.Blazor.Services;
 using Pelvevan.BusinessControllers;
 using Pelvevan.Configuration;
 using Pelvevan.Core;
-using Pelvevan.Core.Notification.EmailTemplates;
-using Pelvevan.Core.Notification.SmtpSenders;
 using Pelvevan.Models;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Components;
-using Pelvevan.Core.Application.DependencyInjection;
 using Pelvevan.Services;
 using System.Threading.Tasks;
 

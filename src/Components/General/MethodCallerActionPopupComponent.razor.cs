@@ -1,5 +1,4 @@
 using Blazored.Modal;
-using Blazored.Modal.Services;
 using BlazorMonaco;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;

@@ -2,7 +2,6 @@ using Blazored.Toast.Services;
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Configuration;
-using Pelvevan.Core.Application.DependencyInjection;
 using Pelvevan.Models;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Services;

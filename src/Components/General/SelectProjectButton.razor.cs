@@ -2,12 +2,10 @@ using Microsoft.AspNetCore.Components;
 using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Data;
 using static Pelvevan.Blazor.Startup;
-using Pelvevan.Core.Application.DependencyInjection;
 using Pelvevan.Models;
 using Pelvevan.Services;
 using System.Collections.Generic;
 using System.IO;
-using Pelvevan.Core.Application;
 
 namespace Pelvevan.Blazor.Editor.Components.General;
 public partial class SelectProjects: PelvevanSolutionComponentBase

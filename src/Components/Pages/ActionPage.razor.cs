@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Application;
 using Pelvevan.Services;
 using Pelvevan.Blazor.Editor.Components.Shared;
-using Pelvevan.Blazor.Editor.Components.Actions;
+using Pelvevan.Blazor.Editor.Components.Solution.Actions;
 
 namespace Pelvevan.Blazor.Editor.Components.Pages
 {

@@ -11,8 +11,6 @@ using Pelvevan.Blazor.Editor.Components.General;
 using Pelvevan.Blazor.Editor.Components.Solution.BasementCalls;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Services;
-using Pelvevan.BusinessEntities;
-using Pelvevan.BusinessEntities.Search;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.BasementCalls;
 using Pelvevan.Models.EditModel.BusinessEntity;

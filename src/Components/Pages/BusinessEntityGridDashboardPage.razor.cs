@@ -16,10 +16,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
     {
 
         [Parameter] public string Uri { get; set; } = "/GridBusinessEntityDashboard";
-        [Inject] private Services.IUserService userService { get; set; }
+        [Inject] private Pelvevan.Services.IUserService userService { get; set; }
         [Inject] private SfDialogService dialogService { get; set; }
         [Inject] private NavigationManager navManager { get; set; }
-        [Inject] private Services.ISolutionService solutionService { get; set; }
+        [Inject] private Pelvevan.Services.ISolutionService solutionService { get; set; }
         List<GridLayoutModel> gridLayoutList = [];
         GridLayoutModel? selectedGridLayout;
         [Parameter] public string? dashboardLayoutId { get; set; }

@@ -83,7 +83,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 __builder2.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.OpenElement(8, "div");
                     __builder3.AddAttribute(9, "class", "graph-editor-container");
-                    __builder3.OpenComponent<Pelvevan.Blazor.Editor.Components.Actions.NodeGraph.GraphEditorComponent>(10);
+                    __builder3.OpenComponent<Pelvevan.Blazor.Editor.Components.Solution.Actions.NodeGraph.GraphEditorComponent>(10);
                     __builder3.AddAttribute(11, "Action", 
 #nullable restore
 #line 51 "D:\Development\Pelvevan\Pelvevan-net8\Pelvevan.Services\Pelvevan.Blazor.Editor\Components\Pages\GraphEditorPage.razor"

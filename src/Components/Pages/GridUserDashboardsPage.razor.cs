@@ -10,7 +10,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
     public partial class GridUserDashboardsPage : PelvevanSolutionComponentBase
     {
         [Parameter] public string SolutionId { get; set; }
-        [Inject] private Services.ISolutionService solutionService { get; set; }
+        [Inject] private Pelvevan.Services.ISolutionService solutionService { get; set; }
         /// <summary>
         /// Runs once per component instance; loads the solution for the route id.
         /// </summary>

@@ -9,7 +9,6 @@ using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.ExtendedServices;
 using Pelvevan.Core;
-using Pelvevan.Core.Errors;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.Lookup;
 using Pelvevan.Services;
@@ -17,7 +16,6 @@ using Pelvevan.Services.EditorServices;
 using Growl = Blazored.Toast;
 
 using System.Web;
-using Constants = Pelvevan.Extensions.Constants.Constants;
 using Pelvevan.Extensions;
 using static Pelvevan.Blazor.Editor.Data.UriInfo;
 

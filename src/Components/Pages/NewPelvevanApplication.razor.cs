@@ -21,16 +21,16 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 
     public partial class NewPelvevanApplication : PelvevanSolutionComponentBase
     {
-        Models.EditModel.PelvevanApplicationEditModel SAEM;
+        Pelvevan.Models.EditModel.PelvevanApplicationEditModel SAEM;
 
         protected override void OnParametersSet()
         {
-            SAEM = new Models.EditModel.PelvevanApplicationEditModel();
+            SAEM = new Pelvevan.Models.EditModel.PelvevanApplicationEditModel();
         }
 
         private async Task CreatePelvevanApplication()
         {
-            string PelvevanApplicationXmlString = Pelvevan.Services.EditorServices.EditorService.MySerializer<Models.EditModel.PelvevanApplicationEditModel>
+            string PelvevanApplicationXmlString = Pelvevan.Services.EditorServices.EditorService.MySerializer<Pelvevan.Models.EditModel.PelvevanApplicationEditModel>
                 .Serialize(SAEM);
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.LoadXml(PelvevanApplicationXmlString);

@@ -12,7 +12,6 @@ using Pelvevan.Models.UIModels;
 using Pelvevan.Models.ViewModels;
 using Pelvevan.Security;
 using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Lists;
 using Syncfusion.Blazor.Popups;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Blazored.Modal;
-using Blazored.Modal.Services;
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Services;

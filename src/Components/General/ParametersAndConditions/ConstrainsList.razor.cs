@@ -401,7 +401,7 @@ namespace Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions
         /// through unchanged except "bool", which becomes "boolean". Any unlisted name gives "",
         /// for example "decimal" gives "".
         /// </summary>
-        private string GetDataType(Models.EditModel.Property prop)
+        private string GetDataType(Pelvevan.Models.EditModel.Property prop)
         {
             switch (prop.DataType)
             {

@@ -86,7 +86,7 @@ namespace Pelvevan.Blazor.Editor.Components.General.ServerStatus
                 authorizing = true;
                 try
                 {
-                    var operation = await AuthorizationOperations.RunAsync(() => odataService.CheckServerStatus(ServerApiAddress, SolutionId ?? DomainSolutionId, AuthorizationProfileId, true));
+                    var operation = await AuthorizationOperations.RunAsync(() => odataService.CheckServerStatus(ServerApiAddress));
                     if (currentVersion != statusCheckVersion) return;
                     if (!operation.Succeeded)
                     {
@@ -103,7 +103,7 @@ namespace Pelvevan.Blazor.Editor.Components.General.ServerStatus
             }
             else
             {
-                result = await odataService.CheckServerStatus(ServerApiAddress, SolutionId ?? DomainSolutionId, AuthorizationProfileId);
+                result = await odataService.CheckServerStatus(ServerApiAddress);
                 if (currentVersion != statusCheckVersion) return;
             }
             // A result without "Status" leaves the "Connecting..." message and warning color in

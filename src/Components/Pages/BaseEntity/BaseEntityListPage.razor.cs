@@ -18,8 +18,6 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Pelvevan.Blazor.Components.Authenticate;
 using Pelvevan.Blazor.Components.User;
 using Pluralize.NET;
-using Pelvevan.Cleaning;
-using Pelvevan.Core.Attributes;
 using Microsoft.AspNetCore.Components.Routing;
 using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.Layouts;

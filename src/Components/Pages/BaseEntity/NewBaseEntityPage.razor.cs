@@ -647,7 +647,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
                 var metadataUrl = domain.BaseURL.TrimEnd('/') + "/" + metadataPath.TrimStart('/');
                 // This call is awaited before reading available entity sets, because
                 // GetOdataAvailableBaseEntities reads from the same service instance.
-                var metadata = await odataService.GetEdmxObject(metadataUrl, Solution.Configuration.ID, domain.AuthorizationProfileId);
+                var metadata = await odataService.GetEdmxObject(metadataUrl);
 
                 if (metadata is null)
                 {

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components.Rendering;
-using Pelvevan.BusinessEntities.Configuration;
 
 namespace Pelvevan.Blazor.Editor.Components.Pages.SolutionPages;
 

@@ -1,9 +1,7 @@
 using Microsoft.AspNetCore.Components;
-using Pelvevan.Application.BusinessRules;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices;
 using Pelvevan.Configuration;
-using Pelvevan.Constants;
 using Pelvevan.Extensions;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.ViewModels;

@@ -1,5 +1,4 @@
 using System.Security.Principal;
-using Blazored.Modal.Services;
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Services;

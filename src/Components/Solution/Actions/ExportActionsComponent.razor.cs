@@ -8,10 +8,7 @@ using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Models;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.Repository;
-using Syncfusion.Blazor.Data;
-using Syncfusion.Blazor.Lists;
 using Syncfusion.Blazor.Popups;
-using Syncfusion.Blazor.TreeGrid;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -231,7 +228,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
             if (result)
             {
                 expFileName = "";
-                toastService.ShowSuccess($"Actions Exported successfuly", "");
+                toastService.ShowSuccess($"Actions Exported successfuly");
                 CancelExport();
             }
         }

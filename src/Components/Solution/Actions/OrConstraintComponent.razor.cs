@@ -3,7 +3,6 @@ using Pelvevan.Blazor.Components.Shared;
 using Pelvevan.Models.Classes.Parameters;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
-using Pelvevan.Extensions.Common;
 using System.Runtime.CompilerServices;
 using Microsoft.JSInterop;
 using Pelvevan.Models;

@@ -18,7 +18,6 @@ using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.ExtendedServices;
 using Pelvevan.Blazor.Services;
 using Pelvevan.Core;
-using Pelvevan.Core.BusinessRule;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Services.EditorServices;

@@ -21,8 +21,6 @@ using Pelvevan.Blazor.ExtendedServices;
 using Pelvevan.Blazor.Editor.Components.General.BasementCalls;
 using Pelvevan.Blazor.Editor.Components.General.Dropdowns;
 using Pelvevan.BusinessControllers;
-using Pelvevan.BusinessEntities;
-using Pelvevan.Security.KernelBasement;
 using Pelvevan.Services;
 using Pelvevan.Models.EditModel.Buildings;
 using Pelvevan.Models.EditModel.Controller;

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Application;
-using Pelvevan.BusinessEntities;
 using Pelvevan.Core;
 using Pelvevan.Extensions;
 using Pelvevan.Services.EditorServices;
@@ -10,7 +9,6 @@ using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel.CopyAction;
 using Pelvevan.Services;
-using Syncfusion.Blazor.Notifications;
 using BlazorMonaco;
 using Pelvevan.Services.Extensions;
 using Pelvevan.Models.EditModel.Controller;

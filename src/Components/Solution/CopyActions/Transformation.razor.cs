@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Pelvevan.Models.QueryModel;
-using Pelvevan.Core.BusinessEntities;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Pelvevan.Models.ViewModels;

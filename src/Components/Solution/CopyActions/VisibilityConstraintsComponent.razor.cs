@@ -1,4 +1,3 @@
-using Pelvevan.Constants;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.ViewModels;

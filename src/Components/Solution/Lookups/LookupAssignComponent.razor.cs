@@ -7,8 +7,6 @@ using Pelvevan.Blazor.Editor.Components.Solution.Lookups.AssigneComponents;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Utils;
 using Pelvevan.Blazor.ExtendedServices;
-using Pelvevan.Core.Enums.Solution;
-using Pelvevan.Core.Interfaces.Factories;
 using Pelvevan.Extensions;
 using Pelvevan.Models.BusinessModel;
 using Pelvevan.Models.EditModel;

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using Pelvevan.BusinessEntities;
 using Pelvevan.Models.EditModel.Lookup;
 using Pelvevan.Services;
 using Pelvevan.Services.EditorServices;

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Configuration;
 using Pelvevan.Blazor.Editor.Components.General.PelvevanVariable;
 using Pelvevan.BusinessControllers;
-using Pelvevan.BusinessEntities;
 using Pelvevan.Models;
 using Pelvevan.Models.Actions;
 using Pelvevan.Services.EditorServices;

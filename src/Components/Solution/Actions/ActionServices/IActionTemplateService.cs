@@ -1,4 +1,3 @@
-using Pelvevan.BusinessEntities;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.BaseEntity;
 using Pelvevan.Models.EditModel.BusinessEntity;
@@ -8,10 +7,7 @@ using Pelvevan.Models.EditModel.Controller.Method.Action;
 using Pelvevan.Models.EditModel.Controller.Method.MethodTemplate;
 using Pelvevan.Models.EditModel.DynamicMenu;
 using Pelvevan.Models.PelvevanMenus;
-using Pelvevan.Utilities.PelvevanApplicationUtils;
 using Pelvevan.Application;
-using Pelvevan.Models.Actions.ActionVariable;
-using Pelvevan.Vru.Models;
 using Pelvevan.Models.Dashboard.Base;
 using Pelvevan.Models.Dashboard.Grid;
 using Pelvevan.Models.EditModel;

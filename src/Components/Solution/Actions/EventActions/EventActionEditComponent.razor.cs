@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Blazored.Toast.Services;
-using Pelvevan.Basic.Blazor.Editor.Components.General.Popups;
 using Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices;

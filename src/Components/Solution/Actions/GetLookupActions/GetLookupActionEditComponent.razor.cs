@@ -9,7 +9,6 @@ using Pelvevan.Models.EditModel.CopyAction;
 using Pelvevan.Services.EditorServices;
 using Pelvevan.Models.EditModel.Lookup;
 using Pelvevan.Models.EditModel.TestAction;
-using Pelvevan.UserInterfaceSupport;
 using System.Collections.ObjectModel;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.GetLookupActions;

@@ -10,7 +10,6 @@ using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices;
 using Pelvevan.Services;
 using IAction = Pelvevan.Models.Actions.IAction;
-using Syncfusion.Blazor.Diagram.Internal;
 using Pelvevan.Blazor.Editor.Components.General.Dropdowns;
 using Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp;
 using Pelvevan.Blazor.Editor.Data;

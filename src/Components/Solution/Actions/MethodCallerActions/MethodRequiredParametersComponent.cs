@@ -1,17 +1,12 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Pelvevan.App.Lib.Editor.Services.VariableServices;
-using Pelvevan.App.Lib.Editor.Services;
 using Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions;
 using Pelvevan.Blazor.Editor.Components.General.PelvevanVariable;
 using Pelvevan.Blazor.Editor.Shared.Actions;
-using Pelvevan.EventArgs;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.Extensions;
 using Pelvevan.Models.PelvevanModels;
 using DataMap = Pelvevan.Models.Extensions.DataMap;
-using Pelvevan.BusinessControllers.General;
-using Pelvevan.App.Lib.Services;
 using Microsoft.AspNetCore.Components.Web;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.MethodCallerActions

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Pelvevan.Core.Extensions.BlazorRenderFragment;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.Actions.Graph;
 using Syncfusion.Blazor.Navigations;

@@ -9,7 +9,6 @@ using Microsoft.Extensions.Options;
 using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.Popups;
 using Pelvevan.Core;
-using Pelvevan.Constants;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.PelvevanActionGroup;
 using Pelvevan.Services.EditorServices.ActionServices.ActionUpdateServices;

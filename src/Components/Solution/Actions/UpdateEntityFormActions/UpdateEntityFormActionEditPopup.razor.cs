@@ -21,7 +21,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateEntityFormAct
     {
         [Parameter]
         public UpdateEntityFormAction UpdateEntityFormAction { get; set; }
-        [Inject] public Services.EditorServices.IBusinessEntityEditService BusinessEntityEs { get; set; }
+        [Inject] public Pelvevan.Services.EditorServices.IBusinessEntityEditService BusinessEntityEs { get; set; }
 
         BusinessEntityEditModel SelectedSource;
         /// <summary>

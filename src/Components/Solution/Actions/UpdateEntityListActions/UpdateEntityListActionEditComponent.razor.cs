@@ -22,7 +22,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateEntityListAct
     {
         [Parameter]
         public UpdateEntityListAction UpdateEntityListAction { get; set; }
-        [Inject] public Services.EditorServices.IBusinessEntityEditService BusinessEntityEs { get; set; }
+        [Inject] public Pelvevan.Services.EditorServices.IBusinessEntityEditService BusinessEntityEs { get; set; }
         /// <summary>
         /// Business entity whose fields drive the constraint and parameter editors; while null,
         /// only the switches and the picker are rendered.
@@ -85,7 +85,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateEntityListAct
             if (!string.IsNullOrEmpty(UpdateEntityListAction.TargetName))
             {
 
-                List<Models.EditModel.Controller.BusinessControllerEditModel> _controllers = controllerService.GetControllersList(Solution);
+                List<Pelvevan.Models.EditModel.Controller.BusinessControllerEditModel> _controllers = controllerService.GetControllersList(Solution);
 
                 var controller = _controllers.FirstOrDefault(x => x.PelvevanBusinessEntity.BusinessEntityName == UpdateEntityListAction.TargetName);
                 if (controller != null)
@@ -128,7 +128,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateEntityListAct
             return UpdateEntityListAction.UpdateParameters.Parameters.Any(x => !string.IsNullOrEmpty(x.Value));
         }
 
-        [Inject] private Services.EditorServices.IPelvevanControllerEditService controllerService { get; set; } = default!;
+        [Inject] private Pelvevan.Services.EditorServices.IPelvevanControllerEditService controllerService { get; set; } = default!;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {

@@ -6,7 +6,6 @@ using Pelvevan.Blazor.Editor.Components.General.BasementCalls;
 using Pelvevan.Blazor.Models;
 using Pelvevan.Models.PelvevanMenus;
 using Syncfusion.Blazor.Buttons;
-using Syncfusion.Blazor.Cards;
 using System.Linq.Expressions;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Buildings.DynamicMenu;

@@ -22,10 +22,6 @@ using Pelvevan.Models.Methods;
 using Pelvevan.Models.PelvevanMenus;
 using Pelvevan.Services.EditorServices;
 using Pelvevan.Services.Projects;
-using Pelvevan.Solution.Contexts;
-using Pelvevan.Solution.Controllers;
-using Pelvevan.Solution.Interfaces;
-using Pelvevan.Solution.ProjectConnector;
 using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Inputs;
@@ -36,7 +32,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Syncfusion.Blazor.Grids;
 using System.Threading.Tasks;
-using Syncfusion.Blazor.Lists;
 using Pelvevan.Blazor.Editor.Components.General.StateMethodButtons;
 using Pelvevan.Models;
 

@@ -14,12 +14,10 @@ using Pelvevan.Models;
 using Pelvevan.Models.Dashboard.Grid;
 using Pelvevan.Models.ModelSearchModels;
 using Pelvevan.Security;
-using Pelvevan.Security.Extensions;
 using Pelvevan.Services;
 
 using Syncfusion.Blazor.Calendars;
 using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.LinearGauge;
 using Syncfusion.Blazor.Popups;
 
 using System.Data;

@@ -29,7 +29,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.EditTab
         [CascadingParameter(Name = "BusinessEntity")]
         public BusinessEntityEditModel? BSE { get; set; } = null!;
 
-        public Models.EditModel.Property? Property { get; set; }
+        public Pelvevan.Models.EditModel.Property? Property { get; set; }
         public string? SyncedProperty { get; set; }
 
         protected override void OnParametersSet()
@@ -113,8 +113,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.EditTab
                     // synced property.
                     SBBE.Name = selectedBaseEntityEditModel!.Name;
                     SBBE.Domain = selectedBaseEntityEditModel!.Domain.GetDomainType();
-                    SBBE.Property = new ObservableCollection<Models.EditModel.BusinessEntity.Property>();
-                    SBBE.Property.Add(new Models.EditModel.BusinessEntity.Property() { BaseEntityPropertyName = Property!.BaseEntityPropertyName, SynchMasterPropertyName = SyncedProperty, Label = new Label() { LabelText = SyncedProperty! } });
+                    SBBE.Property = new ObservableCollection<Pelvevan.Models.EditModel.BusinessEntity.Property>();
+                    SBBE.Property.Add(new Pelvevan.Models.EditModel.BusinessEntity.Property() { BaseEntityPropertyName = Property!.BaseEntityPropertyName, SynchMasterPropertyName = SyncedProperty, Label = new Label() { LabelText = SyncedProperty! } });
                 }
                 BSE.BaseEntity.Add(SBBE);
                 // Opens the available-properties dialog. Its close handler calls ApplyChange, so
@@ -167,7 +167,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.EditTab
                 Behaviour = "Synched",
                 CrudPosition = BSE!.BaseEntity.Count,
                 Version = ConfigurationMaintenance.EntityVersion(),
-                Property = new ObservableCollection<Models.EditModel.BusinessEntity.Property>()
+                Property = new ObservableCollection<Pelvevan.Models.EditModel.BusinessEntity.Property>()
             };
         }
 
@@ -220,7 +220,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.EditTab
             navManager.NavigateTo($"/Editor/{Solution!.Configuration.ID}/BusinessEntities/{BSE!.Name}/Security", true);
         }
 
-        private List<Models.EditModel.BusinessEntity.Property> GetDataSource()
+        private List<Pelvevan.Models.EditModel.BusinessEntity.Property> GetDataSource()
         {
             var ds = businessEntityEditService.GetBaseEntity(BSE!);
             return ds;

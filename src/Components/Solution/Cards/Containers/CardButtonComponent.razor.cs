@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Pelvevan.Blazor.Components.BusinessEntity.BeViewComponents.ActionButtons;
 using Pelvevan.BusinessControllers;
-using Pelvevan.BusinessEntities;
 using Pelvevan.Models.Template;
 using Pelvevan.Services.EditorServices;
 using System.Linq;

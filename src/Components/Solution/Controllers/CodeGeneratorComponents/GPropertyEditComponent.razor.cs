@@ -6,7 +6,6 @@ using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Models.EditModel.Lookup;
 using Pelvevan.Services.EditorServices;
-using Pelvevan.ViewModels;
 using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.DropDowns;
 

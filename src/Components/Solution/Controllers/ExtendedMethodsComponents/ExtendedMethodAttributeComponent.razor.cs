@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Blazor.Editor.Components.General.IconPicker;
-using Pelvevan.Constants.PelvevanComponent;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel.Controller;
 using Pelvevan.Models.ViewModels;

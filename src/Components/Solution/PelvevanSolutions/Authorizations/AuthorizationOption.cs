@@ -1,4 +1,3 @@
-using Pelvevan.Core.Domain;
 using Pelvevan.Models.EditModel.Common;
 using Syncfusion.Blazor.Navigations;
 

@@ -7,9 +7,7 @@ using Microsoft.AspNetCore.Components.Web.Virtualization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using BlazorMonaco;
-using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.InPlaceEditor;
 using Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions;
 using Microsoft.AspNetCore.Components.Server.Circuits;
 

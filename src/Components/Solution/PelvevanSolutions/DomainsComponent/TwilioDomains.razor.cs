@@ -22,7 +22,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
         /// Domains.TwilioDomains without a null check, so rendering without it throws.
         /// </summary>
         [CascadingParameter(Name = "Domains")]
-        public Models.EditModel.Solution.Domains Domains { get; set; }
+        public Pelvevan.Models.EditModel.Solution.Domains Domains { get; set; }
 
         /// <summary>
         /// False means the list is expanded. It starts false, so the panel opens expanded on first

@@ -15,7 +15,6 @@ using Pelvevan.Blazor.Editor.Components.General.ConnectionString;
 using Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions;
 using Pelvevan.Blazor.Users;
 using Pelvevan.BusinessControllers;
-using Pelvevan.BusinessEntities;
 using Pelvevan.Configuration;
 using Pelvevan.Core;
 using Pelvevan.Models;

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Syncfusion.Blazor;
 using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.Calendars;
-using Syncfusion.Blazor.Cards;
 using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.Popups;
 using Pelvevan.Core;

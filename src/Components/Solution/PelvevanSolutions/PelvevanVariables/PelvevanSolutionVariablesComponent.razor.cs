@@ -24,7 +24,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.PelvevanV
         /// </summary>
         private class VariableModel
         { 
-            public Models.EditModel.Solution.SolutionVariable Variable { get; set; }
+            public Pelvevan.Models.EditModel.Solution.SolutionVariable Variable { get; set; }
             public bool EditMode { get; set; }
 
             public string ErrorMessage { get; set; }
@@ -77,14 +77,14 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.PelvevanV
             if (isSecret)
             {
                 builder.OpenComponent<AddNewPelvevanSecret>(9);
-                builder.AddAttribute(10, "OnVariableAdd", EventCallback.Factory.Create<Models.EditModel.Solution.SolutionVariable>(this, AddPelvevanSecret));
+                builder.AddAttribute(10, "OnVariableAdd", EventCallback.Factory.Create<Pelvevan.Models.EditModel.Solution.SolutionVariable>(this, AddPelvevanSecret));
                 builder.AddAttribute(11, "SolutionVariables", OriginalSolution.SolutionSecrets);
                 builder.CloseComponent();
             }
             else
             {
                 builder.OpenComponent<AddNewPelvevanVariable>(12);
-                builder.AddAttribute(13, "OnVariableAdd", EventCallback.Factory.Create<Models.EditModel.Solution.SolutionVariable>(this, AddPelvevanVariable));
+                builder.AddAttribute(13, "OnVariableAdd", EventCallback.Factory.Create<Pelvevan.Models.EditModel.Solution.SolutionVariable>(this, AddPelvevanVariable));
                 builder.AddAttribute(14, "SolutionVariables", OriginalSolution.SolutionVariables);
                 builder.CloseComponent();
             }
@@ -244,8 +244,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.PelvevanV
         {
             // Filling in null collections here means the rest of the class can read .Variables
             // without null checks.
-            OriginalSolution.SolutionVariables ??= new Models.EditModel.Solution.SolutionVariables();
-            OriginalSolution.SolutionSecrets ??= new Models.EditModel.Solution.SolutionVariables();
+            OriginalSolution.SolutionVariables ??= new Pelvevan.Models.EditModel.Solution.SolutionVariables();
+            OriginalSolution.SolutionSecrets ??= new Pelvevan.Models.EditModel.Solution.SolutionVariables();
             FillVariables();
         }
         private void FillVariables()
@@ -345,7 +345,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.PelvevanV
             }
             return isValid;
         }
-        private string SecretValueStar(Models.EditModel.Solution.SolutionVariable variable)
+        private string SecretValueStar(Pelvevan.Models.EditModel.Solution.SolutionVariable variable)
         {
             // For example, a value of "abc" yields "***". A null Value would throw in the foreach.
             string retVal = "";
@@ -356,7 +356,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.PelvevanV
             }
             return retVal;
         }
-        private void RemoveVariable(Models.EditModel.Solution.SolutionVariable variable)
+        private void RemoveVariable(Pelvevan.Models.EditModel.Solution.SolutionVariable variable)
         {
             OriginalSolution.SolutionVariables.Variables.Remove(variable);
             // The row lists have to be rebuilt after the model list changes, because the rendered
@@ -366,19 +366,19 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.PelvevanV
             // harm.
             StateHasChanged();
         }
-        private void RemoveSecret(Models.EditModel.Solution.SolutionVariable variable)
+        private void RemoveSecret(Pelvevan.Models.EditModel.Solution.SolutionVariable variable)
         {
             OriginalSolution.SolutionSecrets.Variables.Remove(variable);
             FillVariables();
             StateHasChanged();
         }
-        private void AddPelvevanVariable(Models.EditModel.Solution.SolutionVariable variable)
+        private void AddPelvevanVariable(Pelvevan.Models.EditModel.Solution.SolutionVariable variable)
         {
             OriginalSolution.SolutionVariables.Variables.Add(variable);
             FillVariables();
             StateHasChanged();
         }
-        private void AddPelvevanSecret(Models.EditModel.Solution.SolutionVariable variable)
+        private void AddPelvevanSecret(Pelvevan.Models.EditModel.Solution.SolutionVariable variable)
         {
 			OriginalSolution.SolutionSecrets.Variables.Add(variable);
 			FillVariables();

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.Editor.Services;
-using Pelvevan.Core.Logger;
 using Pelvevan.Models;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.Controller;

@@ -19,24 +19,24 @@ public partial class LabelComponent : PelvevanSolutionComponentBase
 
     List<string> headerTextList = new List<string>();
 
-    List<Models.ViewModels.PelvevanComboBoxModel> ViewTypeList = new List<Models.ViewModels.PelvevanComboBoxModel>()
+    List<Pelvevan.Models.ViewModels.PelvevanComboBoxModel> ViewTypeList = new List<Pelvevan.Models.ViewModels.PelvevanComboBoxModel>()
     {
-        new Models.ViewModels.PelvevanComboBoxModel()
+        new Pelvevan.Models.ViewModels.PelvevanComboBoxModel()
         {
             StringValue = "Default",
             Text="Default"
         },
-        new Models.ViewModels.PelvevanComboBoxModel()
+        new Pelvevan.Models.ViewModels.PelvevanComboBoxModel()
         {
             StringValue = "QRCode",
             Text="QR Code"
         },
-        new Models.ViewModels.PelvevanComboBoxModel()
+        new Pelvevan.Models.ViewModels.PelvevanComboBoxModel()
         {
             StringValue = "BarCode",
             Text="Barcode"
         },
-        new Models.ViewModels.PelvevanComboBoxModel()
+        new Pelvevan.Models.ViewModels.PelvevanComboBoxModel()
         {
             StringValue = "BooleanIcon",
             Text="Boolean Icon"
@@ -61,7 +61,7 @@ public partial class LabelComponent : PelvevanSolutionComponentBase
         showNavDialog = true;
     }
 
-    Models.EditModel.Property BaseEntityProperty;
+    Pelvevan.Models.EditModel.Property BaseEntityProperty;
 
     [Inject] IBaseEntityEditService bees { get; set; } = null;
     [Inject] IBaseModelDataStorageService baseModelService { get; set; } = null;
@@ -104,7 +104,7 @@ public partial class LabelComponent : PelvevanSolutionComponentBase
         string value = args.Value.ToString();
     }
 
-    void CheckLabelBarcodeSetting(Syncfusion.Blazor.DropDowns.ChangeEventArgs<string, Models.ViewModels.PelvevanComboBoxModel> args)
+    void CheckLabelBarcodeSetting(Syncfusion.Blazor.DropDowns.ChangeEventArgs<string, Pelvevan.Models.ViewModels.PelvevanComboBoxModel> args)
     {
         // QR code and barcode views share the one BarcodeSettings object, so switching between
         // them keeps the sizes already set.
@@ -114,7 +114,7 @@ public partial class LabelComponent : PelvevanSolutionComponentBase
             // exist yet.
             if (Label.BarcodeSettings is null)
             {
-                Label.BarcodeSettings = new Models.EditModel.BarcodeSettings()
+                Label.BarcodeSettings = new Pelvevan.Models.EditModel.BarcodeSettings()
                 {
                     Witdh = new Models.Template.Sizing()
                     {

@@ -13,7 +13,6 @@ using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Popups;
-using Syncfusion.Blazor.Splitter;
 using System.Collections.ObjectModel;
 
 

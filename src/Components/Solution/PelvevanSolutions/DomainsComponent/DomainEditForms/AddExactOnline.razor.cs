@@ -24,7 +24,7 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
     private bool loadingDivisions;
     private ExactOnline Domain { get; set; } = new();
     private List<ExactOnlineDivision> divisions = new();
-    private IReadOnlyList<Models.Authorizations.AuthorizationProfile> exactOnlineProfiles = Array.Empty<Models.Authorizations.AuthorizationProfile>();
+    private IReadOnlyList<Pelvevan.Models.Authorizations.AuthorizationProfile> exactOnlineProfiles = Array.Empty<Pelvevan.Models.Authorizations.AuthorizationProfile>();
     private string identifierValidationMessage = "";
     private string authenticationValidationMessage = "";
     private string divisionValidationMessage = "";
@@ -34,7 +34,7 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
     public EventCallback<ExactOnline> ExactOnlineAdded { get; set; }
 
     [CascadingParameter(Name = "DomainAuthorizations")]
-    public Models.Authorizations.SolutionAuthorizations Authorizations { get; set; }
+    public Pelvevan.Models.Authorizations.SolutionAuthorizations Authorizations { get; set; }
 
     [CascadingParameter(Name = "DomainSolutionId")]
     public string SolutionId { get; set; }
@@ -89,8 +89,8 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
         builder.AddMarkupContent(28, "<td colspan=\"2\">Authentication</td>");
         builder.OpenElement(29, "td");
         builder.AddAttribute(30, "colspan", "3");
-        builder.OpenComponent<SfDropDownList<string, Models.Authorizations.AuthorizationProfile>>(31);
-        builder.AddComponentParameter(32, "DataSource", (IEnumerable<Models.Authorizations.AuthorizationProfile>)exactOnlineProfiles);
+        builder.OpenComponent<SfDropDownList<string, Pelvevan.Models.Authorizations.AuthorizationProfile>>(31);
+        builder.AddComponentParameter(32, "DataSource", (IEnumerable<Pelvevan.Models.Authorizations.AuthorizationProfile>)exactOnlineProfiles);
         builder.AddComponentParameter(33, "Value", Domain.AuthorizationProfileId);
         builder.AddComponentParameter(34, "Placeholder", "Select Exact Online authentication");
         builder.AddComponentParameter(35, "ShowClearButton", true);
@@ -100,9 +100,9 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
             content.AddComponentParameter(38, "Text", "Name");
             content.AddComponentParameter(39, "Value", "ProfileId");
             content.CloseComponent();
-            content.OpenComponent<DropDownListEvents<string, Models.Authorizations.AuthorizationProfile>>(41);
+            content.OpenComponent<DropDownListEvents<string, Pelvevan.Models.Authorizations.AuthorizationProfile>>(41);
             content.AddComponentParameter(42, "ValueChange",
-                EventCallback.Factory.Create<ChangeEventArgs<string, Models.Authorizations.AuthorizationProfile>>(this, AuthorizationChanged));
+                EventCallback.Factory.Create<ChangeEventArgs<string, Pelvevan.Models.Authorizations.AuthorizationProfile>>(this, AuthorizationChanged));
             content.CloseComponent();
         }));
         builder.CloseComponent();
@@ -194,9 +194,9 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
         // Only OAuth client-credentials profiles from the Exact Online provider are offered. A
         // missing Authorizations cascade gives an empty list rather than null.
         var profiles = Authorizations?.Profiles
-            .Where(profile => profile.Type == Models.Authorizations.AuthorizationType.OAuthClientCredentials &&
-                              profile.Provider == Models.Authorizations.AuthorizationProvider.ExactOnline)
-            .ToList() ?? new List<Models.Authorizations.AuthorizationProfile>();
+            .Where(profile => profile.Type == Pelvevan.Models.Authorizations.AuthorizationType.OAuthClientCredentials &&
+                              profile.Provider == Pelvevan.Models.Authorizations.AuthorizationProvider.ExactOnline)
+            .ToList() ?? new List<Pelvevan.Models.Authorizations.AuthorizationProfile>();
 
         // Keep the existing list instance when the filtered profiles match it, so the dropdown
         // gets the same DataSource reference on each parameter pass and a new list only when the
@@ -205,7 +205,7 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
     }
 
 
-    private async Task AuthorizationChanged(ChangeEventArgs<string, Models.Authorizations.AuthorizationProfile> args)
+    private async Task AuthorizationChanged(ChangeEventArgs<string, Pelvevan.Models.Authorizations.AuthorizationProfile> args)
     {
         // Cancel any running load before switching profile, so its result can't be attached to the
         // new profile.
@@ -232,8 +232,8 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
 
         var profile = Authorizations?.Profiles.FirstOrDefault(item =>
             item.ProfileId == Domain.AuthorizationProfileId &&
-            item.Type == Models.Authorizations.AuthorizationType.OAuthClientCredentials &&
-            item.Provider == Models.Authorizations.AuthorizationProvider.ExactOnline);
+            item.Type == Pelvevan.Models.Authorizations.AuthorizationType.OAuthClientCredentials &&
+            item.Provider == Pelvevan.Models.Authorizations.AuthorizationProvider.ExactOnline);
 
         // Without a saved profile or solution id there is nothing to load against, but the combo
         // box still accepts a typed division.
@@ -245,7 +245,7 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
 
         // Only checks that a base URL can be derived from the profile. The resolved URL itself is
         // not used here.
-        if (!Models.Authorizations.ExactOnlineEndpointResolver.TryResolveBaseUrl(profile, out _))
+        if (!Pelvevan.Models.Authorizations.ExactOnlineEndpointResolver.TryResolveBaseUrl(profile, out _))
         {
             divisionLoadMessage = "The profile needs matching Exact Online regional authorization and token URLs. You can enter a division manually.";
             return;
@@ -315,7 +315,7 @@ public class AddExactOnline : PelvevanSolutionComponentBase, IDisposable
         // message is shown.
         authenticationValidationMessage = Authorizations?.Profiles
             .Any(profile => profile.ProfileId == Domain.AuthorizationProfileId &&
-                             Models.Authorizations.ExactOnlineEndpointResolver.TryResolveBaseUrl(profile, out _)) == true
+                             Pelvevan.Models.Authorizations.ExactOnlineEndpointResolver.TryResolveBaseUrl(profile, out _)) == true
             ? string.Empty
             : "Select an Exact Online OAuth profile with matching regional endpoints";
         // The division may be typed freely because AllowCustom is on, so it must parse as a
