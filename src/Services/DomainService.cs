@@ -1,6 +1,6 @@
 using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Models.ODataEditModel;
-using Pelvevan.Blazor.Editor.Search.Services;
+using Property = Pelvevan.Models.EditModel.Property;
 using Pelvevan.Configuration;
 using Pelvevan.Configuration.ExactOnline;
 using Pelvevan.Models;
@@ -8,7 +8,6 @@ using Pelvevan.Models.EditModel;
 using Pelvevan.Models.ViewModels;
 using Pelvevan.Security;
 using Pelvevan.Services.EditorServices;
-using Pelvevan.Services.Security;
 using System.Data;
 using System.Data.OleDb;
 using System.Text.Json;

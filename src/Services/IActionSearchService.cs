@@ -2,9 +2,7 @@ using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.Controller;
 using Pelvevan.Models.Actions;
 
-using Pelvevan.Models.EditModel.Controller.Method;
 using Pelvevan.Models.EditModel.BusinessEntity;
-using Pelvevan.Models.EditModel.Controller.Method.Variable;
 using Pelvevan.Models.EditModel.Lookup;
 using System.Collections.Generic;
 using Pelvevan.Blazor.Editor.Components.General.FileManagement;

@@ -1,14 +1,6 @@
-using Pelvevan.Models.EditModel.Controller.Method;
-using Pelvevan.Models.EditModel.Controller.Method.Action;
-using Pelvevan.Models.EditModel.Controller.Method.Action.View;
 using Pelvevan.Models.EditModel.Controller;
-using Pelvevan.Models.EditModel.Security;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.BusinessEntity;
-using Pelvevan.Models.EditModel.Controller.Method.Variable;
-using Pelvevan.Models.EditModel.Controller.Method.View.View;
-using Pelvevan.Models.EditModel.Controller.Method.Action.Star;
-using Pelvevan.Models.EditModel.Controller.Method.Action.Star.Reader;
 using Pelvevan.Models.EditModel.Lookup;
 using Pelvevan.Application;
 

@@ -1,6 +1,5 @@
 using Pelvevan.Application;
 using Pelvevan.Models.EditModel;
-using Pelvevan.Models.EditModel.BaseEntity;
 using Pelvevan.Models.EditModel.BusinessEntity;
 
 namespace Pelvevan.Blazor.Editor.Services

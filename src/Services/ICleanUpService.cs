@@ -4,7 +4,6 @@ using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.BasementCalls;
 using Pelvevan.Models.EditModel.BusinessEnitytList;
 using Pelvevan.Models.EditModel.BusinessEntity;
-using Pelvevan.Models.EditModel.Commands;
 using Pelvevan.Models.EditModel.Controller;
 using Pelvevan.Models.EditModel.Lookup;
 using Pelvevan.Models.EditModel.PelvevanBusinessEntity;

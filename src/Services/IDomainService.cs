@@ -1,15 +1,10 @@
 using Pelvevan.Models;
 using Pelvevan.Models.EditModel;
-using Pelvevan.Models.Database;
-using Pelvevan.Models.EditModel.BaseEntity;
 using Pelvevan.Models.EditModel.Lookup;
-using Pelvevan.Models.EditModel.Service;
 using Pelvevan.Models.ViewModels;
 using Pelvevan.Blazor.Editor.Data;
 
 using Microsoft.Extensions.Configuration;
-using Pelvevan.Models.EditModel.Security;
-using Pelvevan.Models.EditModel.DynamicMenu;
 using Pelvevan.Application;
 
 namespace Pelvevan.Blazor.Editor.Services

@@ -1,8 +1,6 @@
 using Pelvevan.Models.EditModel.Controller;
-using Pelvevan.Models.EditModel.Security;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Models.EditModel;
-using Pelvevan.Models.EditModel.Service.ResolveString;
 using System.Web;
 using Pelvevan.Application;
 

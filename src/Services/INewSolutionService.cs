@@ -2,9 +2,6 @@ using Brism;
 using Pelvevan.Core;
 using Pelvevan.Models;
 using Pelvevan.Models.EditModel.Lookup;
-using Pelvevan.Blazor.Users.Services;
-using Pelvevan.Blazor.Services;
-using Pelvevan.Blazor.Models.CompanyImages;
 
 namespace Pelvevan.Blazor.Editor.Services
 {

@@ -1,8 +1,5 @@
 using Pelvevan.Core;
-using Pelvevan.Models.Database;
 using Pelvevan.Models.EditModel;
-using Pelvevan.Models.EditModel.BaseEntity;
-using Pelvevan.Models.EditModel.Security;
 using Pelvevan.Application;
 
 

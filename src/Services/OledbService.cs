@@ -9,7 +9,6 @@ using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.ViewModels;
 using Pelvevan.Services;
-using Pelvevan.Services.BusinessObjectProcessor;
 using Pelvevan.Services.EditorServices;
 using System.Data;
 using System.Data.OleDb;

@@ -8,13 +8,8 @@ using Pelvevan.Configuration;
 using Pelvevan.Models;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.BusinessEntity;
-using Pelvevan.Models.Responses;
 using Pelvevan.Services;
-using Pelvevan.Services.BusinessEntities;
-using Pelvevan.Services.Solutions;
 using Pelvevan.Extensions;
-using Pelvevan.Models.Extensions;
-using Pelvevan.Models.ViewModel.BusinessEntity.Actions;
 using System.Net.Http;
 using Microsoft.Extensions.Options;
 

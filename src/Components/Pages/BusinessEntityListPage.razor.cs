@@ -9,7 +9,6 @@ using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Services;
 using Pelvevan.Services.EditorServices;
 using Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp;
-using Pelvevan.Blazor.Editor.Components.Solution.ConfigurationComp;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.ExtendedServices;

@@ -10,7 +10,6 @@ using Microsoft.Extensions.FileProviders;
 using Microsoft.JSInterop;
 using Pelvevan.Application;
 using Pelvevan.Blazor.Components.User;
-using Pelvevan.Blazor.Editor.Components.Data;
 using Pelvevan.Blazor.Editor.Components.General;
 using Pelvevan.Blazor.Editor.Components.Shared;
 using Pelvevan.Blazor.Editor.Services;

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Microsoft.V3.Blazor.Utils;
 using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Components.Shared;
 using Pelvevan.Blazor.Editor.Data;
@@ -11,7 +10,6 @@ using Pelvevan.Models.EditModel.Buildings;
 using Pelvevan.Models.PelvevanMenus;
 using Pelvevan.Services;
 using Pelvevan.Services.EditorServices;
-using V3.Blazor.Utils;
 
 namespace Pelvevan.Blazor.Editor.Components.Pages
 {

@@ -4,7 +4,6 @@ using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Components.Shared;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Services;
-using V3.Blazor.Utils;
 
 namespace Pelvevan.Blazor.Editor.Components.Pages
 {

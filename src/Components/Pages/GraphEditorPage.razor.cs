@@ -9,7 +9,6 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
     using System.Linq;
     using Microsoft.AspNetCore.Components.Rendering;
     using Microsoft.JSInterop;
-    using Pelvevan.Blazor.Navigation;
     using Microsoft.AspNetCore.Authorization;
     using Microsoft.AspNetCore.Components;
     using Microsoft.AspNetCore.Components.Authorization;
@@ -22,7 +21,6 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
     using Microsoft.Extensions.Localization;
     using Pelvevan.Blazor.Editor;
     using Pelvevan.Blazor.Editor.Components;
-    using Pelvevan.Blazor.Editor.Entities;
     using Pelvevan.Blazor.Components.General;
     
     /// <summary>

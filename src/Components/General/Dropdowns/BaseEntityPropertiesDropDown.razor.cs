@@ -1,14 +1,8 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.BusinessControllers;
-using Pelvevan.Models.DataModel;
-using Pelvevan.Models.DragnDropModel;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.Enums;
-using Pelvevan.Models.Events;
-using Pelvevan.Models.Identifications;
-using Pelvevan.Models.Scripting;
-using Pelvevan.Models.UIModels;
 using Pelvevan.Models.ViewModels;
 using Pelvevan.Security;
 using Syncfusion.Blazor.DropDowns;
@@ -19,10 +13,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using ChangeEventArgs = Syncfusion.Blazor.DropDowns.ChangeEventArgs<string, Pelvevan.Models.ViewModels.PelvevanComboBoxModel>;
-using Color = Pelvevan.Models.UIModels.Color;
 using Pelvevan.Services.EditorServices;
-using Pelvevan.Blazor.Editor.Search;
-using SyncFusion = Pelvevan.Blazor.Editor.Search.SyncFusion;
 using Microsoft.AspNetCore.Components.Forms;
 
 namespace Pelvevan.Blazor.Editor.Components.General.Dropdowns;

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using static Pelvevan.Blazor.Editor.Components.General.IconPicker.IconPicker;
 
 namespace Pelvevan.Blazor.Editor.Components.General.IconPicker
 {

@@ -1,7 +1,5 @@
-using Pelvevan.Models.EditModel.BaseEntity;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel.CopyAction;
-using Pelvevan.Models.EditModel.PelvevanRole;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.ViewModels;
 using Syncfusion.Blazor.DropDowns;

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.BusinessEntity;
-using Pelvevan.Models.EditModel.Identifier;
 
 namespace Pelvevan.Blazor.Editor.Components.General.StateMethodButtons;
 

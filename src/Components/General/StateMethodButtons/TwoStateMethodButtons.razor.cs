@@ -6,8 +6,6 @@ using System.Linq;
 using Pelvevan.Blazor.Editor.Components.General.PelvevanVariable;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.BusinessEntity;
-using Pelvevan.Models.Enumerators;
-using Pelvevan.Models.EditModel.Identifier;
 
 namespace Pelvevan.Blazor.Editor.Components.General.StateMethodButtons;
 

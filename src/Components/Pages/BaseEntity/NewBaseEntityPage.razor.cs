@@ -3,7 +3,6 @@ using Pluralize.NET;
 using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Components.General.ServerStatus;
 using Pelvevan.Blazor.Editor.Components.Shared;
-using Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp.NewBaseEntity;
 using Pelvevan.Blazor.Editor.Models.ODataEditModel;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.Editor.Data;
@@ -26,7 +25,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Pelvevan.Blazor.Editor.Search;
 using Pelvevan.Security;
 using Syncfusion.Blazor.DropDowns;
 

@@ -6,9 +6,6 @@ using Pelvevan.Extensions;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.ViewModels;
 using Pelvevan.Services;
-using Pelvevan.Services.DomainsLogic;
-using Pelvevan.Services.DomainsManagement;
-using Pelvevan.Services.EventHandling;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
 {

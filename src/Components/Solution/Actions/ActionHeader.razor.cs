@@ -8,7 +8,6 @@ using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Services.EditorServices;
 using Syncfusion.Blazor.Spinner;
 using PelvevanActions = Pelvevan.Models.Actions;
-using PelvevanEntity = Pelvevan.Models.SysAdmin.Entity;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
 {

@@ -5,7 +5,6 @@ using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Models;
 using Pelvevan.Models.Actions;
-using Pelvevan.Services.Editor;
 using Syncfusion.Blazor.Buttons;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions;

@@ -1,6 +1,4 @@
-using Pelvevan.Models.StudioModels.Appliction;
 using Pelvevan.Blazor.Components.Shared;
-using Pelvevan.Models.Classes.Parameters;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using System.Runtime.CompilerServices;

@@ -11,11 +11,9 @@ using Pelvevan.Models.EditModel.PelvevanBusinessEntity;
 using Pelvevan.Services.EditorServices;
 using Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp;
 using Pelvevan.Blazor.Editor.Components.Solution.Controllers;
-using Pelvevan.Services.EditorServices.Blazor;
 using Pelvevan.Blazor.ExtendedServices;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Services;
-using Pelvevan.Blazor.Editor.Utility;
 
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp;

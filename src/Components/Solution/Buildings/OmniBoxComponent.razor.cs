@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Pelvevan.Models.EditModel.Controller;
 using Pelvevan.Models.EditModel.BusinessEntity;
-using Pelvevan.Blazor.Editor.Actions;
 using Microsoft.Extensions.Options;
 using Pelvevan.Configuration;
 

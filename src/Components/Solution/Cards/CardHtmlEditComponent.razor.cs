@@ -11,7 +11,6 @@ using Pelvevan.Blazor.Editor.Components.General.PelvevanVariable;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.ExtendedServices;
-using Pelvevan.Models.DataModel;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.Enums;
 using Pelvevan.Models.Template;

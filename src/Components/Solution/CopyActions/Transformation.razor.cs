@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Pelvevan.Models.QueryModel;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Pelvevan.Models.ViewModels;

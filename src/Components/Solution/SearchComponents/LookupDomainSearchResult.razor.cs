@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Models.EditModel;
-using Pelvevan.Models.EditModel.Codeunit;
 using Pelvevan.Models.EditModel.Lookup;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.SearchComponents

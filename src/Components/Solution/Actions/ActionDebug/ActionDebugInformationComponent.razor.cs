@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIcons;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Models.Actions;
 

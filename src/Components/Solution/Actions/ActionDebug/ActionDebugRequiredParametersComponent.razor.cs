@@ -9,7 +9,6 @@ using Pelvevan.Services.EditorServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pelvevan.Models.Extensions;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug;
 

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Serialization;
 using Pelvevan.Application;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.Dashboard.Grid;
-using Pelvevan.Models.DomainConfiguration;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel.Controller;
 using Pelvevan.Models.PelvevanMenus;

@@ -1,22 +1,13 @@
 using Pelvevan.Models.Actions;
-using Pelvevan.Models.EditModel.BaseEntity;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel.Controller;
-using Pelvevan.Models.EditModel.Controller.Method;
-using Pelvevan.Models.EditModel.Controller.Method.Action;
-using Pelvevan.Models.EditModel.Controller.Method.MethodTemplate;
-using Pelvevan.Models.EditModel.DynamicMenu;
 using Pelvevan.Models.PelvevanMenus;
 using Pelvevan.Application;
-using Pelvevan.Models.Dashboard.Base;
 using Pelvevan.Models.Dashboard.Grid;
 using Pelvevan.Models.EditModel;
-using Pelvevan.Models.Logs;
 using System.IO.Compression;
 using Newtonsoft.Json;
 using Pelvevan.Models;
-using Pelvevan.Models.Blueprint;
-using Pelvevan.Models.EditModel.Controller.Method.Action.Star;
 using Microsoft.AspNetCore.Mvc;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices

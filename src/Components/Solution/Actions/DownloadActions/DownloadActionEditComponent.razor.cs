@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Http;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Pelvevan.Blazor.Editor.Components.General.MediaDropdown;
 using Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices;
 using Pelvevan.Models.Actions;

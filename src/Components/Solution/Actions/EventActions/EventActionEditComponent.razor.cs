@@ -5,7 +5,6 @@ using Blazored.Toast.Services;
 using Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices;
-using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionValidations;
 using Pelvevan.Core;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.BusinessEntity;
@@ -17,8 +16,6 @@ using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
 using Pelvevan.Blazor.Editor.Components.General.Dropdowns;
 using Pelvevan.Models.EditModel.CopyAction;
-using static Pelvevan.Models.Actions.CopyAction;
-using Pelvevan.Models.EditModel.Conditions;
 using Pelvevan.Models;
 using System.Collections.ObjectModel;
 

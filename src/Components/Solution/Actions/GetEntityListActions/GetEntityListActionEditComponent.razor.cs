@@ -1,5 +1,4 @@
 using Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions;
-using Pelvevan.Blazor.Editor.Components.General.Wrappers;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.CopyAction;
 using Pelvevan.Services.EditorServices;

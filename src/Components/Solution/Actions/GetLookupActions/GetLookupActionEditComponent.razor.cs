@@ -1,14 +1,11 @@
 using Microsoft.AspNetCore.Components;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Popups;
-using Pelvevan.Blazor.Editor.Modals;
-using Pelvevan.Blazor.Modals;
 using Pelvevan.Core;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.CopyAction;
 using Pelvevan.Services.EditorServices;
 using Pelvevan.Models.EditModel.Lookup;
-using Pelvevan.Models.EditModel.TestAction;
 using System.Collections.ObjectModel;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.GetLookupActions;

@@ -1,10 +1,8 @@
 using Microsoft.AspNetCore.Components;
-using Pelvevan.Blazor.Modals;
 using Pelvevan.Core;
 using Pelvevan.Models;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel.CopyAction;
-using Pelvevan.Models.EditModel.TestAction;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.IfActions;
 

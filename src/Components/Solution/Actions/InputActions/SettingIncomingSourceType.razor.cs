@@ -1,10 +1,8 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Http;
-using Pelvevan.Blazor.Modals;
 using Pelvevan.Core;
 using Pelvevan.Extensions;
 using Pelvevan.Models.Actions;
-using Pelvevan.Models.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,11 +2,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions;
 using Pelvevan.Blazor.Editor.Components.General.PelvevanVariable;
-using Pelvevan.Blazor.Editor.Shared.Actions;
 using Pelvevan.Models.Actions;
-using Pelvevan.Models.Extensions;
 using Pelvevan.Models.PelvevanModels;
-using DataMap = Pelvevan.Models.Extensions.DataMap;
 using Microsoft.AspNetCore.Components.Web;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.MethodCallerActions

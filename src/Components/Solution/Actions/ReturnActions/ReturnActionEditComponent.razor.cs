@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Models.Actions;
-using Pelvevan.Models.Extensions;
 using Pelvevan.Models.PelvevanModels;
 using Pelvevan.Services.EditorServices;
 using Pelvevan.Blazor.Editor.Components.General.PelvevanVariable;

@@ -10,7 +10,6 @@ using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.Navigation;
 using Pelvevan.Models.PelvevanModels;
 using Pelvevan.Services.EditorServices;
-using Pelvevan.Services.PelvevanSolutionUpdater.ActionTreeServices.ActionLayerServices;
 using System.Collections.Generic;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ToastActions

@@ -1,6 +1,5 @@
 using Pelvevan.Services;
 using Pelvevan.Services.EditorServices;
-using Pelvevan.Services.Repositories;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Models.EditModel.BusinessEntity;
@@ -10,16 +9,10 @@ using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.Popups;
 using Pelvevan.Core;
 using Pelvevan.Models.Actions;
-using Pelvevan.Models.EditModel.PelvevanActionGroup;
-using Pelvevan.Services.EditorServices.ActionServices.ActionUpdateServices;
-using Pelvevan.Services.PelvevanSolutionUpdater;
 using Pelvevan.Models.EditModel.Controller;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using Pelvevan.Models.Core;
-using Valmetra.Services.BusinessEntityServices;
-using Pelvevan.Models.Extensions;
 using Pelvevan.Blazor.Editor.Components.General.Dropdowns;
 using Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions;
 

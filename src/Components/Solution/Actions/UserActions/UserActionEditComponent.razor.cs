@@ -1,6 +1,5 @@
 using Pelvevan.Blazor.Editor.Components.General;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices;
-using Pelvevan.Blazor.Editor.Components.Solution.Actions.Common;
 using Pelvevan.Core;
 using Pelvevan.Models;
 using Pelvevan.Models.Actions;

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Models.Actions;
 using Pelvevan.Services.EditorServices;
-using Pelvevan.Services.Suggestions;
 using Syncfusion.Blazor.DropDowns;
 using System.Collections.ObjectModel;
 

@@ -3,8 +3,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using System.Text.RegularExpressions;
 using Pelvevan.Blazor.Models;
-using Pelvevan.Blazor.Editor.Components.General.WorkInProgress;
-using Pelvevan.Models.Palette;
 using Pelvevan.Core;
 using Pelvevan.Models.ViewModels;
 using Pelvevan.Models.EditModel;
@@ -12,9 +10,7 @@ using Pelvevan.Blazor.Components.DynamicMenus.PelvevanDynamicMenu;
 using Pelvevan.Blazor.Components.DynamicMenus.PelvevanDynamicAccordion;
 using Pelvevan.Models;
 using Pelvevan.Models.PelvevanMenus;
-using Pelvevan.Models.Triggers;
 using Pelvevan.Blazor.ExtendedServices;
-using Pelvevan.Blazor.Extensions.PelvevanMenus;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Buildings.DynamicMenu;
 

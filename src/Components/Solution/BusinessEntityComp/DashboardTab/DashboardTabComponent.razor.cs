@@ -9,10 +9,8 @@ using Newtonsoft.Json.Serialization;
 
 using Pelvevan.Blazor.Editor.Components.Solution.GridDashboardComponents.BusinessEntityDashboard;
 using Pelvevan.Blazor.Editor.Data;
-using Pelvevan.Blazor.Editor.Extensions;
 using Pelvevan.Models;
 using Pelvevan.Models.Dashboard.Grid;
-using Pelvevan.Models.ModelSearchModels;
 using Pelvevan.Security;
 using Pelvevan.Services;
 

@@ -4,7 +4,6 @@ using Pelvevan.Configuration;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Services.EditorServices;
-using Pelvevan.Models.Extensions;
 using System.Collections.ObjectModel;
 using Pelvevan.Blazor.Editor.Data;
 

@@ -4,8 +4,6 @@ using Pelvevan.Models.EditModel;
 using Pelvevan.Services.EditorServices;
 using Pelvevan.Models.Template;
 using Pelvevan.Services;
-using Pelvevan.Models.EditModel.Settings;
-using Pelvevan.Models.EditModel.BusinessEntity.GridModel;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Cards.CardsList;
 public partial class CardListViewComponent : PelvevanSolutionComponentBase

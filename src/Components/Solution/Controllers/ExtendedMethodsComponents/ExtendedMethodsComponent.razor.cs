@@ -5,7 +5,6 @@ using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.ExtendedServices;
 using Pelvevan.Extensions;
-using Pelvevan.Models.Edit;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel.Controller;
 using Pelvevan.Models.Navigation;

@@ -1,4 +1,3 @@
-using Pelvevan.Models.EditModel.Common;
 using Syncfusion.Blazor.Navigations;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.Authorizations

@@ -1,6 +1,5 @@
 namespace Pelvevan.Blazor.Editor.Components.Solution.SearchComponents.ActionSearchResult;
 
-using MatchResult;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Models;

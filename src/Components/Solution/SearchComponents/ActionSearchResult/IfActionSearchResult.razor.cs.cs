@@ -1,7 +1,6 @@
 namespace Pelvevan.Blazor.Editor.Components.Solution.SearchComponents.ActionSearchResult;
 
 using System.Linq;
-using MatchResult;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Models;

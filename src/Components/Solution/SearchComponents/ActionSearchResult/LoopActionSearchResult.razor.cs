@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
 using Pelvevan.Blazor.Components;
-using Pelvevan.Blazor.Controllers;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.Editor.Components.Solution.SearchComponents;

@@ -1,8 +1,6 @@
 using System;
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Blazor.Editor.Components.Solution.SearchComponents;
-using Pelvevan.Blazor.Editor.Components.UI;
-using Pelvevan.Blazor.Editor.Components.UI.SearchBoxComponents;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Models.EditModel.BusinessEntity;

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Blazor.Editor.Components.Solution.SearchComponents;
-using Pelvevan.Blazor.Editor.Components.UI;
-using Pelvevan.Blazor.Editor.Components.UI.SearchBoxComponents;
 using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Models.EditModel.Controller;

@@ -4,10 +4,7 @@ using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Models;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.Controller;
-using Pelvevan.Models.EditModel.EntityService;
-using Pelvevan.Models.EditModel.ExcelDataSource;
 using Pelvevan.Models.Navigation;
-using Pelvevan.Models.PelvevanControls;
 using Pelvevan.Models.PelvevanModels;
 using System;
 

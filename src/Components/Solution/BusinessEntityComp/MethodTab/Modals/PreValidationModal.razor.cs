@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Identity;
 using Pelvevan.Blazor.ExtendedServices;
-using Pelvevan.Blazor.ViewEngine;
 using Pelvevan.BusinessControllers;
 using Pelvevan.Extensions;
 using Pelvevan.Models;

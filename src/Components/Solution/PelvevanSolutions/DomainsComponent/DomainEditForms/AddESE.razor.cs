@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Pelvevan.Blazor.Editor.Components.Solution.Base;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

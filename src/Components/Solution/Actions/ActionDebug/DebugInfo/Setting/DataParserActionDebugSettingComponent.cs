@@ -1,7 +1,6 @@
 using System.Linq;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Constraint;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Parameter;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.Enums;

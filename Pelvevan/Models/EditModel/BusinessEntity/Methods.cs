@@ -1,0 +1,18 @@
+// Generated shape of an edit model of the solution configuration; behaviour lives in the
+// hand-written partial part (<Name>.Behaviour.cs) where the editor calls any.
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+using Pelvevan.Models.Navigation;
+using Pelvevan.Models.Actions;
+
+namespace Pelvevan.Models.EditModel.BusinessEntity
+{
+    [XmlRoot(ElementName = "Methods")]
+    [XmlType(TypeName = "BusinessEntityMethods")]
+    public partial class Methods : BaseEditModel
+    {
+        private ObservableCollection<Method> _method;
+        [XmlElement(ElementName = "Method")]
+        public ObservableCollection<Method> Method { get => _method ??= TrackCollection(new ObservableCollection<Method>()); set => SetObservableCollection(ref _method, value, ObservableCollectionChanged); }
+    }
+}

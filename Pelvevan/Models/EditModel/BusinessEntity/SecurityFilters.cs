@@ -1,0 +1,18 @@
+// Generated shape of an edit model of the solution configuration; behaviour lives in the
+// hand-written partial part (<Name>.Behaviour.cs) where the editor calls any.
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+using Pelvevan.Models.Navigation;
+using Pelvevan.Models.Actions;
+
+namespace Pelvevan.Models.EditModel.BusinessEntity
+{
+    [XmlRoot(ElementName = "Filters")]
+    [XmlType(TypeName = "BusinessEntitySecurityFilters")]
+    public partial class SecurityFilters : BaseEditModel
+    {
+        private ObservableCollection<SecurityFilter> _filter;
+        [XmlElement(ElementName = "Filter")]
+        public ObservableCollection<SecurityFilter> Filter { get => _filter ??= TrackCollection(new ObservableCollection<SecurityFilter>()); set => SetObservableCollection(ref _filter, value, ObservableCollectionChanged); }
+    }
+}

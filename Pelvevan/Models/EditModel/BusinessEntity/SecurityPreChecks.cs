@@ -1,0 +1,18 @@
+// Generated shape of an edit model of the solution configuration; behaviour lives in the
+// hand-written partial part (<Name>.Behaviour.cs) where the editor calls any.
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+using Pelvevan.Models.Navigation;
+using Pelvevan.Models.Actions;
+
+namespace Pelvevan.Models.EditModel.BusinessEntity
+{
+    [XmlRoot(ElementName = "PreChecks")]
+    [XmlType(TypeName = "BusinessEntitySecurityPreChecks")]
+    public partial class SecurityPreChecks : BaseEditModel
+    {
+        private ObservableCollection<SecurityPreCheck> _preCheck;
+        [XmlElement(ElementName = "PreCheck")]
+        public ObservableCollection<SecurityPreCheck> PreCheck { get => _preCheck ??= TrackCollection(new ObservableCollection<SecurityPreCheck>()); set => SetObservableCollection(ref _preCheck, value, ObservableCollectionChanged); }
+    }
+}

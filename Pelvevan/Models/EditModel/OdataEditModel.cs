@@ -1,0 +1,31 @@
+// Generated shape of an edit model of the solution configuration; behaviour lives in the
+// hand-written partial part (<Name>.Behaviour.cs) where the editor calls any.
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+using Pelvevan.Models;
+
+namespace Pelvevan.Models.EditModel
+{
+    /// <summary>
+    /// An OData domain of a solution as the editor lists it (built from the loaded configuration).
+    /// </summary>
+    [XmlRoot(ElementName = "OData")]
+    public partial class OdataEditModel : BaseEditModel
+    {
+        private string _identifier;
+        [XmlAttribute(AttributeName = "identifier")]
+        public string Identifier { get => _identifier; set { _identifier = value; PropertyChange(); } }
+
+        private string _baseURL;
+        [XmlAttribute(AttributeName = "baseURL")]
+        public string BaseURL { get => _baseURL; set { _baseURL = value; PropertyChange(); } }
+
+        private string _meta;
+        [XmlAttribute(AttributeName = "meta")]
+        public string Meta { get => _meta; set { _meta = value; PropertyChange(); } }
+
+        private string _authorizationProfileId;
+        [XmlAttribute(AttributeName = "authorizationProfileId")]
+        public string AuthorizationProfileId { get => _authorizationProfileId; set { _authorizationProfileId = value; PropertyChange(); } }
+    }
+}

@@ -1,0 +1,62 @@
+using System.Xml;
+using Pelvevan.Application;
+using Pelvevan.Core;
+using Pelvevan.Models.EditModel.BusinessEntity;
+
+namespace Pelvevan.Services.EditorServices;
+
+public class BusinessEntityEditService : SolutionEntityEditService<BusinessEntityEditModel>, IBusinessEntityEditService
+{
+    public event Action<PelvevanSolution, List<BusinessEntityEditModel>> OnBusinessEntityListAffected;
+
+    public List<BusinessEntityEditModel> GetList(PelvevanSolution solution) => List(solution);
+
+    public List<BusinessEntityEditModel> GetList(string solutionId) => List(SolutionById(solutionId));
+
+    public BusinessEntityEditModel Get(PelvevanSolution solution, string name)
+        => string.IsNullOrEmpty(name) ? null : List(solution).FirstOrDefault(x => x.Name == name);
+
+    public List<Property> GetBaseEntity(BusinessEntityEditModel businessEntity)
+    {
+        if (businessEntity?.BaseEntity == null) return new List<Property>();
+        var main = businessEntity.BaseEntity.FirstOrDefault(x => x.Behaviour == "Main") ?? businessEntity.BaseEntity.FirstOrDefault();
+        return main?.Property?.ToList() ?? new List<Property>();
+    }
+
+    public List<XmlElement> GetBusinessEntityNodes(PelvevanSolution solution) => Nodes(solution);
+
+    public bool Duplicate(PelvevanSolution solution, BusinessEntityEditModel businessEntity)
+    {
+        var done = DuplicateModel(solution, businessEntity);
+        if (done) RaiseListAffected(solution);
+        return done;
+    }
+
+    /// <summary>Tells the subscribers that the solution's list of business entities changed.</summary>
+    public void RaiseListAffected(PelvevanSolution solution)
+        => OnBusinessEntityListAffected?.Invoke(solution, List(solution));
+
+    public List<Method> GenerateTrueBooleanMethod(string businessEntityName, string setToTrueMethodName, string setToFalseMethodName, string propertyName)
+    {
+        Errors.Clear();
+        if (string.IsNullOrWhiteSpace(propertyName))
+        {
+            Errors.Add(new Error($"No property of {businessEntityName} is chosen for the boolean methods."));
+            return new List<Method>();
+        }
+        return new List<Method>
+        {
+            BooleanMethod(setToTrueMethodName, propertyName, "1"),
+            BooleanMethod(setToFalseMethodName, propertyName, "0"),
+        };
+    }
+
+    private static Method BooleanMethod(string name, string propertyName, string value)
+    {
+        var method = new Method { Name = name, UiName = name };
+        method.Parameters ??= new();
+        method.Parameters.Parameter ??= new();
+        method.Parameters.Parameter.Add(new Parameter { PropertyName = propertyName, Value = value });
+        return method;
+    }
+}

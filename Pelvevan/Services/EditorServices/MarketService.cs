@@ -1,0 +1,5 @@
+namespace Pelvevan.Services.EditorServices;
+
+public class MarketService : IMarketService
+{
+}

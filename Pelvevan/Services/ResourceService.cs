@@ -1,0 +1,5 @@
+namespace Pelvevan.Services;
+
+public class ResourceService : IResourceService
+{
+}

@@ -1,0 +1,129 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using Pelvevan.Application;
+using Pelvevan.Core;
+using Pelvevan.Models;
+using Pelvevan.Services.EditorServices;
+
+namespace Pelvevan.Services;
+
+public class SolutionService : ISolutionService
+{
+    /// <summary>Type names go with the polymorphic parts (actions, grid items ...), so they come back as written.</summary>
+    internal static readonly JsonSerializerSettings JsonSettings = new()
+    {
+        TypeNameHandling = TypeNameHandling.Auto,
+        ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+        NullValueHandling = NullValueHandling.Ignore,
+        Formatting = Formatting.Indented,
+    };
+
+    private static readonly object FileGate = new();
+    private readonly IServiceProvider serviceProvider;
+
+    public SolutionService(IServiceProvider serviceProvider)
+    {
+        this.serviceProvider = serviceProvider;
+    }
+
+    private static IEnumerable<PelvevanSolution> Solutions
+        => PelvevanApplication.Instance?.Solutions ?? Enumerable.Empty<PelvevanSolution>();
+
+    public PelvevanSolution GetSolutionById(string solutionId)
+    {
+        if (string.IsNullOrWhiteSpace(solutionId)) return null;
+        var id = solutionId.Trim();
+        return Solutions.FirstOrDefault(s => string.Equals(s.Configuration?.ID, id, StringComparison.OrdinalIgnoreCase));
+    }
+
+    public PelvevanSolution GetSolution(string solutionName)
+    {
+        if (string.IsNullOrWhiteSpace(solutionName)) return null;
+        return Solutions.FirstOrDefault(s => string.Equals(s.Configuration?.Name, solutionName.Trim(), StringComparison.OrdinalIgnoreCase));
+    }
+
+    public PelvevanSolution GetCurrentSolution()
+    {
+        string uri;
+        try
+        {
+            var navigationManager = serviceProvider.GetService<NavigationManager>();
+            uri = navigationManager?.Uri;
+        }
+        catch (InvalidOperationException)
+        {
+            // No address outside a circuit (the navigation manager is not initialized).
+            return null;
+        }
+        if (string.IsNullOrEmpty(uri)) return null;
+
+        var segments = new Uri(uri).AbsolutePath.Split('/', StringSplitOptions.RemoveEmptyEntries)
+            .Select(Uri.UnescapeDataString)
+            .ToList();
+        var editor = segments.FindIndex(s => string.Equals(s, "Editor", StringComparison.OrdinalIgnoreCase));
+        if (editor >= 0 && editor + 1 < segments.Count)
+        {
+            var solution = GetSolutionById(segments[editor + 1]);
+            if (solution != null) return solution;
+        }
+        return segments.Select(GetSolutionById).FirstOrDefault(s => s != null);
+    }
+
+    /// <summary>The JSON file beside the solution's XML file ("X_Solution.xml" -> "X_Solution.json").</summary>
+    internal static string ConfigurationsPath(PelvevanSolution solution)
+    {
+        var xmlPath = solution.ConfigurationManager?.ConfigurationFilePath;
+        if (string.IsNullOrEmpty(xmlPath))
+        {
+            throw new InvalidOperationException($"Solution {solution.Configuration?.Name} has no configuration file.");
+        }
+        return Path.ChangeExtension(xmlPath, ".json");
+    }
+
+    public SolutionConfigurations GetSolutionConfigurations(PelvevanSolution solution)
+    {
+        if (solution == null) return null;
+        lock (FileGate)
+        {
+            if (solution.SolutionConfigurations != null) return solution.SolutionConfigurations;
+
+            var path = ConfigurationsPath(solution);
+            SolutionConfigurations configurations = null;
+            if (File.Exists(path))
+            {
+                configurations = JsonConvert.DeserializeObject<SolutionConfigurations>(File.ReadAllText(path), JsonSettings);
+            }
+            solution.SolutionConfigurations = configurations ?? new SolutionConfigurations();
+            return solution.SolutionConfigurations;
+        }
+    }
+
+    public void SaveSolutionConfigurations(PelvevanSolution solution, SolutionConfigurations solutionConfigurations)
+    {
+        ArgumentNullException.ThrowIfNull(solution);
+        lock (FileGate)
+        {
+            var configurations = solutionConfigurations ?? solution.SolutionConfigurations ?? new SolutionConfigurations();
+            var path = ConfigurationsPath(solution);
+            var directory = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(directory)) Directory.CreateDirectory(directory);
+
+            // Written to a temporary file first, so a failed write leaves the old file whole.
+            var temporary = path + ".tmp";
+            File.WriteAllText(temporary, JsonConvert.SerializeObject(configurations, JsonSettings));
+            File.Move(temporary, path, true);
+            solution.SolutionConfigurations = configurations;
+        }
+    }
+
+    public void RemoveCache(PelvevanSolution solution)
+    {
+        if (solution == null) return;
+        lock (FileGate)
+        {
+            solution.SolutionConfigurations = null;
+        }
+        SolutionEntityStore.For(solution).Reload();
+    }
+}
