@@ -110,11 +110,12 @@ namespace Pelvevan.Application
 
         /// <summary>
         /// Writes the application file: the application model (with the changes made to its
-        /// solutions' entries) and the values changed through <see cref="Configuration"/>. With
+        /// solutions' entries, listing only the solutions still in <see cref="Solutions"/>) and
+        /// the values changed through <see cref="Configuration"/>. With
         /// <paramref name="saveBackup"/> the file as it was is first copied to
         /// Xml/Backup/PelvevanApplication_{yyyyMMddHHmmssfff}.xml.
         /// </summary>
-        public void SaveConfiguration(bool saveBackup)
+        public void SaveConfiguration(bool saveBackup = false)
         {
             var file = Configuration.ApplicationFile ?? throw new InvalidOperationException("The application has no path.");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
@@ -181,6 +182,17 @@ namespace Pelvevan.Application
             XmlDocument document;
             if (EditModel != null)
             {
+                // A solution removed from Solutions leaves the application file too.
+                var entries = EditModel.Solutions?.Solution;
+                if (entries != null)
+                {
+                    var kept = new HashSet<object>(Solutions.Select(x => (object)x.Configuration?.Source).Where(x => x != null));
+                    foreach (var entry in entries.Where(x => !kept.Contains(x)).ToList())
+                    {
+                        entries.Remove(entry);
+                    }
+                    Configuration.Solutions.RemoveAll(x => x.Source != null && !kept.Contains(x.Source));
+                }
                 document = new XmlDocument();
                 using (var writer = document.CreateNavigator().AppendChild())
                 {

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using System.Xml.Serialization;
+using Pelvevan.Application;
 
 namespace Pelvevan.Configuration
 {

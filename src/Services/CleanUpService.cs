@@ -456,7 +456,7 @@ namespace Pelvevan.Blazor.Editor.Services
             return new PelvevanActionResult(PelvevanActionResult.PelvevanActionsResults.Ok, Errors);
         }
 
-        public PelvevanActionResult RemoveCopyAction(PelvevanSolution solution, Pelvevan.Blazor.Editor.Models.CopyActionEditModel copyAction)
+        public PelvevanActionResult RemoveCopyAction(PelvevanSolution solution, Pelvevan.Models.EditModel.CopyAction.CopyActionEditModel copyAction)
         {
             // The copy action's element is found by name (and source entity when the element has one).
             foreach (XmlElement element in solution.ConfigurationManager.ConfigurationFile.SelectNodes($"//CopyActions/CopyAction[@name='{copyAction.Name}']")!.OfType<XmlElement>().ToList())

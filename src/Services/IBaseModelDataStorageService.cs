@@ -1,6 +1,7 @@
 using Pelvevan.Application;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.BusinessEntity;
+using Property = Pelvevan.Models.EditModel.Property;
 
 namespace Pelvevan.Blazor.Editor.Services
 {

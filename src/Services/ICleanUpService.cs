@@ -38,7 +38,7 @@ namespace Pelvevan.Blazor.Editor.Services
         /// </summary>
         PelvevanActionResult RemoveLinkedList(PelvevanSolution solution, PelvevanBusinessEntityEditModel sbe, string listName);
         PelvevanActionResult RemoveLookup(PelvevanSolution solution, LookUpEditModel lookup);
-        PelvevanActionResult RemoveCopyAction(PelvevanSolution solution, Pelvevan.Blazor.Editor.Models.CopyActionEditModel copyAction);
+        PelvevanActionResult RemoveCopyAction(PelvevanSolution solution, Pelvevan.Models.EditModel.CopyAction.CopyActionEditModel copyAction);
         PelvevanActionResult RemovePelvevanBusinessEntity(PelvevanSolution solution, PelvevanBusinessEntityEditModel sbe);
         /// <summary>
         /// Walks obj and its nested members, putting newValue wherever oldValue is found.

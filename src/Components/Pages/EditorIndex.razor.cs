@@ -31,7 +31,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         {
             // hasMoreProjects is set once in OnInitialized, so a later project update re-renders
             // without reading the project list again.
-            if (!hasMoreProjects && PelvevanApplication.Instance.Configuration.ApplicationDocument.BaseURI.Contains("default/Xml/PelvevanApplication.xml"))
+            if (!hasMoreProjects && Pelvevan.Application.PelvevanApplication.Instance.Configuration.ApplicationDocument.BaseURI.Contains("default/Xml/PelvevanApplication.xml"))
             {
                 builder.OpenComponent<global::Pelvevan.Blazor.Editor.Components.General.SelectProjects>(0);
                 builder.CloseComponent();
@@ -44,7 +44,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             builder.AddMarkupContent(4, "<header><a class=\"btn btn-primary\" href=\"/Editor/NewSolution\">New solution</a></header>");
             // The empty check uses Configuration.Solutions while the cards come from
             // Instance.Solutions, so the two counts decide different parts of the page.
-            if (PelvevanApplication.Instance.Configuration.Solutions.Count == 0)
+            if (Pelvevan.Application.PelvevanApplication.Instance.Configuration.Solutions.Count == 0)
             {
                 builder.AddMarkupContent(5, "<h3>No solutions is registered under this configuration</h3>");
             }
@@ -52,7 +52,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             {
                 builder.OpenElement(6, "div");
                 builder.AddAttribute(7, "class", "solution-cards-container");
-                foreach (PelvevanSolution solution in PelvevanApplication.Instance.Solutions)
+                foreach (PelvevanSolution solution in Pelvevan.Application.PelvevanApplication.Instance.Solutions)
                 {
                     // Each card receives its solution through a cascading value named "Solution";
                     // every loop pass reuses sequence numbers 8 to 12.

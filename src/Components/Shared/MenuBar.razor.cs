@@ -51,7 +51,7 @@ namespace Pelvevan.Blazor.Editor.Components.Shared
             // The active solution is whichever loaded solution's ID appears anywhere in the
             // current URI; the first match wins, and null means none matched, so CheckMenuCss
             // falls back to the logged-in solution.
-            ActiveSolution = PelvevanApplication.Instance.Solutions.FirstOrDefault(x => navMan.Uri.Contains(x.Configuration.ID));
+            ActiveSolution = Pelvevan.Application.PelvevanApplication.Instance.Solutions.FirstOrDefault(x => navMan.Uri.Contains(x.Configuration.ID));
 
         }
         private void OnSolutionUpdate()
@@ -68,7 +68,7 @@ namespace Pelvevan.Blazor.Editor.Components.Shared
         {
             // Recomputed here because navigation inside the app changes the URI without setting
             // new parameters.
-            ActiveSolution = PelvevanApplication.Instance.Solutions.FirstOrDefault(x => navMan.Uri.Contains(x.Configuration.ID));
+            ActiveSolution = Pelvevan.Application.PelvevanApplication.Instance.Solutions.FirstOrDefault(x => navMan.Uri.Contains(x.Configuration.ID));
 
             InvokeAsync(StateHasChanged);
 
@@ -95,15 +95,15 @@ namespace Pelvevan.Blazor.Editor.Components.Shared
             {
 
                 var currentSolution = solutionService.GetSolutionById(arg.Item.Id);
-                var solutionConfiguration = PelvevanApplication.Instance.Solutions.FirstOrDefault(x => x.Configuration.ID == arg.Item.Id);
+                var solutionConfiguration = Pelvevan.Application.PelvevanApplication.Instance.Solutions.FirstOrDefault(x => x.Configuration.ID == arg.Item.Id);
                 await jsHandler.CopyToClipboard(currentSolution.ConfigurationManager.ConfigurationFile.ToFormattedString());
                 toastService.ShowSuccess(currentSolution.Configuration.Name + " xml added to clipboard");
             }
             if (arg.Item.Text == "Copy Application.xml")
             {
                 var currentSolution = solutionService.GetSolutionById(arg.Item.Id);
-                await jsHandler.CopyToClipboard(PelvevanApplication.Instance.Configuration.ApplicationDocument.ToFormattedString());
-                toastService.ShowSuccess(PelvevanApplication.Instance.Configuration.Name + " xml added to clipboard");
+                await jsHandler.CopyToClipboard(Pelvevan.Application.PelvevanApplication.Instance.Configuration.ApplicationDocument.ToFormattedString());
+                toastService.ShowSuccess(Pelvevan.Application.PelvevanApplication.Instance.Configuration.Name + " xml added to clipboard");
             }
             if (arg.Item.Text == "Save Solution")
             {

@@ -447,11 +447,11 @@ namespace Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions
         {
             if (HasProperty)
             {
-                Constratins.Constraint.Add(new ConstraintEditModel() { PropertyParameter = new Models.PelvevanModels.PelvevanParameter() { ParameterType = Models.PelvevanModels.PelvevanParameterType.Property } });
+                Constratins.Constraint.Add(new ConstraintEditModel() { PropertyParameter = new Pelvevan.Models.PelvevanModels.PelvevanParameter() { ParameterType = Pelvevan.Models.PelvevanModels.PelvevanParameterType.Property } });
             }
             else
             {
-                Constratins.Constraint.Add(new ConstraintEditModel() { PropertyParameter = new Models.PelvevanModels.PelvevanParameter() });
+                Constratins.Constraint.Add(new ConstraintEditModel() { PropertyParameter = new Pelvevan.Models.PelvevanModels.PelvevanParameter() });
             }
         }
 

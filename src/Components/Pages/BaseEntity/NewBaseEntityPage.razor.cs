@@ -2,6 +2,7 @@ using Blazored.Toast.Services;
 using Pluralize.NET;
 using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Components.General.ServerStatus;
+using Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp.NewBaseEntity;
 using Pelvevan.Blazor.Editor.Components.Shared;
 using Pelvevan.Blazor.Editor.Models.ODataEditModel;
 using Pelvevan.Blazor.Editor.Services;

@@ -8,6 +8,7 @@ using Pelvevan.Blazor.Editor.Components.General;
 using Pelvevan.Blazor.Editor.Components.General.Dropdowns;
 using Pelvevan.Blazor.Editor.Components.Solution;
 using Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp;
+using Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp.SourceComponents;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.ExtendedServices;

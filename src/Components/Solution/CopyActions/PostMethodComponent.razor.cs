@@ -167,7 +167,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
        {
         if (!CopyAction.PostMethods.Methods.Any(x => x.Name == method.Name))
         {
-            CopyAction.PostMethods.Methods.Add(new Models.EditModel.CopyAction.Method { Name = method.Name });
+            CopyAction.PostMethods.Methods.Add(new Pelvevan.Models.EditModel.CopyAction.Method { Name = method.Name });
             toastService.ShowSuccess(method.Name + " ADDED to " + CopyAction.Name + " copy action");
         }
        }

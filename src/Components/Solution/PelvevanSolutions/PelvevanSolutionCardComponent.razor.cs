@@ -63,7 +63,7 @@ public partial class PelvevanSolutionCardComponent : PelvevanSolutionComponentBa
         {
             loadedSolutionItem = SolutionItem;
 
-            cardSolution = PelvevanApplication.Instance.Solutions.FirstOrDefault(x => x.Configuration.ID == SolutionItem?.SolutionID);
+            cardSolution = Pelvevan.Application.PelvevanApplication.Instance.Solutions.FirstOrDefault(x => x.Configuration.ID == SolutionItem?.SolutionID);
 
             if (IsExpanded == true)
             {
@@ -122,7 +122,7 @@ public partial class PelvevanSolutionCardComponent : PelvevanSolutionComponentBa
         SaveSolution?.Invoke(originalSolution);
         SolutionItem = originalSolution;
 
-        var actualSolutionItem = PelvevanApplication.Instance.Solutions.FirstOrDefault(x => x.Configuration.ID == this.originalSolution.SolutionID);
+        var actualSolutionItem = Pelvevan.Application.PelvevanApplication.Instance.Solutions.FirstOrDefault(x => x.Configuration.ID == this.originalSolution.SolutionID);
         this.appState.AddPendingSolution(actualSolutionItem);
 
         // reset viewmodel

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Pelvevan.Blazor.Editor.Services;
+using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIcons;
 using Pelvevan.Models.Actions;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug;

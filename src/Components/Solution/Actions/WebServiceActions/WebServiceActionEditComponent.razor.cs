@@ -52,7 +52,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.WebServiceActions
         {
             // A new collection replaces the old one rather than clearing it; one empty row is then
             // added so the raw-value editor has something to bind to.
-            WebServiceAction.Body.Parameters = new ObservableCollection<Models.PelvevanModels.PelvevanParameter>();
+            WebServiceAction.Body.Parameters = new ObservableCollection<Pelvevan.Models.PelvevanModels.PelvevanParameter>();
             WebServiceAction.Body.Parameters.Add(new());
         }
 

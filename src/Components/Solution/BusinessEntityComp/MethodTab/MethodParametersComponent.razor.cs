@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.MethodTab.Modals;
+using Pelvevan.Blazor.Editor.Components.Solution.Buildings.DynamicMenu;
 using Pelvevan.Models;
 using Pelvevan.Models.EditModel.BusinessEntity;
 

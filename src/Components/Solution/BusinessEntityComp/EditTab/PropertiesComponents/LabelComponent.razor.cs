@@ -55,7 +55,7 @@ public partial class LabelComponent : PelvevanSolutionComponentBase
         // target to edit and the button then reads "Edit".
         if (Label.Navigate is null)
         {
-            Label.Navigate = new Models.Navigation.NewNavigationUrl();
+            Label.Navigate = new Pelvevan.Models.Navigation.NewNavigationUrl();
         }
 
         showNavDialog = true;
@@ -116,13 +116,13 @@ public partial class LabelComponent : PelvevanSolutionComponentBase
             {
                 Label.BarcodeSettings = new Pelvevan.Models.EditModel.BarcodeSettings()
                 {
-                    Witdh = new Models.Template.Sizing()
+                    Witdh = new Pelvevan.Models.Template.Sizing()
                     {
                         Value = 200,
                         Type = "px"
 
                     },
-                    Height = new Models.Template.Sizing()
+                    Height = new Pelvevan.Models.Template.Sizing()
                     {
                         Value = 100,
                         Type = "px"

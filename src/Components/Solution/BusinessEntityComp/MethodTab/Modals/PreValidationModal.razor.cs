@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Identity;
 using Pelvevan.Blazor.ExtendedServices;
+using Pelvevan.Blazor.Editor.Components.Solution.Buildings.DynamicMenu;
 using Pelvevan.BusinessControllers;
 using Pelvevan.Extensions;
 using Pelvevan.Models;

@@ -2,6 +2,7 @@ using System.Linq;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Parameter;
+using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Constraint;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.Enums;
 

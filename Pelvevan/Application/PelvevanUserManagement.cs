@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
-namespace Pelvevan.Configuration
+namespace Pelvevan.Application
 {
     /// <summary>
     /// The application's user management defaults: the mail server, the sender, the e-mail

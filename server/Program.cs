@@ -1,0 +1,27 @@
+using Pelvevan.Blazor.Editor;
+using Pelvevan.Blazor.Editor.Server.Components;
+
+var builder = WebApplication.CreateBuilder(args);
+
+builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+
+// The application folder holds Xml/PelvevanApplication.xml; a relative path is taken from the
+// content root.
+var applicationPath = builder.Configuration["ApplicationPath"];
+if (!string.IsNullOrWhiteSpace(applicationPath))
+    applicationPath = Path.GetFullPath(applicationPath, builder.Environment.ContentRootPath);
+builder.AddFullPelvevanBlazor(applicationPath);
+
+var app = builder.Build();
+
+app.UseStaticFiles();
+app.UseAntiforgery();
+
+app.MapStaticAssets();
+app.MapRazorComponents<App>()
+    .AddInteractiveServerRenderMode()
+    .AddAdditionalAssemblies(Startup.PelvevanEssenceAndEditorAssembly);
+
+app.Run();
+
+public partial class Program;

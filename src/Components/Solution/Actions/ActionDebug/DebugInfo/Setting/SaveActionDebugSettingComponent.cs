@@ -1,0 +1,50 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Parameter;
+using Pelvevan.Models.Actions;
+
+namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Setting
+{
+    /// <summary>
+    /// Panel for a file save step: where the file goes and what it holds.
+    /// </summary>
+    public class SaveActionDebugSettingComponent : PelvevanSolutionComponentBase
+    {
+        [Parameter]
+        public SaveFileAction SaveAction { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            if (SaveAction == null) return;
+            builder.OpenComponent<DebugPelvevanParameterViewerComponent>(0);
+            builder.AddComponentParameter(1, "Parameter", SaveAction.Path);
+            builder.AddComponentParameter(2, "ParameterName", "Folder");
+            builder.CloseComponent();
+            builder.OpenComponent<DebugPelvevanParameterViewerComponent>(3);
+            builder.AddComponentParameter(4, "Parameter", SaveAction.FileName);
+            builder.AddComponentParameter(5, "ParameterName", "File Name");
+            builder.CloseComponent();
+            builder.OpenComponent<DebugPelvevanParameterViewerComponent>(6);
+            builder.AddComponentParameter(7, "Parameter", SaveAction.FileData);
+            builder.AddComponentParameter(8, "ParameterName", "File Data");
+            builder.CloseComponent();
+        }
+
+        private static void Row(RenderTreeBuilder builder, int sequence, string name, object value)
+        {
+            builder.OpenRegion(sequence);
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "row-item");
+            builder.OpenElement(2, "div");
+            builder.AddAttribute(3, "class", "name");
+            builder.AddContent(4, name);
+            builder.CloseElement();
+            builder.OpenElement(5, "div");
+            builder.AddAttribute(6, "class", "value");
+            builder.AddContent(7, value?.ToString() ?? "");
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseRegion();
+        }
+    }
+}

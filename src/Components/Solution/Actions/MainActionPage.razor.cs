@@ -1,0 +1,36 @@
+using Microsoft.AspNetCore.Components;
+using Pelvevan.Blazor.Editor.Data;
+using Pelvevan.Models.Actions;
+using Pelvevan.Services;
+
+namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
+{
+    /// <summary>
+    /// The actions overview of a solution: its main actions by kind (user, event, background and
+    /// method actions), each kind in its own section. Deleting an action removes it from the
+    /// solution's action configuration and saves it.
+    /// </summary>
+    public partial class MainActionPage : PelvevanSolutionComponentBase
+    {
+        [Inject] private ISolutionService solutionService { get; set; } = null!;
+        [Inject] private IEditorAppState appState { get; set; } = null!;
+
+        private List<IAction> actions = new();
+
+        protected override void OnParametersSet()
+        {
+            actions = Solution == null ? new() : solutionService.GetSolutionConfigurations(Solution)?.Actions?.ToList() ?? new();
+        }
+
+        private List<IAction> Of<T>() where T : IAction => actions.Where(x => x is T).ToList();
+
+        private void Delete(IAction action)
+        {
+            var configurations = solutionService.GetSolutionConfigurations(Solution);
+            configurations.Actions.Remove(action);
+            solutionService.SaveSolutionConfigurations(Solution, configurations);
+            actions.Remove(action);
+            appState.InvokeSuccessNotification($"Action {action.Name} deleted");
+        }
+    }
+}
