@@ -146,7 +146,7 @@ public class AppState : IEditorAppState
             // Cleared before the restart, so listeners reacting to the reload no longer see it as
             // pending.
             this.RemovePendingSolution(solution.Configuration.Name);
-            Startup.RestartPelvevanApplication(solution.Configuration.ApplicationDirectory);
+            Pelvevan.Blazor.Startup.RestartPelvevanApplication(solution.Configuration.ApplicationDirectory);
             // Runs after the restart so subscribers reload against the restarted application.
             this.InvokeProjectUpdate();
         }

@@ -1,10 +1,8 @@
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Data.SqlClient;
-using Microsoft.Graph;
 using Microsoft.VisualBasic;
 using Newtonsoft.Json;
 using Pluralize.NET;
-using RazorEngineCore;
 using Pelvevan.Application;
 using Pelvevan.BusinessControllers;
 using Pelvevan.Configuration;
@@ -36,6 +34,9 @@ using Pelvevan.Services;
 using Pelvevan.Models.EditModel.BusinessEnitytList;
 using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Models.EditModel.PelvevanBusinessEntity;
+using Domain = Pelvevan.Models.EditModel.Domain;
+using OleDB = Pelvevan.Models.EditModel.OleDB;
+using Property = Pelvevan.Models.EditModel.Property;
 
 
 
@@ -587,7 +588,7 @@ namespace Pelvevan.Blazor.Editor.Services
 
 
             await LogProgress("Restarting PelvevanApplication!");
-            Startup.RestartPelvevanApplication(null);
+            Pelvevan.Blazor.Startup.RestartPelvevanApplication(null);
             await LogProgress("PelvevanApplication Restarted!");
 
         }

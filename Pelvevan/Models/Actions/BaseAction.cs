@@ -26,12 +26,19 @@ public class BaseAction : BaseComponentEditModel, IAction, INodeGraph
     [JsonIgnore]
     public string Id => ActionId;
 
-    /// <summary>The type name split into words without the "Action" suffix ("MethodCallerAction" gives "Method Caller").</summary>
+    private string displayName;
+
+    /// <summary>
+    /// The name set by the editor, else the type name split into words without the "Action"
+    /// suffix ("MethodCallerAction" gives "Method Caller").
+    /// </summary>
     [JsonIgnore]
+    [XmlIgnore]
     public virtual string DisplayName
     {
         get
         {
+            if (displayName != null) return displayName;
             var typeName = GetType().Name;
             if (typeName.EndsWith("Action", StringComparison.Ordinal) && typeName.Length > "Action".Length)
             {
@@ -39,6 +46,7 @@ public class BaseAction : BaseComponentEditModel, IAction, INodeGraph
             }
             return Regex.Replace(typeName, "(?<=[a-z0-9])(?=[A-Z])", " ");
         }
+        set => displayName = value;
     }
 
     /// <summary>Not part of the XML shape (an interface); a method caller kept in the solution XML has no chain.</summary>

@@ -14,8 +14,8 @@ public interface IAction
 
     string Name { get; set; }
 
-    /// <summary>The readable kind of the action ("Method Caller", "Toast" ...).</summary>
-    string DisplayName { get; }
+    /// <summary>The readable kind of the action ("Method Caller", "Toast" ...); the editor may set another.</summary>
+    string DisplayName { get; set; }
 
     string Description { get; set; }
 

@@ -24,17 +24,5 @@ namespace Pelvevan.Models.EditModel
         private string _property;
         [XmlAttribute(AttributeName = "property")]
         public string Property { get => _property; set { _property = value; PropertyChange(); } }
-
-        private string _baseURL;
-        [XmlAttribute(AttributeName = "baseURL")]
-        public string BaseURL { get => _baseURL; set { _baseURL = value; PropertyChange(); } }
-
-        private string _meta;
-        [XmlAttribute(AttributeName = "meta")]
-        public string Meta { get => _meta; set { _meta = value; PropertyChange(); } }
-
-        private string _authorizationProfileId;
-        [XmlAttribute(AttributeName = "authorizationProfileId")]
-        public string AuthorizationProfileId { get => _authorizationProfileId; set { _authorizationProfileId = value; PropertyChange(); } }
     }
 }

@@ -72,21 +72,5 @@ namespace Pelvevan.Models.EditModel
         private string _calculatedDisplayData;
         [XmlAttribute(AttributeName = "calculatedDisplayData")]
         public string CalculatedDisplayData { get => _calculatedDisplayData; set { _calculatedDisplayData = value; PropertyChange(); } }
-
-        private string _connectionString;
-        [XmlAttribute(AttributeName = "connectionString")]
-        public string ConnectionString { get => _connectionString; set { _connectionString = value; PropertyChange(); } }
-
-        private string _type;
-        [XmlAttribute(AttributeName = "type")]
-        public string Type { get => _type; set { _type = value; PropertyChange(); } }
-
-        private bool _registered;
-        [XmlAttribute(AttributeName = "registered")]
-        public bool Registered { get => _registered; set { _registered = value; PropertyChange(); } }
-
-        private string _essenceTerritory;
-        [XmlAttribute(AttributeName = "essenceTerritory")]
-        public string EssenceTerritory { get => _essenceTerritory; set { _essenceTerritory = value; PropertyChange(); } }
     }
 }

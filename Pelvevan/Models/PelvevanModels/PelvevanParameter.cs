@@ -26,5 +26,5 @@ public class PelvevanParameter : BaseEditModel
 public class PelvevanParameters : BaseEditModel
 {
     [XmlElement(ElementName = "Parameter")]
-    public List<PelvevanParameter> Parameters { get; set; } = new();
+    public System.Collections.ObjectModel.ObservableCollection<PelvevanParameter> Parameters { get; set; } = new();
 }

@@ -7,8 +7,8 @@ namespace Pelvevan.Models.Template;
 /// <summary>A part of a business entity card (a property, a button, a text, a container ...).</summary>
 public interface ICardControl
 {
-    /// <summary>The control's id (a guid), also its element id in the card editor.</summary>
-    string ControlId { get; set; }
+    /// <summary>The control's id, also its element id in the card editor.</summary>
+    Guid ControlId { get; set; }
 
     /// <summary>The name shown for the control in the card's outline.</summary>
     string GetCardTitle();
@@ -26,7 +26,7 @@ public interface ICardContainer : ICardControl
 /// <summary>The common part of the card controls: the id and the style.</summary>
 public abstract class BaseCardWithStyle : BaseComponentEditModel, ICardControl
 {
-    public string ControlId { get; set; } = Guid.NewGuid().ToString();
+    public Guid ControlId { get; set; } = Guid.NewGuid();
 
     public UiStyleBase Style { get; set; } = new UiStyleBase();
 
@@ -75,7 +75,7 @@ public class BeCard : BaseCardWithStyle, ICardContainer
 
     /// <summary>The card's id: its control id.</summary>
     [JsonIgnore]
-    public string Id => ControlId;
+    public string Id => ControlId.ToString();
 
     public override string GetCardTitle() => string.IsNullOrEmpty(Name) ? "Card" : Name;
 }

@@ -17,7 +17,13 @@ public class PelvevanComboBoxModel
         StringValue = value;
     }
 
-    public PelvevanComboBoxModel(string text, string value, string groupBy, Dictionary<string, object> additionalData)
+    /// <summary>An entry for a number (e.g. a page size); the value is kept as its text.</summary>
+    public PelvevanComboBoxModel(string text, int value)
+        : this(text, value.ToString(System.Globalization.CultureInfo.InvariantCulture))
+    {
+    }
+
+    public PelvevanComboBoxModel(string text, string value, string groupBy, Dictionary<string, object> additionalData = null)
         : this(text, value)
     {
         GroupBy = groupBy;

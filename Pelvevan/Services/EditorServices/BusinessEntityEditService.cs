@@ -9,12 +9,27 @@ public class BusinessEntityEditService : SolutionEntityEditService<BusinessEntit
 {
     public event Action<PelvevanSolution, List<BusinessEntityEditModel>> OnBusinessEntityListAffected;
 
-    public List<BusinessEntityEditModel> GetList(PelvevanSolution solution) => List(solution);
+    public List<BusinessEntityEditModel> GetList(PelvevanSolution solution) => WithBaseEntities(solution, List(solution));
 
-    public List<BusinessEntityEditModel> GetList(string solutionId) => List(SolutionById(solutionId));
+    public List<BusinessEntityEditModel> GetList(string solutionId) => GetList(SolutionById(solutionId));
 
     public BusinessEntityEditModel Get(PelvevanSolution solution, string name)
-        => string.IsNullOrEmpty(name) ? null : List(solution).FirstOrDefault(x => x.Name == name);
+        => string.IsNullOrEmpty(name) ? null : GetList(solution).FirstOrDefault(x => x.Name == name);
+
+    /// <summary>
+    /// Resolves each business entity's base entity references (BaseEntity elements, by name) to
+    /// the solution's base entity models, which the screens read through BaseEntities.
+    /// </summary>
+    private static List<BusinessEntityEditModel> WithBaseEntities(PelvevanSolution solution, List<BusinessEntityEditModel> list)
+    {
+        if (solution == null) return list;
+        var baseEntities = SolutionEntityStore.For(solution).Get<Pelvevan.Models.EditModel.BaseEntityEditModel>();
+        foreach (var businessEntity in list)
+            businessEntity.BaseEntities = businessEntity.BaseEntity
+                .Select(reference => baseEntities.FirstOrDefault(x => x.Name == reference.Name))
+                .Where(x => x != null).ToList();
+        return list;
+    }
 
     public List<Property> GetBaseEntity(BusinessEntityEditModel businessEntity)
     {

@@ -635,7 +635,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             {
                 if (AccordionName.ToLower() == "quickeditor")
                 {
-                    uriUpdate.InvokeBSEUriUpdate(new UriInfo(stateHasChanged: true, pushToStack: true, UriInfo.UriEntityType.BusinessEntities, SelectedBE.Name, new List<string>() { "QuickEditor" }));
+                    uriUpdate.InvokeBSEUriUpdate(new UriInfo(pushToStack: true, stateHasChanged: true, UriInfo.UriEntityType.BusinessEntities, SelectedBE.Name, new List<string>() { "QuickEditor" }));
                     appState.InvokeListAccordionSelected(false);
                 }
                 else if (AccordionName.ToLower() == "copyaction")
@@ -644,7 +644,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 }
                 else
                 {
-                    uriUpdate.InvokeBSEUriUpdate(new UriInfo(stateHasChanged: true, pushToStack: true, UriInfo.UriEntityType.BusinessEntities, SelectedBE.Name, new List<string>() { AccordionName ?? "" }));
+                    uriUpdate.InvokeBSEUriUpdate(new UriInfo(pushToStack: true, stateHasChanged: true, UriInfo.UriEntityType.BusinessEntities, SelectedBE.Name, new List<string>() { AccordionName ?? "" }));
                     // Unlike the route handling in OnParametersSetAsync, this comparison is
                     // case-sensitive.
                     if (AccordionName == "List")
@@ -661,7 +661,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             else
             {
                 // With no accordion, the address becomes just the entity name.
-                uriUpdate.InvokeBSEUriUpdate(new UriInfo(stateHasChanged: true, pushToStack: true, UriInfo.UriEntityType.BusinessEntities, SelectedBE.Name, new List<string>()));
+                uriUpdate.InvokeBSEUriUpdate(new UriInfo(pushToStack: true, stateHasChanged: true, UriInfo.UriEntityType.BusinessEntities, SelectedBE.Name, new List<string>()));
                 appState.InvokeListAccordionSelected(false);
             }
         }

@@ -15,7 +15,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 	using Syncfusion.Blazor.Inputs;
 
 	[Layout(typeof(EditorMainLayout))]
-	[@Route("/Import")]
+	[Route("/Import")]
 	public class Import : PelvevanSolutionComponentBase
 	{
 		[Inject]

@@ -38,6 +38,11 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
         [XmlElement(ElementName = "Methods")]
         public Methods Methods { get => _methods; set => SetValue(ref _methods, value); }
 
+        private ReplyModeConfiguration _replyModeConfiguration;
+        /// <summary>Reply mode (answers shown under their main record, optionally inline); null while not enabled.</summary>
+        [XmlElement(ElementName = "ReplyModeConfiguration")]
+        public ReplyModeConfiguration ReplyModeConfiguration { get => _replyModeConfiguration; set => SetValue(ref _replyModeConfiguration, value); }
+
         [XmlIgnore]
         [Newtonsoft.Json.JsonIgnore]
         public bool IsSelected { get; set; }

@@ -29,6 +29,11 @@ namespace Pelvevan.Models.EditModel.Controller
         [XmlAttribute(AttributeName = "uiName")]
         public string UiName { get => _uiName; set { _uiName = value; PropertyChange(); } }
 
+        private string _visibility;
+        /// <summary>"true", "false" or decided by <see cref="VisibilityMethodAction"/> (tri-state).</summary>
+        [XmlAttribute(AttributeName = "visibility")]
+        public string Visibility { get => _visibility; set { _visibility = value; PropertyChange(); } }
+
         private MethodCallerAction _visibilityMethodAction;
         [XmlElement(ElementName = "VisibilityMethodAction")]
         public MethodCallerAction VisibilityMethodAction { get => _visibilityMethodAction; set => SetValue(ref _visibilityMethodAction, value); }

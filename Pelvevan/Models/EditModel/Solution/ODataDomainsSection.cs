@@ -10,8 +10,8 @@ namespace Pelvevan.Models.EditModel.Solution
     [XmlType(TypeName = "SolutionODataDomainsSection")]
     public partial class ODataDomainsSection : BaseEditModel
     {
-        private ObservableCollection<Pelvevan.Models.EditModel.OData> _oData;
+        private ObservableCollection<OData> _oData;
         [XmlElement(ElementName = "OData")]
-        public ObservableCollection<Pelvevan.Models.EditModel.OData> OData { get => _oData ??= TrackCollection(new ObservableCollection<Pelvevan.Models.EditModel.OData>()); set => SetObservableCollection(ref _oData, value, ObservableCollectionChanged); }
+        public ObservableCollection<OData> OData { get => _oData ??= TrackCollection(new ObservableCollection<OData>()); set => SetObservableCollection(ref _oData, value, ObservableCollectionChanged); }
     }
 }

@@ -10,8 +10,8 @@ namespace Pelvevan.Models.EditModel.Solution
     [XmlType(TypeName = "SolutionOleDBDomainsSection")]
     public partial class OleDBDomainsSection : BaseEditModel
     {
-        private ObservableCollection<Pelvevan.Models.EditModel.OleDB> _oleDB;
+        private ObservableCollection<OleDB> _oleDB;
         [XmlElement(ElementName = "OleDB")]
-        public ObservableCollection<Pelvevan.Models.EditModel.OleDB> OleDB { get => _oleDB ??= TrackCollection(new ObservableCollection<Pelvevan.Models.EditModel.OleDB>()); set => SetObservableCollection(ref _oleDB, value, ObservableCollectionChanged); }
+        public ObservableCollection<OleDB> OleDB { get => _oleDB ??= TrackCollection(new ObservableCollection<OleDB>()); set => SetObservableCollection(ref _oleDB, value, ObservableCollectionChanged); }
     }
 }

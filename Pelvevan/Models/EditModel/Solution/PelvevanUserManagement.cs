@@ -22,9 +22,9 @@ namespace Pelvevan.Models.EditModel.Solution
         [XmlElement(ElementName = "LostPasswordEmailTemplate")]
         public string LostPasswordEmailTemplate { get => _lostPasswordEmailTemplate; set { _lostPasswordEmailTemplate = value; PropertyChange(); } }
 
-        private int _externalUsersDefaultAccountDurationDays;
+        private string _externalUsersDefaultAccountDurationDays;
         [XmlElement(ElementName = "ExternalUsersDefaultAccountDurationDays")]
-        public int ExternalUsersDefaultAccountDurationDays { get => _externalUsersDefaultAccountDurationDays; set { _externalUsersDefaultAccountDurationDays = value; PropertyChange(); } }
+        public string ExternalUsersDefaultAccountDurationDays { get => _externalUsersDefaultAccountDurationDays; set { _externalUsersDefaultAccountDurationDays = value; PropertyChange(); } }
 
         private bool _sMTPEnableSSL;
         [XmlElement(ElementName = "SMTPEnableSSL")]

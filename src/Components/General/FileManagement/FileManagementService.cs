@@ -1,3 +1,4 @@
+using Pelvevan.Vru.Models;
 
 namespace Pelvevan.Blazor.Editor.Components.General.FileManagement;
 

@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
+using Pelvevan.Vru.Models;
 using Pelvevan.Blazor.Editor.Components.General.FileManagement;
 
 namespace Pelvevan.Blazor.Editor.Components.General.FileManagement;

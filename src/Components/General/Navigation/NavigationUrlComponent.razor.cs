@@ -7,6 +7,8 @@ using Pelvevan.Services.EditorServices;
 
 namespace Pelvevan.Blazor.Editor.Components.General.Navigation
 {
+    using PelvevanBusinessEntity = Pelvevan.Models.EditModel.Controller.PelvevanBusinessEntity;
+
     public partial class NavigationUrlComponent
     {
         [Parameter]

@@ -6,6 +6,7 @@ using Syncfusion.Blazor.DropDowns;
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Services.EditorServices;
 using Order = Pelvevan.Models.EditModel.CopyAction.Order;
+using Property = Pelvevan.Models.EditModel.Property;
 
 namespace Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions;
 

@@ -14,6 +14,7 @@ using Pelvevan.Models.PelvevanModels;
 using Pelvevan.Security;
 using Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp;
 using Syncfusion.Blazor.Inputs;
+using Property = Pelvevan.Models.EditModel.Property;
 
 namespace Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions
 {

@@ -28,6 +28,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Pelvevan.Security;
 using Syncfusion.Blazor.DropDowns;
+using Domain = Pelvevan.Models.EditModel.Domain;
+using Property = Pelvevan.Models.EditModel.Property;
 
 namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
 {

@@ -23,6 +23,8 @@ using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.Layouts;
 using Syncfusion.Blazor.Navigations;
 using Syncfusion.Blazor.Popups;
+using Label = Pelvevan.Models.EditModel.Label;
+using Property = Pelvevan.Models.EditModel.Property;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp
 {

@@ -13,7 +13,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp;
 
 public partial class BusinessEntityBreadCrumbComponent : PelvevanSolutionComponentBase, IDisposable
 {
-    [CascadingParameter(Name = nameof(BusinessEntity))]
+    [CascadingParameter(Name = "BusinessEntity")]
     public BusinessEntityEditModel? BSE { get; set; }
     [Parameter]
     public string Uri { get; set; }

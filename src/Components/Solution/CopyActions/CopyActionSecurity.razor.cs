@@ -7,6 +7,8 @@ using System.Threading.Tasks;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
 {
+    using Security = Pelvevan.Models.EditModel.Controller.Security;
+
     public partial class CopyActionSecurity : PelvevanSolutionComponentBase
     {
         /// <summary>

@@ -19,6 +19,7 @@ using System;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Components.Forms;
 using Syncfusion.Blazor.Spinner;
+using Property = Pelvevan.Models.EditModel.Property;
 
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions

@@ -18,6 +18,7 @@ using Microsoft.AspNetCore.Components.Authorization;
 using System.Linq.Expressions;
 using Pelvevan.Services.EditorServices;
 using Syncfusion.Blazor.Spinner;
+using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.DropDowns;
 using Pelvevan.Services;

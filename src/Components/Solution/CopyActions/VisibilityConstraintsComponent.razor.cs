@@ -4,6 +4,8 @@ using Pelvevan.Models.ViewModels;
 using Pelvevan.Services.EditorServices;
 using Pelvevan.Blazor.Editor.Components.General;
 using Pelvevan.Models.EditModel.CopyAction;
+using Microsoft.AspNetCore.Components;
+using Property = Pelvevan.Models.EditModel.Property;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions;
 

@@ -238,7 +238,7 @@ public partial class LookupComponent
         string selectedSection = lookupTab.GetTabItemByIndex(args.SelectedIndex).ID;
 
         // update URL
-        var uriInfo = new UriInfo(false, false, UriInfo.UriEntityType.Lookups, lookupName: Lookup.Name, new List<string>() { selectedSection });
+        var uriInfo = new UriInfo(false, false, UriInfo.UriEntityType.Lookups, Lookup.Name, new List<string>() { selectedSection });
         uriUpdate.InvokeLookupUriUpdate(uriInfo);
     }
 

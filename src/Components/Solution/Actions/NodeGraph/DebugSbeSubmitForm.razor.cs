@@ -23,7 +23,7 @@ public partial class DebugSbeSubmitForm : PelvevanSolutionComponentBase
         }
     }
 
-    private List<PelvevanParameter> Parameters => FormAction switch
+    private System.Collections.ObjectModel.ObservableCollection<PelvevanParameter> Parameters => FormAction switch
     {
         CreateEntityFormAction create => create.CreateParameters?.Parameters ?? new(),
         _ => new()

@@ -30,6 +30,7 @@ using Syncfusion.Blazor.Grids;
 using System.Threading.Tasks;
 using Pelvevan.Blazor.Editor.Components.General.StateMethodButtons;
 using Pelvevan.Models;
+using Parameter = Pelvevan.Models.EditModel.BusinessEntity.Parameter;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Buildings.DynamicMenu
 {

@@ -6,6 +6,7 @@ using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Services.EditorServices;
 using System.Collections.ObjectModel;
 using Pelvevan.Blazor.Editor.Data;
+using Label = Pelvevan.Models.EditModel.BusinessEntity.Label;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.EditTab
 {

@@ -9,6 +9,7 @@ using Pelvevan.Models.EditModel.BusinessEntity;
 using Pelvevan.Services;
 using Pelvevan.Services.EditorServices;
 using static Pelvevan.Blazor.Editor.Data.UriInfo;
+using Property = Pelvevan.Models.EditModel.BusinessEntity.Property;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.EditTab;
 

@@ -212,7 +212,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.MethodTa
             bseMethod = method;
             // The path parts "Methods" and the method name let a later URI reselect this method in
             // OnParametersSet.
-            var uriInfo = new UriInfo(uriTypeIsBseProperty: false, uriTypesIsSpecial: false, UriInfo.UriEntityType.BusinessEntities, BusinessEntity.Name, ["Methods", method.Name]);
+            var uriInfo = new UriInfo(pushToStack: false, stateHasChanged: false, UriInfo.UriEntityType.BusinessEntities, BusinessEntity.Name, ["Methods", method.Name]);
             uriUpdate.InvokeBSEUriUpdate(uriInfo);
         }
 

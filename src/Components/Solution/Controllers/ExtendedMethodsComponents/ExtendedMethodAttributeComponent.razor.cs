@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
+using Method = Pelvevan.Models.EditModel.Controller.Method;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethodsComponents
 {

@@ -13,6 +13,8 @@ using System.ComponentModel.DataAnnotations;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethodsComponents
 {
+    using Security = Pelvevan.Models.EditModel.Controller.Security;
+
     public class ExtendedMethodSecurityComponent : PelvevanSolutionComponentBase
     {
         [CascadingParameter(Name = nameof(ExtendedMethod))]

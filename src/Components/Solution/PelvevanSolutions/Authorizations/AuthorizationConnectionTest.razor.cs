@@ -13,7 +13,7 @@ using Syncfusion.Blazor.Buttons;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.Authorizations
 {
-    public partial class AuthorizationConnectionTest : ComponentBase, IAsyncDisposable
+    public partial class AuthorizationConnectionTest : IAsyncDisposable
     {
         private bool busy;
         /// <summary>

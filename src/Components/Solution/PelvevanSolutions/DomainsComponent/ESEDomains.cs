@@ -117,7 +117,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             // ValueExpression names the bound property for form validation and
                             // field identification. It has to point at the same property as Value
                             // and ValueChanged.
-                            __builder.AddAttribute(29, "ValueExpression", new Expression<Func<String>>(() => ese.Identifier));
+                            __builder.AddAttribute(29, "ValueExpression", (Expression<Func<String>>)(() => ese.Identifier));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -134,7 +134,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(39);
                             __builder.AddAttribute(40, "Value", ese.OleDBConnectionString);
                             __builder.AddAttribute(41, "ValueChanged", EventCallback.Factory.Create<String>(this, __value => ese.OleDBConnectionString = __value));
-                            __builder.AddAttribute(42, "ValueExpression", new Expression<Func<String>>(() => ese.OleDBConnectionString));
+                            __builder.AddAttribute(42, "ValueExpression", (Expression<Func<String>>)(() => ese.OleDBConnectionString));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -151,7 +151,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(52);
                             __builder.AddAttribute(53, "Value", ese.OleDBType);
                             __builder.AddAttribute(54, "ValueChanged", EventCallback.Factory.Create<String>(this, __value => ese.OleDBType = __value));
-                            __builder.AddAttribute(55, "ValueExpression", new Expression<Func<String>>(() => ese.OleDBType));
+                            __builder.AddAttribute(55, "ValueExpression", (Expression<Func<String>>)(() => ese.OleDBType));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -168,7 +168,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(65);
                             __builder.AddAttribute(66, "Value", ese.ServiceURL);
                             __builder.AddAttribute(67, "ValueChanged", EventCallback.Factory.Create<String>(this, __value => ese.ServiceURL = __value));
-                            __builder.AddAttribute(68, "ValueExpression", new Expression<Func<String>>(() => ese.ServiceURL));
+                            __builder.AddAttribute(68, "ValueExpression", (Expression<Func<String>>)(() => ese.ServiceURL));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -185,7 +185,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(78);
                             __builder.AddAttribute(79, "Value", ese.ServiceDomain);
                             __builder.AddAttribute(80, "ValueChanged", EventCallback.Factory.Create<String>(this, __value => ese.ServiceDomain = __value));
-                            __builder.AddAttribute(81, "ValueExpression", new Expression<Func<String>>(() => ese.ServiceDomain));
+                            __builder.AddAttribute(81, "ValueExpression", (Expression<Func<String>>)(() => ese.ServiceDomain));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -204,7 +204,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(91);
                             __builder.AddAttribute(92, "Value", ese.ServiceDomain);
                             __builder.AddAttribute(93, "ValueChanged", EventCallback.Factory.Create<String>(this, __value => ese.ServiceDomain = __value));
-                            __builder.AddAttribute(94, "ValueExpression", new Expression<Func<String>>(() => ese.ServiceDomain));
+                            __builder.AddAttribute(94, "ValueExpression", (Expression<Func<String>>)(() => ese.ServiceDomain));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -221,7 +221,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(104);
                             __builder.AddAttribute(105, "Value", ese.ServiceUserName);
                             __builder.AddAttribute(106, "ValueChanged", EventCallback.Factory.Create<String>(this, __value => ese.ServiceUserName = __value));
-                            __builder.AddAttribute(107, "ValueExpression", new Expression<Func<String>>(() => ese.ServiceUserName));
+                            __builder.AddAttribute(107, "ValueExpression", (Expression<Func<String>>)(() => ese.ServiceUserName));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -262,7 +262,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.AddAttribute(130, "Type", inputType);
                             __builder.AddAttribute(131, "Value", ese.ServicePassword);
                             __builder.AddAttribute(132, "ValueChanged", EventCallback.Factory.Create<String>(this, __value => ese.ServicePassword = __value));
-                            __builder.AddAttribute(133, "ValueExpression", new Expression<Func<String>>(() => ese.ServicePassword));
+                            __builder.AddAttribute(133, "ValueExpression", (Expression<Func<String>>)(() => ese.ServicePassword));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -280,7 +280,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(143);
                             __builder.AddAttribute(144, "Value", ese.AuthenticationMode);
                             __builder.AddAttribute(145, "ValueChanged", EventCallback.Factory.Create<String>(this, __value => ese.AuthenticationMode = __value));
-                            __builder.AddAttribute(146, "ValueExpression", new Expression<Func<String>>(() => ese.AuthenticationMode));
+                            __builder.AddAttribute(146, "ValueExpression", (Expression<Func<String>>)(() => ese.AuthenticationMode));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -300,7 +300,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
                             __builder.OpenComponent<Syncfusion.Blazor.Buttons.SfSwitch<Boolean>>(156);
                             __builder.AddAttribute(157, "Checked", ese.Registered);
                             __builder.AddAttribute(158, "CheckedChanged", EventCallback.Factory.Create<Boolean>(this, __value => ese.Registered = __value));
-                            __builder.AddAttribute(159, "CheckedExpression", new Expression<Func<Boolean>>(() => ese.Registered));
+                            __builder.AddAttribute(159, "CheckedExpression", (Expression<Func<Boolean>>)(() => ese.Registered));
                             __builder.CloseComponent();
                             __builder.CloseElement();
                             __builder.CloseElement();

@@ -1,0 +1,118 @@
+using Bunit;
+using Bunit.Rendering;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Pelvevan.Blazor;
+using Pelvevan.Blazor.Components.User;
+using Xunit;
+
+namespace Pelvevan.Tests;
+
+/// <summary>Issue 7: the sign-in and the solution state of the platform's Blazor layer, rendered with bUnit.</summary>
+[Collection(ApplicationCollection.Name)]
+public sealed class BlazorTests : IDisposable
+{
+    private readonly TestApplication app = new();
+    private readonly BunitContext context = new();
+    private readonly string password = Guid.NewGuid().ToString();
+    private readonly string partnerName = "partner-" + Guid.NewGuid().ToString("N");
+    private readonly string userName = "user-" + Guid.NewGuid().ToString("N");
+
+    public BlazorTests()
+    {
+        // The central store is seeded the way the program seeds it: from the host's "Central" settings.
+        app.BuildServices(new Dictionary<string, string>
+        {
+            ["Central:Users:0:UserName"] = partnerName,
+            ["Central:Users:0:Password"] = password,
+            ["Central:Users:0:Partner"] = "Acme-" + partnerName,
+            ["Central:Users:1:UserName"] = userName,
+            ["Central:Users:1:Password"] = password,
+            ["Central:Users:1:Solutions:0"] = app.SolutionName,
+        });
+        context.Services.AddPelvevanBlazorServices();
+        // bUnit registers a placeholder authorization service first, which AddAuthorizationCore's TryAdd keeps.
+        context.Services.Replace(ServiceDescriptor.Transient<IAuthorizationService, DefaultAuthorizationService>());
+    }
+
+    public void Dispose()
+    {
+        context.Dispose();
+        app.Dispose();
+    }
+
+    /// <summary>The editor's guard: partner content, with the partner Login where it is not authorized.</summary>
+    private IRenderedComponent<ContainerFragment> RenderPartnerGuard() => context.Render(builder =>
+    {
+        builder.OpenComponent<AuthorizeView>(0);
+        builder.AddAttribute(1, nameof(AuthorizeView.Roles), "Partner, PartnerOnly");
+        builder.AddAttribute(2, nameof(AuthorizeView.Authorized), (RenderFragment<AuthenticationState>)(state => b => b.AddMarkupContent(0, $"<p id=\"editor\">{state.User.Identity!.Name}</p>")));
+        builder.AddAttribute(3, nameof(AuthorizeView.NotAuthorized), (RenderFragment<AuthenticationState>)(_ => b =>
+        {
+            b.OpenComponent<Login>(0);
+            b.AddComponentParameter(1, nameof(Login.RequirePartnerLogin), true);
+            b.CloseComponent();
+        }));
+        builder.CloseComponent();
+    });
+
+    private static void SignIn(IRenderedComponent<ContainerFragment> page, string name, string secret)
+    {
+        page.Find("#pelvevan-login-username").Change(name);
+        page.Find("#pelvevan-login-password").Change(secret);
+        page.Find("form").Submit();
+    }
+
+    private async Task<bool> IsAuthenticated()
+        => (await context.Services.GetRequiredService<AuthenticationStateProvider>().GetAuthenticationStateAsync()).User.Identity?.IsAuthenticated == true;
+
+    [Fact]
+    public async Task Login_admits_a_partner_the_store_knows()
+    {
+        var page = RenderPartnerGuard();
+        Assert.Empty(page.FindAll("#editor"));
+
+        SignIn(page, partnerName, password);
+
+        page.WaitForAssertion(() => Assert.Equal(partnerName, page.Find("#editor").TextContent));
+        Assert.True(await IsAuthenticated());
+        Assert.Contains("_pelvevan/signin?ticket=", context.Services.GetRequiredService<NavigationManager>().Uri);
+    }
+
+    [Theory]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    public async Task Login_refuses_a_wrong_password_and_a_user_who_is_no_partner(bool partner, bool rightPassword)
+    {
+        var page = RenderPartnerGuard();
+
+        SignIn(page, partner ? partnerName : userName, rightPassword ? password : password + "x");
+
+        page.WaitForAssertion(() => Assert.NotEmpty(page.Find(".pelvevan-login-error").TextContent));
+        Assert.Empty(page.FindAll("#editor"));
+        Assert.False(await IsAuthenticated());
+    }
+
+    [Fact]
+    public void Solution_component_resolves_its_solution_from_the_id()
+    {
+        var view = context.Render<SolutionNameView>(p => p.Add(x => x.SolutionId, app.SolutionId.ToUpperInvariant()));
+        Assert.Equal(app.SolutionName, view.Markup);
+        Assert.Same(app.Solution, view.Instance.Solution);
+
+        var unknown = context.Render<SolutionNameView>(p => p.Add(x => x.SolutionId, Guid.NewGuid().ToString()));
+        Assert.Equal("none", unknown.Markup);
+    }
+
+    /// <summary>A page that names its solution, declaring its SolutionId parameter as the editor's pages do.</summary>
+    public class SolutionNameView : PelvevanSolutionComponentBase
+    {
+        [Parameter] public new string SolutionId { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder) => builder.AddContent(0, Solution?.Configuration.Name ?? "none");
+    }
+}
