@@ -3,6 +3,10 @@ using Pelvevan.Blazor.Editor.Server.Components;
 
 var builder = WebApplication.CreateBuilder(args);
 
+// The editor's and the libraries' _content/ assets are served from the build output in every
+// environment, not only in Development.
+builder.WebHost.UseStaticWebAssets();
+
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 
 // The application folder holds Xml/PelvevanApplication.xml; a relative path is taken from the

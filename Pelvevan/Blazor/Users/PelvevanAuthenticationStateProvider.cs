@@ -160,9 +160,9 @@ public class PelvevanAuthenticationStateProvider : AuthenticationStateProvider, 
 
     private void SetUser(CentralUser user, CentralStore store)
     {
-        CurrentUser = user;
-        CurrentPartner = user.PartnerId.HasValue ? store.FindPartner(user.PartnerId.Value) : null;
-        current = new AuthenticationState(new ClaimsPrincipal(BuildIdentity(user, CurrentPartner, store, AuthenticationType)));
+        currentUser = user;
+        currentPartner = user.PartnerId.HasValue ? store.FindPartner(user.PartnerId.Value) : null;
+        current = new AuthenticationState(new ClaimsPrincipal(BuildIdentity(user, currentPartner, store, AuthenticationType)));
     }
 
     /// <summary>The identity of a central user, with the roles the registry gives it.</summary>
