@@ -21,7 +21,15 @@ public class SolutionConfigurations : BaseEditModel
     private ObservableCollection<GridLayoutModel> _businessEntityGridLayouts = new();
     private ObservableCollection<GridLayoutModel> _userDashboardLayouts = new();
     private ObservableCollection<CustomStylingModel> _customStylings = new();
-    private BuildingEditModel _building;
+    // A solution starts with an empty building (reception, index buttons, dynamic menus): the
+    // editor's building pages add to these without creating them. A file that holds a building
+    // fills this one in.
+    private BuildingEditModel _building = new()
+    {
+        Reception = new Reception(),
+        IndexButtons = new IndexButtons(),
+        DynamicMenus = new Pelvevan.Models.PelvevanMenus.PelvevanDynamicMenus(),
+    };
 
     public SolutionConfigurations()
     {

@@ -3,7 +3,8 @@ namespace Pelvevan.Blazor.Editor.Models
     /// <summary>
     /// The options of the editor's search page, cascaded to the search result components as
     /// "SearchViewModel". A term written "Field:value" is a functional search: only the named
-    /// field is compared with the value.
+    /// field is compared with the value. Every section is included until the query turns it off
+    /// (the page writes only "Include...=false" into its address).
     /// </summary>
     public class SearchViewModel
     {
@@ -14,15 +15,15 @@ namespace Pelvevan.Blazor.Editor.Models
 
         public bool MatchWhole { get; set; }
 
-        public bool IncludeBase { get; set; }
+        public bool IncludeBase { get; set; } = true;
 
-        public bool IncludeBusiness { get; set; }
+        public bool IncludeBusiness { get; set; } = true;
 
-        public bool IncludeController { get; set; }
+        public bool IncludeController { get; set; } = true;
 
-        public bool IncludeLookup { get; set; }
+        public bool IncludeLookup { get; set; } = true;
 
-        public bool IncludeBasement { get; set; }
+        public bool IncludeBasement { get; set; } = true;
 
         public bool IsFunctional { get; set; }
 

@@ -3,10 +3,7 @@ using Bunit.Rendering;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
-using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
-using Pelvevan.Blazor;
 using Pelvevan.Blazor.Components.User;
 using Xunit;
 
@@ -25,7 +22,7 @@ public sealed class BlazorTests : IDisposable
     public BlazorTests()
     {
         // The central store is seeded the way the program seeds it: from the host's "Central" settings.
-        app.BuildServices(new Dictionary<string, string>
+        context.AddProgramServices(app.Path, new Dictionary<string, string>
         {
             ["Central:Users:0:UserName"] = partnerName,
             ["Central:Users:0:Password"] = password,
@@ -34,9 +31,6 @@ public sealed class BlazorTests : IDisposable
             ["Central:Users:1:Password"] = password,
             ["Central:Users:1:Solutions:0"] = app.SolutionName,
         });
-        context.Services.AddPelvevanBlazorServices();
-        // bUnit registers a placeholder authorization service first, which AddAuthorizationCore's TryAdd keeps.
-        context.Services.Replace(ServiceDescriptor.Transient<IAuthorizationService, DefaultAuthorizationService>());
     }
 
     public void Dispose()

@@ -1,14 +1,11 @@
-using System.Reflection;
+using Bunit;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Pelvevan.Application;
-using Pelvevan.Blazor;
-using Pelvevan.Blazor.Editor.Data;
-using Pelvevan.Blazor.Editor.Services;
+using Pelvevan.Blazor.Editor;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.Solution;
-using Pelvevan.Services;
 using Pelvevan.Services.EditorServices;
 using Xunit;
 
@@ -21,10 +18,14 @@ public class ApplicationCollection
     public const string Name = "PelvevanApplication.Instance";
 }
 
-/// <summary>A temp application folder: Xml/PelvevanApplication.xml listing one solution, and Xml/{Name}_Solution.xml.</summary>
+/// <summary>
+/// A temp folder of projects holding the application folder "Main": Xml/PelvevanApplication.xml
+/// listing one solution, and Xml/{Name}_Solution.xml.
+/// </summary>
 public sealed class TestApplication : IDisposable
 {
-    public string Path { get; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pelvevan-tests-" + Guid.NewGuid().ToString("N"));
+    public string Root { get; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pelvevan-tests-" + Guid.NewGuid().ToString("N"));
+    public string Path => System.IO.Path.Combine(Root, "Main");
     public string SolutionName { get; }
     public string SolutionId { get; } = Guid.NewGuid().ToString();
     public string XmlFolder => System.IO.Path.Combine(Path, "Xml");
@@ -34,12 +35,37 @@ public sealed class TestApplication : IDisposable
     public TestApplication(string solutionName = "Sales", Action<SASolutionEditModel> entry = null, Action<PelvevanSolutionEditModel> solution = null)
     {
         SolutionName = solutionName;
-        Directory.CreateDirectory(XmlFolder);
         var application = new PelvevanApplicationEditModel { Version = "1.0" };
-        var sa = new SASolutionEditModel { Name = solutionName, SolutionID = SolutionId, Active = true, PelvevanBusinessControllerConfigurationFile = solutionName + "_Solution.xml" };
+        AddSolution(application, XmlFolder, solutionName, SolutionId, entry, solution);
+        File.WriteAllText(ApplicationFile, EditorService.MySerializer<PelvevanApplicationEditModel>.Serialize(application));
+    }
+
+    /// <summary>Adds a solution of that name to this application's file (and writes its solution file); returns its id.</summary>
+    public string AddSolution(string name, Action<PelvevanSolutionEditModel> solution = null)
+    {
+        var application = EditorService.MySerializer<PelvevanApplicationEditModel>.Deserialize(File.ReadAllText(ApplicationFile));
+        var id = Guid.NewGuid().ToString();
+        AddSolution(application, XmlFolder, name, id, null, solution);
+        File.WriteAllText(ApplicationFile, EditorService.MySerializer<PelvevanApplicationEditModel>.Serialize(application));
+        return id;
+    }
+
+    /// <summary>Another project beside "Main": {Root}/{name} with one solution of its own; returns its folder.</summary>
+    public string AddProject(string name, string solutionName)
+    {
+        var xml = System.IO.Path.Combine(Root, name, "Xml");
+        var application = new PelvevanApplicationEditModel { Version = "1.0" };
+        AddSolution(application, xml, solutionName, Guid.NewGuid().ToString(), null, null);
+        File.WriteAllText(System.IO.Path.Combine(xml, "PelvevanApplication.xml"), EditorService.MySerializer<PelvevanApplicationEditModel>.Serialize(application));
+        return System.IO.Path.Combine(Root, name);
+    }
+
+    private static void AddSolution(PelvevanApplicationEditModel application, string xmlFolder, string name, string id, Action<SASolutionEditModel> entry, Action<PelvevanSolutionEditModel> solution)
+    {
+        Directory.CreateDirectory(xmlFolder);
+        var sa = new SASolutionEditModel { Name = name, SolutionID = id, Active = true, PelvevanBusinessControllerConfigurationFile = name + "_Solution.xml" };
         entry?.Invoke(sa);
         application.Solutions.Solution.Add(sa);
-        File.WriteAllText(ApplicationFile, EditorService.MySerializer<PelvevanApplicationEditModel>.Serialize(application));
 
         var model = new PelvevanSolutionEditModel
         {
@@ -48,7 +74,7 @@ public sealed class TestApplication : IDisposable
             BusinessControllers = new BusinessControllersSection(), LookUps = new LookUpsSection(),
         };
         solution?.Invoke(model);
-        File.WriteAllText(SolutionFile, EditorService.MySerializer<PelvevanSolutionEditModel>.Serialize(model));
+        File.WriteAllText(System.IO.Path.Combine(xmlFolder, sa.PelvevanBusinessControllerConfigurationFile), EditorService.MySerializer<PelvevanSolutionEditModel>.Serialize(model));
     }
 
     /// <summary>A base entity with a primary key "Id" and a "Country" property whose input uses the lookup "Countries".</summary>
@@ -61,50 +87,41 @@ public sealed class TestApplication : IDisposable
     }
 
     /// <summary>
-    /// The services as the program joins them: the editor's AddFullPelvevanBlazor when it is in the
-    /// build, else the platform's AddPelvevanBlazor plus the editor registrations of src/Startup.cs
-    /// that these tests use. Loads the application (PelvevanApplication.Instance).
+    /// The host builder as the program joins it: <c>builder.AddFullPelvevanBlazor(path)</c>
+    /// (src/Startup.cs) on the given settings. Loads the application (PelvevanApplication.Instance)
+    /// and seeds the central store from "Central".
     /// </summary>
-    public IServiceProvider BuildServices(IDictionary<string, string> settings = null)
+    public static WebApplicationBuilder Join(string path, IDictionary<string, string> settings = null)
     {
-        var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = Path, EnvironmentName = "Production" });
+        var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = path, EnvironmentName = "Production" });
         builder.Configuration.AddInMemoryCollection(settings ?? new Dictionary<string, string>());
-        var full = typeof(CleanUpService).Assembly.GetType("Pelvevan.Blazor.Editor.Startup")?.GetMethod("AddFullPelvevanBlazor");
-        if (full != null)
-        {
-            full.Invoke(null, new object[] { builder, Path });
-        }
-        else
-        {
-            builder.AddPelvevanBlazor(Path);
-            var s = builder.Services;
-            s.AddActionFlowDataCollection();
-            s.AddSingleton<IEditorAppState>(_ => DispatchProxy.Create<IEditorAppState, NullProxy>());
-            s.AddSingleton<IEditorService, EditorService>();
-            s.AddSingleton<ISearchEditService, SearchEditServiceDev>();
-            s.AddSingleton<IBaseEntityEditService, BaseEntityEditService>();
-            s.AddSingleton<IBusinessEntityEditService, BusinessEntityEditService>();
-            s.AddSingleton<IBusinessEntityListEditService, BusinessEntityListEditService>();
-            s.AddSingleton<IPelvevanControllerEditService, PelvevanControllerEditService>();
-            s.AddSingleton<ILookupEditService, LookupEditService>();
-            s.AddSingleton<IPelvevanBusinessEntityEditService, PelvevanBusinessEntityEditService>();
-            s.AddSingleton<IBasementCallEditService, BasementCallEditService>();
-            s.AddSingleton<ICleanUpService, CleanUpService>();
-        }
-        return builder.Build().Services;
+        builder.AddFullPelvevanBlazor(path);
+        return builder;
     }
 
-    /// <summary>Stands in for the editor's AppState while src/Data/AppState.cs is out of the build: does nothing.</summary>
-    public class NullProxy : DispatchProxy
-    {
-        protected override object Invoke(MethodInfo targetMethod, object[] args)
-            => targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? Activator.CreateInstance(targetMethod.ReturnType) : null;
-    }
+    /// <summary>The program's services on this application.</summary>
+    public IServiceProvider BuildServices(IDictionary<string, string> settings = null) => Join(Path, settings).Build().Services;
 
     public PelvevanSolution Solution => PelvevanApplication.Instance.Solutions.Single(x => x.Configuration.Name == SolutionName);
 
     public void Dispose()
     {
-        try { Directory.Delete(Path, true); } catch (IOException) { }
+        try { Directory.Delete(Root, true); } catch (IOException) { }
+    }
+}
+
+public static class BunitContextExtensions
+{
+    /// <summary>
+    /// Gives the bUnit context the program's services (<see cref="TestApplication.Join"/>) on the
+    /// folder <paramref name="path"/>. They are added after bUnit's own, so they win over bUnit's
+    /// placeholders (authorization); bUnit keeps its NavigationManager and JS runtime.
+    /// </summary>
+    public static void AddProgramServices(this BunitContext context, string path, IDictionary<string, string> settings = null)
+    {
+        foreach (var descriptor in TestApplication.Join(path, settings).Services)
+        {
+            context.Services.Add(descriptor);
+        }
     }
 }

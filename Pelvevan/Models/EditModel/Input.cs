@@ -9,7 +9,9 @@ namespace Pelvevan.Models.EditModel
     [XmlRoot(ElementName = "Input")]
     public partial class Input : BaseEditModel
     {
-        private string _controlType;
+        // No control type chosen is "" (the editor compares ControlType with "" and calls its
+        // string methods); an absent attribute reads back as "".
+        private string _controlType = "";
         [XmlAttribute(AttributeName = "controlType")]
         public string ControlType { get => _controlType; set { _controlType = value; PropertyChange(); } }
 

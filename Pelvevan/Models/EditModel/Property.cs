@@ -50,7 +50,7 @@ namespace Pelvevan.Models.EditModel
 
         [XmlIgnore]
         [Newtonsoft.Json.JsonIgnore]
-        public DbColumnInfo DbColumnInfo { get; set; }
+        public DbColumnInfo DbColumnInfo { get; set; } = new DbColumnInfo();
 
         private string _dataStorage;
         [XmlAttribute(AttributeName = "dataStorage")]

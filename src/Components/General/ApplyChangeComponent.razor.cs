@@ -10,12 +10,31 @@ namespace Pelvevan.Blazor.Editor.Components.General;
 /// applies them (IEditorService.ApplyChange); the solution is then pending a save. Pages also
 /// call ApplyChanges through a reference.
 /// </summary>
-public partial class ApplyChangeComponent : PelvevanSolutionComponentBase
+public partial class ApplyChangeComponent : PelvevanSolutionComponentBase, IDisposable
 {
     [Inject] private IEditorService editorService { get; set; } = null!;
     [Inject] private IEditorAppState appState { get; set; } = null!;
 
     [Parameter] public IBaseEditModel EditModel { get; set; }
+
+    private IChangeTracker tracker;
+
+    /// <summary>Redraws when the model's tracker records a change, so "Apply" shows as soon as a field is edited.</summary>
+    protected override void OnParametersSet()
+    {
+        if (tracker == EditModel?.ChangeTracker) return;
+        if (tracker is not null) tracker.Changed -= OnTrackerChanged;
+        tracker = EditModel?.ChangeTracker;
+        if (tracker is not null) tracker.Changed += OnTrackerChanged;
+    }
+
+    private void OnTrackerChanged() => InvokeAsync(StateHasChanged);
+
+    public void Dispose()
+    {
+        if (tracker is not null) tracker.Changed -= OnTrackerChanged;
+        tracker = null;
+    }
 
     public void ApplyChanges()
     {

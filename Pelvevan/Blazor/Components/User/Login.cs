@@ -19,6 +19,12 @@ public class Login : ComponentBase
     /// <summary>The solution the page belongs to; the user needs its role to see the page.</summary>
     [Parameter] public string SolutionName { get; set; }
 
+    /// <summary>
+    /// Asks the form to wait for the user's input instead of signing in by itself. This form
+    /// never signs in without a submit, so it already behaves so.
+    /// </summary>
+    [Parameter] public bool DisableAutoLogin { get; set; }
+
     [CascadingParameter] private Task<AuthenticationState> AuthenticationStateTask { get; set; }
 
     [Inject] private AuthenticationStateProvider AuthenticationStateProvider { get; set; }

@@ -26,7 +26,9 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
         [XmlAttribute(AttributeName = "composition")]
         public string Composition { get => _composition; set { _composition = value; PropertyChange(); } }
 
-        private Security _security;
+        // Always present (the editor reads Security.Create ... without a null check); an entity
+        // read without a Security element gets the default one (nothing set).
+        private Security _security = new Security();
         [XmlElement(ElementName = "Security")]
         public Security Security { get => _security; set => SetValue(ref _security, value); }
 

@@ -131,7 +131,9 @@ public partial class ConnectionStringBuilderPopup : PelvevanSolutionComponentBas
 
     private void ConnectionStringValues()
     {
-        var connectionString = new System.Data.OleDb.OleDbConnectionStringBuilder(this.ConnectionString);
+        // Parsed with the provider-neutral builder (same keys, case-insensitive): the OleDb one
+        // throws PlatformNotSupportedException off Windows.
+        var connectionString = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = this.ConnectionString };
         object? databaseName;
         connectionString.TryGetValue("initial catalog", out databaseName);
         object? databaseServer;

@@ -64,8 +64,11 @@ namespace Pelvevan.Blazor.Editor.Components.General.ServerStatus
             finally { checking = false; }
         }
 
+        // Resolved when a check runs: the setup page shows this status before the editor's
+        // services (IOledbService among them) are registered.
         [Inject]
-        private IOledbService oledbService { get; set; }
+        private System.IServiceProvider services { get; set; }
+        private IOledbService oledbService => (IOledbService)services.GetService(typeof(IOledbService));
 
     }
 }

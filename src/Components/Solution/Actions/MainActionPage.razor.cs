@@ -15,6 +15,9 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
         [Inject] private ISolutionService solutionService { get; set; } = null!;
         [Inject] private IEditorAppState appState { get; set; } = null!;
 
+        /// <summary>The business entity whose Actions tab shows this overview (ActionTabComponent); null on the actions page.</summary>
+        [Parameter] public Pelvevan.Models.EditModel.BusinessEntity.BusinessEntityEditModel BSE { get; set; }
+
         private List<IAction> actions = new();
 
         protected override void OnParametersSet()
