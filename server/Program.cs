@@ -18,6 +18,9 @@ builder.AddFullPelvevanBlazor(applicationPath);
 
 var app = builder.Build();
 
+// An address that no endpoint serves is rendered by the root component, whose router sends it on
+// (to the setup page, the error page or the editor).
+app.UseStatusCodePagesWithReExecute("/Editor");
 app.UseStaticFiles();
 app.UseAntiforgery();
 

@@ -26,7 +26,7 @@ public class LayoutService : ILayoutService
         Gate.Wait();
         try
         {
-            if (useCache && cached != null && cachedPath == path) return cached;
+            if (useCache && cached != null && cachedPath == path) return WithTrackers(cached);
             PelvevanLayouts layouts = null;
             if (File.Exists(path))
             {
@@ -34,6 +34,7 @@ public class LayoutService : ILayoutService
             }
             layouts ??= new PelvevanLayouts();
             layouts.Layouts ??= new();
+            WithTrackers(layouts);
             cached = layouts;
             cachedPath = path;
             return layouts;
@@ -42,6 +43,19 @@ public class LayoutService : ILayoutService
         {
             Gate.Release();
         }
+    }
+
+    /// <summary>
+    /// Every layout records its own unsaved changes (the layouts page asks before leaving a
+    /// changed one).
+    /// </summary>
+    private static PelvevanLayouts WithTrackers(PelvevanLayouts layouts)
+    {
+        foreach (var layout in layouts.Layouts.Where(x => x != null && x.ChangeTracker == null))
+        {
+            layout.AttachTracker(new Pelvevan.Models.EditModel.ChangeTracker(), true);
+        }
+        return layouts;
     }
 
     public async Task SavePelvevanLayouts(PelvevanLayouts layouts)

@@ -86,7 +86,14 @@ public class SolutionService : ISolutionService
         if (solution == null) return null;
         lock (FileGate)
         {
-            if (solution.SolutionConfigurations != null) return solution.SolutionConfigurations;
+            if (solution.SolutionConfigurations != null)
+            {
+                // A page that let go of the configurations detaches its tracker (the save
+                // button does): the next reader gets a new one.
+                if (solution.SolutionConfigurations.ChangeTracker == null)
+                    solution.SolutionConfigurations.AttachTracker(new Pelvevan.Models.EditModel.ChangeTracker(), true);
+                return solution.SolutionConfigurations;
+            }
 
             var path = ConfigurationsPath(solution);
             SolutionConfigurations configurations = null;
@@ -94,7 +101,11 @@ public class SolutionService : ISolutionService
             {
                 configurations = JsonConvert.DeserializeObject<SolutionConfigurations>(File.ReadAllText(path), JsonSettings);
             }
-            solution.SolutionConfigurations = configurations ?? new SolutionConfigurations();
+            configurations ??= new SolutionConfigurations();
+            // The editor's pages read the changes made since the last save from this tracker
+            // (the save button, the unsaved-changes marks of the dynamic menus).
+            configurations.AttachTracker(new Pelvevan.Models.EditModel.ChangeTracker(), true);
+            solution.SolutionConfigurations = configurations;
             return solution.SolutionConfigurations;
         }
     }
@@ -113,6 +124,9 @@ public class SolutionService : ISolutionService
             var temporary = path + ".tmp";
             File.WriteAllText(temporary, JsonConvert.SerializeObject(configurations, JsonSettings));
             File.Move(temporary, path, true);
+            // Saved: from here on the tracker records the changes made after this save.
+            if (configurations.ChangeTracker == null) configurations.AttachTracker(new Pelvevan.Models.EditModel.ChangeTracker(), true);
+            else configurations.ChangeTracker.Reset();
             solution.SolutionConfigurations = configurations;
         }
     }

@@ -10,8 +10,8 @@ public class WebServiceAction : BaseAction
 {
     public WebServiceMethods Method { get; set; }
 
-    /// <summary>The address called (a text with $$variables$$, or a variable).</summary>
-    public PelvevanParameter Navigation { get; set; }
+    /// <summary>The address called (a text with $$variables$$, or a variable); the editor edits it in place.</summary>
+    public PelvevanParameter Navigation { get; set; } = new PelvevanParameter();
 
     public PelvevanParameters HeaderParameters { get; set; } = new PelvevanParameters();
 

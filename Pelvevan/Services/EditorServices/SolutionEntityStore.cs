@@ -302,6 +302,11 @@ internal sealed class SolutionEntityStore
     /// </summary>
     private static void Track(object model)
     {
+        // A base entity's properties point back to it (Property.BaseEntity is not in the XML).
+        if (model is Pelvevan.Models.EditModel.BaseEntityEditModel baseEntity && baseEntity.Properties?.Property != null)
+        {
+            foreach (var property in baseEntity.Properties.Property) property.BaseEntity = baseEntity;
+        }
         if (model is IBaseEditModel editModel && editModel.ChangeTracker == null)
         {
             editModel.AttachTracker(new ChangeTracker(), true);

@@ -72,7 +72,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 			__builder2.AddComponentParameter(24, "FloatLabelType", (Object)FloatLabelType.Auto);
 			__builder2.AddComponentParameter(25, "Value", (Object)((string)(apiLoginViewModel.Endpoint)));
 			__builder2.AddComponentParameter(26, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.Endpoint = __value, (string)(apiLoginViewModel.Endpoint))));
-			__builder2.AddComponentParameter(27, "ValueExpression", (Object)(() => apiLoginViewModel.Endpoint));
+			__builder2.AddComponentParameter(27, "ValueExpression", (global::System.Linq.Expressions.Expression<Func<string>>)(() => apiLoginViewModel.Endpoint));
 			__builder2.CloseComponent();
 			__builder2.CloseElement();
 			__builder2.CloseElement();
@@ -84,7 +84,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 			__builder2.AddComponentParameter(33, "FloatLabelType", (Object)FloatLabelType.Auto);
 			__builder2.AddComponentParameter(34, "Value", (Object)((string)(apiLoginViewModel.LoginViewModel.UserName)));
 			__builder2.AddComponentParameter(35, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.LoginViewModel.UserName = __value, (string)(apiLoginViewModel.LoginViewModel.UserName))));
-			__builder2.AddComponentParameter(36, "ValueExpression", (Object)(() => apiLoginViewModel.LoginViewModel.UserName));
+			__builder2.AddComponentParameter(36, "ValueExpression", (global::System.Linq.Expressions.Expression<Func<string>>)(() => apiLoginViewModel.LoginViewModel.UserName));
 			__builder2.CloseComponent();
 			__builder2.CloseElement();
 			__builder2.AddMarkupContent(37, "\n                        ");
@@ -95,7 +95,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 			__builder2.AddComponentParameter(42, "FloatLabelType", (Object)FloatLabelType.Auto);
 			__builder2.AddComponentParameter(43, "Value", (Object)((string)(apiLoginViewModel.LoginViewModel.Password)));
 			__builder2.AddComponentParameter(44, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.LoginViewModel.Password = __value, (string)(apiLoginViewModel.LoginViewModel.Password))));
-			__builder2.AddComponentParameter(45, "ValueExpression", (Object)(() => apiLoginViewModel.LoginViewModel.Password));
+			__builder2.AddComponentParameter(45, "ValueExpression", (global::System.Linq.Expressions.Expression<Func<string>>)(() => apiLoginViewModel.LoginViewModel.Password));
 			__builder2.CloseComponent();
 			__builder2.CloseElement();
 			__builder2.CloseElement();
@@ -132,7 +132,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 				__builder.OpenComponent<SfTextBox>(53);
 				__builder.AddComponentParameter(54, "Value", (Object)((string)(projectName)));
 				__builder.AddComponentParameter(55, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => projectName = __value, (string)(projectName))));
-				__builder.AddComponentParameter(56, "ValueExpression", (Object)(() => projectName));
+				__builder.AddComponentParameter(56, "ValueExpression", (global::System.Linq.Expressions.Expression<Func<string>>)(() => projectName));
 				__builder.CloseComponent();
 
 				// The message is shown only when it is non-empty. An empty string renders nothing,

@@ -271,8 +271,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 					PelvevanLayouts = layoutService.GetPelvevanLayouts(false);
 
 					// For a BaseUri ending in "/" and SolutionId abc, this gives BaseUri +
-					// "Editor/abc/Layouts". SelectLayout appends "/{ID}" to it.
-					baseUri = navManager.BaseUri + $"Editor/{SolutionId}" + "/Layouts";
+					// "Editor/abc/Layout" (this page's route). SelectLayout appends "/{ID}" to it.
+					baseUri = navManager.BaseUri + $"Editor/{SolutionId}" + "/Layout";
 
 					if (LayoutId != null)
 					{

@@ -36,7 +36,7 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
         [XmlElement(ElementName = "BaseEntity")]
         public ObservableCollection<BaseEntity> BaseEntity { get => _baseEntity ??= TrackCollection(new ObservableCollection<BaseEntity>()); set => SetObservableCollection(ref _baseEntity, value, ObservableCollectionChanged); }
 
-        private Methods _methods;
+        private Methods _methods = new Methods();
         [XmlElement(ElementName = "Methods")]
         public Methods Methods { get => _methods; set => SetValue(ref _methods, value); }
 

@@ -2,8 +2,17 @@ namespace Pelvevan.Models.EditModel.CopyAction
 {
     public partial class CopyActionEditModel
     {
+        /// <summary>
+        /// A copy action with empty constraint, method and transformation lists (the screens add
+        /// to them); no Id and no security until set.
+        /// </summary>
         public CopyActionEditModel()
         {
+            VisibleConstraints = new ConstraintsEditModel();
+            EnableConstraints = new ConstraintsEditModel();
+            PreMethods = new PreMethods();
+            Transformations = new Transformations();
+            PostMethods = new PostMethods();
         }
 
         /// <summary>

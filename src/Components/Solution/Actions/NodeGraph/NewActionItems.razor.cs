@@ -15,7 +15,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.NodeGraph;
 public partial class NewActionItems : PelvevanSolutionComponentBase
 {
     private static readonly List<Type> ActionTypes = typeof(BaseAction).Assembly.GetTypes()
-        .Where(t => typeof(BaseAction).IsAssignableFrom(t) && !t.IsAbstract && t.IsPublic && t.GetConstructor(Type.EmptyTypes) != null)
+        .Where(t => typeof(BaseAction).IsAssignableFrom(t) && t != typeof(BaseAction) && !t.IsAbstract && t.IsPublic && t.GetConstructor(Type.EmptyTypes) != null)
         .OrderBy(t => t.Name)
         .ToList();
 
@@ -66,9 +66,12 @@ public partial class NewActionItems : PelvevanSolutionComponentBase
 
     private void Close() => navManager.NavigateTo(string.IsNullOrEmpty(ReturnUrl) ? $"/Editor/{Solution?.Configuration?.ID}/Actions" : ReturnUrl);
 
+    // A return action hands values back to the caller of a method action, so it is offered in
+    // method action flows only (its editor reads the method's return variables).
     private IEnumerable<Type> AvailableTypes => State?.MainAction == null
         ? ActionTypes.Where(t => typeof(IStartingAction).IsAssignableFrom(t))
-        : ActionTypes.Where(t => !typeof(IStartingAction).IsAssignableFrom(t));
+        : ActionTypes.Where(t => !typeof(IStartingAction).IsAssignableFrom(t)
+            && (t != typeof(ReturnAction) || State.MainAction is MethodAction));
 
     private static string DisplayName(Type type) => ((BaseAction)Activator.CreateInstance(type)!).DisplayName;
 

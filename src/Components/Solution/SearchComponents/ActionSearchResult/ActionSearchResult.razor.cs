@@ -34,17 +34,24 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.SearchComponents.ActionSear
 
         [Parameter] public IAction Action { get; set; }
 
+        [Inject] private Pelvevan.Services.ISolutionService solutionService { get; set; } = null!;
+
         private bool hasMatch;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             if (Action is null) return;
 
+            // The graph editor opens a flow by its main action and then the popup of the action
+            // found: "/grapheditor/{solution}/{main action}/{action}" (as the result links of
+            // each kind build them from UrlSegments).
+            var urlSegments = new[] { MainActionId(), Action.ActionId };
+
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "class", "search-result");
             builder.OpenComponent<MatchResultLink>(2);
             builder.AddComponentParameter(3, "IsBold", true);
-            builder.AddComponentParameter(4, "Href", $"/grapheditor/{Solution?.Configuration?.ID}/{Action.ActionId}/{Action.ActionId}");
+            builder.AddComponentParameter(4, "Href", $"/grapheditor/{Solution?.Configuration?.ID}/{urlSegments[0]}/{urlSegments[1]}");
             builder.AddComponentParameter(5, "Text", $"{Action.DisplayName}: {Action.Name}");
             builder.CloseComponent();
 
@@ -57,10 +64,20 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.SearchComponents.ActionSear
                 builder.AddComponentParameter(10, "SearchTitleText", Action.DisplayName + ":");
                 builder.AddComponentParameter(11, "ComponentHasLink", new Action<bool>(found => hasMatch |= found));
                 builder.AddComponentParameter(12, "IsVisible", true);
+                builder.AddComponentParameter(13, "UrlSegments", urlSegments);
                 builder.CloseComponent();
                 builder.CloseElement();
             }
             builder.CloseElement();
+        }
+
+        /// <summary>The id of the solution's main action whose flow holds the action found (its own id for a main action).</summary>
+        private string MainActionId()
+        {
+            var actions = Solution == null ? null : solutionService.GetSolutionConfigurations(Solution)?.Actions;
+            var main = actions?.FirstOrDefault(a => a.ActionId == Action.ActionId)
+                ?? actions?.FirstOrDefault(a => a.GetAllChildActions()?.Any(c => c.ActionId == Action.ActionId) == true);
+            return main?.ActionId ?? Action.ActionId;
         }
     }
 }
