@@ -38,7 +38,7 @@ namespace Pelvevan.Blazor.Editor.Services
         {
             // One file per solution, named after the configuration name, under the application's
             // xml folder. Two solutions that share a name would overwrite each other's file.
-            return Path.Combine(PelvevanApplication.Instance.Configuration.ApplicationPath, @"xml", solution.Configuration.Name + ".GeneratedCode.json");
+            return Path.Combine(PelvevanApplication.Instance.Configuration.ApplicationPath, @"Xml", solution.Configuration.Name + ".GeneratedCode.json");
 
         }
         public GController Create(PelvevanSolution Solution, BusinessControllerEditModel businessController)
