@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Parameter;
 using Pelvevan.Models.Actions;
+using static Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Setting.DebugSettingRows;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Setting
 {
@@ -24,23 +25,6 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIn
             builder.AddComponentParameter(5, "Parameter", UserAction.DisplayLabel);
             builder.AddComponentParameter(6, "ParameterName", "Label");
             builder.CloseComponent();
-        }
-
-        private static void Row(RenderTreeBuilder builder, int sequence, string name, object value)
-        {
-            builder.OpenRegion(sequence);
-            builder.OpenElement(0, "div");
-            builder.AddAttribute(1, "class", "row-item");
-            builder.OpenElement(2, "div");
-            builder.AddAttribute(3, "class", "name");
-            builder.AddContent(4, name);
-            builder.CloseElement();
-            builder.OpenElement(5, "div");
-            builder.AddAttribute(6, "class", "value");
-            builder.AddContent(7, value?.ToString() ?? "");
-            builder.CloseElement();
-            builder.CloseElement();
-            builder.CloseRegion();
         }
     }
 }
