@@ -5,75 +5,53 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIc
 {
     // The icons of the debugger's buttons (ActionDebugInformationComponent).
 
-    /// <summary>Icon of the "Continue to the next breakpoint" button.</summary>
-    public class ContinueIcon : ComponentBase
+    /// <summary>A Font Awesome icon, named by its classes.</summary>
+    public abstract class DebugIcon : ComponentBase
     {
+        protected abstract string IconClass { get; }
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenElement(0, "i");
-            builder.AddAttribute(1, "class", "fas fa-play");
+            builder.AddAttribute(1, "class", IconClass);
             builder.AddAttribute(2, "aria-hidden", "true");
             builder.CloseElement();
         }
+    }
+
+    /// <summary>Icon of the "Continue to the next breakpoint" button.</summary>
+    public class ContinueIcon : DebugIcon
+    {
+        protected override string IconClass => "fas fa-play";
     }
 
     /// <summary>Icon of the "Stop the run" button.</summary>
-    public class StopIcon : ComponentBase
+    public class StopIcon : DebugIcon
     {
-        protected override void BuildRenderTree(RenderTreeBuilder builder)
-        {
-            builder.OpenElement(0, "i");
-            builder.AddAttribute(1, "class", "fas fa-stop");
-            builder.AddAttribute(2, "aria-hidden", "true");
-            builder.CloseElement();
-        }
+        protected override string IconClass => "fas fa-stop";
     }
 
     /// <summary>Icon of the "Step into the called method" button.</summary>
-    public class StepInIcon : ComponentBase
+    public class StepInIcon : DebugIcon
     {
-        protected override void BuildRenderTree(RenderTreeBuilder builder)
-        {
-            builder.OpenElement(0, "i");
-            builder.AddAttribute(1, "class", "fas fa-sign-in-alt");
-            builder.AddAttribute(2, "aria-hidden", "true");
-            builder.CloseElement();
-        }
+        protected override string IconClass => "fas fa-sign-in-alt";
     }
 
     /// <summary>Icon of the "Step out to the caller" button.</summary>
-    public class StepOutIcon : ComponentBase
+    public class StepOutIcon : DebugIcon
     {
-        protected override void BuildRenderTree(RenderTreeBuilder builder)
-        {
-            builder.OpenElement(0, "i");
-            builder.AddAttribute(1, "class", "fas fa-sign-out-alt");
-            builder.AddAttribute(2, "aria-hidden", "true");
-            builder.CloseElement();
-        }
+        protected override string IconClass => "fas fa-sign-out-alt";
     }
 
     /// <summary>Icon of the "Next step" button.</summary>
-    public class NextStepIcon : ComponentBase
+    public class NextStepIcon : DebugIcon
     {
-        protected override void BuildRenderTree(RenderTreeBuilder builder)
-        {
-            builder.OpenElement(0, "i");
-            builder.AddAttribute(1, "class", "fas fa-step-forward");
-            builder.AddAttribute(2, "aria-hidden", "true");
-            builder.CloseElement();
-        }
+        protected override string IconClass => "fas fa-step-forward";
     }
 
     /// <summary>Icon of the "Run to the next action" button.</summary>
-    public class NextActionIcon : ComponentBase
+    public class NextActionIcon : DebugIcon
     {
-        protected override void BuildRenderTree(RenderTreeBuilder builder)
-        {
-            builder.OpenElement(0, "i");
-            builder.AddAttribute(1, "class", "fas fa-fast-forward");
-            builder.AddAttribute(2, "aria-hidden", "true");
-            builder.CloseElement();
-        }
+        protected override string IconClass => "fas fa-fast-forward";
     }
 }
