@@ -3,6 +3,17 @@ using Pelvevan.Models.Navigation;
 
 namespace Pelvevan.Models.Dashboard.Grid;
 
+/// <summary>An item placed in a cell of a grid layout (row and column count from 1).</summary>
+public class GridCellItem
+{
+    public int Row { get; set; }
+
+    public int Column { get; set; }
+
+    /// <summary>One of the grid item classes below.</summary>
+    public object Item { get; set; }
+}
+
 /// <summary>A grid item whose data comes from a method (the item shows what the method returns).</summary>
 public class GridSourceBaseItem
 {

@@ -8,7 +8,8 @@ namespace Pelvevan.Models.Dashboard.Grid;
 /// <summary>
 /// A dashboard laid out on a CSS grid: its column and row tracks. Business entity dashboards name
 /// their business entity; user dashboards may be shown only when a method says so
-/// (<see cref="VisibleMethodAction"/>). Stored as JSON with type names (the tracks are interfaces).
+/// (<see cref="VisibleMethodAction"/>). Stored as JSON with type names (the tracks are interfaces,
+/// the items of several classes).
 /// </summary>
 public class GridLayoutModel : BaseComponentEditModel
 {
@@ -25,6 +26,9 @@ public class GridLayoutModel : BaseComponentEditModel
     public List<IGridTemplateModel> Columns { get; set; } = new();
 
     public List<IGridTemplateModel> Rows { get; set; } = new();
+
+    /// <summary>The items placed in the grid's cells, one a cell.</summary>
+    public List<GridCellItem> Items { get; set; } = new();
 
     /// <summary>A method whose result decides whether the dashboard shows.</summary>
     public MethodCallerAction VisibleMethodAction { get; set; }

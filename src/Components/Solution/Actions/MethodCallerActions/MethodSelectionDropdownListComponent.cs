@@ -8,9 +8,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.MethodCallerActions
 {
     /// <summary>
     /// Picks the method (method action) a call runs; the value is the method's ActionId. The list
-    /// can be narrowed to methods that return a value (IgnoreVoidMethods), that return a variable
-    /// of one of MethodTypes, or (IsBaseMethodSelection) that return a single boolean, as the
-    /// visibility and enable checks need.
+    /// can be narrowed to methods that return a value (IgnoreVoidMethods) or that return a variable
+    /// of one of MethodTypes (the visibility and enable checks ask for a boolean).
     /// </summary>
     public class MethodSelectionDropdownListComponent : PelvevanSolutionComponentBase
     {
@@ -22,6 +21,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.MethodCallerActions
 
         [Parameter] public List<ActionVariableTypes?> MethodTypes { get; set; }
 
+        /// <summary>Set for the base caller of a method caller popup; it does not narrow the list.</summary>
         [Parameter] public bool IsBaseMethodSelection { get; set; }
 
         [Parameter] public EventCallback<MethodAction> OnInputSelect { get; set; }
@@ -52,10 +52,6 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.MethodCallerActions
         private bool Fits(MethodAction method)
         {
             var returns = method.ReturnVariablesMeta ?? new List<ActionVariableMeta>();
-            if (IsBaseMethodSelection)
-            {
-                return returns.Count == 1 && returns[0].Type is ActionVariableTypes.Boolean or ActionVariableTypes.Bool or ActionVariableTypes.Bit;
-            }
             if (IgnoreVoidMethods && returns.Count == 0) return false;
             if (MethodTypes != null && MethodTypes.Count > 0 && !returns.Any(r => MethodTypes.Contains(r.Type))) return false;
             return true;
@@ -72,8 +68,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.MethodCallerActions
             builder.AddComponentParameter(6, "Value", Value);
             builder.AddComponentParameter(7, "ValueChanged", EventCallback.Factory.Create<string>(this, async (string id) =>
             {
-                Value = id;
+                // The caller hears of the choice before ValueChanged stores the id: it compares the
+                // chosen method with the one stored.
                 await OnInputSelect.InvokeAsync(methods.FirstOrDefault(x => x.ActionId == id));
+                Value = id;
             }));
             builder.AddAttribute(8, "ChildContent", (RenderFragment)(child =>
             {

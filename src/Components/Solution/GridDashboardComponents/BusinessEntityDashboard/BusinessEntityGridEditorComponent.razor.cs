@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Blazor.Editor.Data;
+using Pelvevan.Models.Actions;
 using Pelvevan.Models.Dashboard.Grid;
 using Pelvevan.Services;
 
@@ -8,8 +9,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.GridDashboardComponents.Bus
 /// <summary>
 /// Designs the grid of a business entity dashboard: its name, business entity, grid lines and
 /// the column and row tracks (added, sized and removed through the track toolbars), with a live
-/// preview of the grid. In view mode only the preview shows. Save stores the layout among the
-/// solution's business entity grid layouts (replacing the one with the same id).
+/// preview of the grid. A cell holds one item: an empty cell offers the item kinds, a placed item
+/// is edited in its kind's popup or removed. In view mode only the preview shows, with each item's
+/// kind. Save stores the layout among the solution's business entity grid layouts (replacing the
+/// one with the same id).
 /// </summary>
 public partial class BusinessEntityGridEditorComponent : PelvevanSolutionComponentBase
 {
@@ -30,6 +33,17 @@ public partial class BusinessEntityGridEditorComponent : PelvevanSolutionCompone
 
     [Parameter] public EventCallback<GridLayoutModel> OnSave { get; set; }
 
+    /// <summary>The item kinds a cell offers: those with an edit popup.</summary>
+    private static readonly Dictionary<string, Type> Kinds = new()
+    {
+        ["Chart"] = typeof(GridChartItem), ["Component"] = typeof(GridComponentItem), ["Header"] = typeof(GridHeaderBarItem),
+        ["Link"] = typeof(GridLinkItem), ["Embedded HTML"] = typeof(GridEmbeddedItem),
+        ["Business entity"] = typeof(GridBusinessEntityItem), ["Business entity list"] = typeof(GridBusinessEntityList),
+    };
+
+    private bool popup;
+    private GridCellItem editing;
+
     protected override void OnParametersSet()
     {
         if (GridLayout == null) return;
@@ -39,6 +53,38 @@ public partial class BusinessEntityGridEditorComponent : PelvevanSolutionCompone
         if (GridLayout.Rows.Count == 0) GridLayout.Rows.Add(NewTrack(1));
         Renumber(GridLayout.Columns);
         Renumber(GridLayout.Rows);
+    }
+
+    private static string Kind(object item) => Kinds.FirstOrDefault(x => x.Value == item?.GetType()).Key;
+
+    private void Place(int row, int column, string kind)
+    {
+        if (!Kinds.TryGetValue(kind, out var type)) return;
+        var cell = new GridCellItem { Row = row, Column = column, Item = Activator.CreateInstance(type) };
+        GridLayout.Items.Add(cell);
+        Open(cell);
+    }
+
+    private void Open(GridCellItem cell)
+    {
+        editing = cell;
+        popup = true;
+    }
+
+    /// <summary>What the item's source method returns (the chart charts one of these).</summary>
+    private List<ActionVariableMeta> ReturnVariables(object item) =>
+        (item is GridSourceBaseItem { SourceMethodAction.MethodId: { } id }
+            ? solutionService.GetSolutionConfigurations(Solution)?.Actions.FirstOrDefault(x => x.ActionId == id) as MethodAction
+            : null)?.ReturnVariablesMeta ?? new();
+
+    /// <summary>Keeps the items in their cells when a track is added or removed before them.</summary>
+    private void ShiftItems(List<IGridTemplateModel> tracks, int after, int by)
+    {
+        foreach (var cell in GridLayout.Items)
+        {
+            if (tracks == GridLayout.Rows && cell.Row > after) cell.Row += by;
+            if (tracks == GridLayout.Columns && cell.Column > after) cell.Column += by;
+        }
     }
 
     private static string Template(List<IGridTemplateModel> tracks) =>
@@ -67,6 +113,7 @@ public partial class BusinessEntityGridEditorComponent : PelvevanSolutionCompone
         {
             var after = update.Key.OrderNumber;
             foreach (var track in tracks.Where(x => x.OrderNumber > after)) track.OrderNumber++;
+            ShiftItems(tracks, after, 1);
             update.Key.OrderNumber = after + 1;
             tracks.Add(update.Key);
         }
@@ -78,6 +125,8 @@ public partial class BusinessEntityGridEditorComponent : PelvevanSolutionCompone
     {
         if (tracks.Count <= 1) return;
         tracks.RemoveAll(x => x.OrderNumber == orderNumber);
+        GridLayout.Items.RemoveAll(x => (tracks == GridLayout.Rows ? x.Row : x.Column) == orderNumber);
+        ShiftItems(tracks, orderNumber, -1);
         Renumber(tracks);
         StateHasChanged();
     }
