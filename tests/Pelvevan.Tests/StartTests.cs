@@ -13,6 +13,7 @@ using Pelvevan.Blazor.Editor.Components.Pages;
 using Pelvevan.Blazor.Editor.Components.Shared;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.ExtendedServices;
+using Pelvevan.Blazor.Editor.Server.Components;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Services.EditorServices;
 using Xunit;
@@ -127,9 +128,11 @@ public class StartTests
 
         Input(page, "Application Version").Change("2.0");
         page.WaitForAssertion(() => Assert.False(Save().HasAttribute("disabled")));
+        Input(page, "Application Name").Change("Acme");
         Save().Click();
         Assert.Equal(before, File.ReadAllText(Assert.Single(Directory.GetFiles(backups, "PelvevanApplication_*.xml"))));
         Assert.Contains("<Version>2.0</Version>", File.ReadAllText(app.ApplicationFile));
+        Assert.Contains("<Name>Acme</Name>", File.ReadAllText(app.ApplicationFile));
 
         page.Find("input[role=switch]").Change(false);
         Input(page, "Application Version").Change("3.0");
@@ -178,5 +181,11 @@ public class StartTests
         Assert.Matches("<body>\\s*<!--Blazor:\\{\"type\":\"server\"", html);
         Assert.Contains("_framework/blazor.web.js", html);
         Assert.Equal(app.Path, PelvevanApplication.Instance.Configuration.ApplicationPath);
+
+        // The start "/" (where Switch Project leads) is the program's own page, which sends a loaded application to the editor.
+        Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/")).StatusCode);
+        using var context = Context(app.Path);
+        context.Render<Start>();
+        Assert.EndsWith("/editor", context.Services.GetRequiredService<NavigationManager>().Uri);
     }
 }

@@ -61,15 +61,17 @@ namespace Pelvevan.Models.EditModel.Solution
         [XmlElement(ElementName = "Authorizations")]
         public SolutionAuthorizations Authorizations { get => _authorizations; set => SetValue(ref _authorizations, value); }
 
-        private SolutionVariables _solutionVariables;
+        // The next three start empty: the solution card's tabs would otherwise fill them in after its
+        // change tracker is attached, and a card just opened would show unsaved changes.
+        private SolutionVariables _solutionVariables = new SolutionVariables();
         [XmlElement(ElementName = "SolutionVariables")]
         public SolutionVariables SolutionVariables { get => _solutionVariables; set => SetValue(ref _solutionVariables, value); }
 
-        private SolutionVariables _solutionSecrets;
+        private SolutionVariables _solutionSecrets = new SolutionVariables();
         [XmlElement(ElementName = "SolutionSecrets")]
         public SolutionVariables SolutionSecrets { get => _solutionSecrets; set => SetValue(ref _solutionSecrets, value); }
 
-        private SolutionDirectoryManagement _solutionDirectoryManagement;
+        private SolutionDirectoryManagement _solutionDirectoryManagement = new SolutionDirectoryManagement();
         [XmlElement(ElementName = "SolutionDirectoryManagement")]
         public SolutionDirectoryManagement SolutionDirectoryManagement { get => _solutionDirectoryManagement; set => SetValue(ref _solutionDirectoryManagement, value); }
 

@@ -10,8 +10,9 @@ using Pelvevan.Blazor.ExtendedServices;
 namespace Pelvevan.Blazor.Editor.Components.General.ServerStatus
 {
     /// <summary>
-    /// Checks an OData server only on click; when a check reports that sign-in is needed, the next
-    /// click runs it with interactive authorization.
+    /// Checks an OData server only on click. <see cref="IODataService.CheckServerStatus"/> takes no
+    /// authorization profile and never reports "RequiresAuthorization", so no check asks for
+    /// sign-in and the interactive-authorization path below is never taken.
     /// </summary>
     public class ODataServerStatus : PelvevanSolutionComponentBase
     {
@@ -68,11 +69,8 @@ namespace Pelvevan.Blazor.Editor.Components.General.ServerStatus
 
         private async Task UpdateStatus(bool clicked)
         {
-            // Blocks a second click while a sign-in is open, so two interactive authorizations
-            // cannot start at once.
             if (authorizing) return;
-            // Interactive sign-in happens only when the user clicked and the previous result asked
-            // for authorization; all other checks run without prompting.
+            // Always false here: no result sets requiresAuthorization (see the class summary).
             var allowInteractiveAuthorization = clicked && requiresAuthorization;
             var currentVersion = ++statusCheckVersion;
             iconColor = "text-warning";
@@ -90,8 +88,6 @@ namespace Pelvevan.Blazor.Editor.Components.General.ServerStatus
                     if (currentVersion != statusCheckVersion) return;
                     if (!operation.Succeeded)
                     {
-                        // Sign-in can be offered again only when the problem says so; any other
-                        // failure is final and shown in red.
                         requiresAuthorization = operation.Problem?.CanSignIn == true;
                         iconColor = requiresAuthorization ? "text-warning" : "text-danger";
                         serverStatusMessage = requiresAuthorization ? "Sign-in was not completed. Click to authorize this OData domain." : operation.Problem?.Message ?? "Unable to check this OData domain.";
@@ -114,8 +110,7 @@ namespace Pelvevan.Blazor.Editor.Components.General.ServerStatus
                 _ = bool.TryParse(result["Status"], out var stat);
                 this.serverStat = stat;
                 serverStatusMessage = result["Message"];
-                // "RequiresAuthorization" counts only when present and parsed as true; a missing
-                // or malformed value means no sign-in is offered.
+                // CheckServerStatus never returns "RequiresAuthorization": this stays false.
                 requiresAuthorization = result.TryGetValue("RequiresAuthorization", out var authorizationRequired) && bool.TryParse(authorizationRequired, out var requiresSignIn) && requiresSignIn;
                 if (this.serverStat) iconColor = "text-success";
                 else iconColor = requiresAuthorization ? "text-warning" : "text-danger"; 
