@@ -462,6 +462,10 @@ namespace Pelvevan.Blazor.Editor.Services
             foreach (XmlElement element in solution.ConfigurationManager.ConfigurationFile.SelectNodes($"//CopyActions/CopyAction[@name='{copyAction.Name}']")!.OfType<XmlElement>().ToList())
                 if (string.IsNullOrEmpty(copyAction.Source) || !element.HasAttribute("source") || element.GetAttribute("source") == copyAction.Source)
                     element.ParentNode?.RemoveChild(element);
+
+            //Remove from guiEditor list
+            serviceProvider.GetRequiredService<ICopyActionEditService>().GetCopyActions(solution).Remove(copyAction);
+
             editorAppState.AddPendingSolution(solution);
             return new PelvevanActionResult(PelvevanActionResult.PelvevanActionsResults.Success, Errors);
         }

@@ -11,5 +11,5 @@ public class CopyActionEditService : SolutionEntityEditService<CopyActionEditMod
         return List(solution);
     }
 
-    public bool Duplicate(PelvevanSolution solution, CopyActionEditModel copyAction) => DuplicateModel(solution, copyAction);
+    public bool Duplicate(PelvevanSolution solution, CopyActionEditModel copyAction) => DuplicateModel(solution, copyAction, copy => copy.Id = Guid.NewGuid().ToString());
 }

@@ -167,9 +167,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
         }
         protected override void OnParametersSet()
         {
-            // Builds the path with a backslash separator, so it points at the Downloads folder
-            // only under Windows path rules.
-            downloadPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + @"\Downloads";
+            // The Downloads folder under the user profile.
+            downloadPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
         }
         /// <summary>
         /// Rebuilds the selection list from importedActionList and skips any action whose ActionId
@@ -213,7 +212,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
                     // JsonFiles is never cleared between files, so converting it after each file
                     // converts earlier files again; those repeats are removed only by
                     // FillAllActionModel's ActionId check.
-                    JsonFiles.AddRange(actionTemplateService.ExtractJsonFiles(downloadPath + @"\" + item.FileName));
+                    JsonFiles.AddRange(actionTemplateService.ExtractJsonFiles(Path.Combine(downloadPath, item.FileName)));
                     importedActionList.AddRange(actionTemplateService.ConvertJsonFilesToAction(JsonFiles));
                     FillAllActionModel();
                 }

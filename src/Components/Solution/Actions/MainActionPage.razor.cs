@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Pelvevan.Blazor.Editor.Data;
+using Pelvevan.Models;
 using Pelvevan.Models.Actions;
 using Pelvevan.Services;
 
@@ -19,10 +20,15 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
         [Parameter] public Pelvevan.Models.EditModel.BusinessEntity.BusinessEntityEditModel BSE { get; set; }
 
         private List<IAction> actions = new();
+        private SolutionConfigurations configurations;
+
+        /// <summary>The four sections, as the export and import dialogs group the actions.</summary>
+        private readonly List<string> mainActionTypes = new() { "User Actions", "Event Actions", "Background Actions", "Method Actions" };
 
         protected override void OnParametersSet()
         {
-            actions = Solution == null ? new() : solutionService.GetSolutionConfigurations(Solution)?.Actions?.ToList() ?? new();
+            configurations = Solution == null ? null : solutionService.GetSolutionConfigurations(Solution);
+            actions = configurations?.Actions?.ToList() ?? new();
         }
 
         private List<IAction> Of<T>() where T : IAction => actions.Where(x => x is T).ToList();
@@ -34,6 +40,16 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
             solutionService.SaveSolutionConfigurations(Solution, configurations);
             actions.Remove(action);
             appState.InvokeSuccessNotification($"Action {action.Name} deleted");
+        }
+
+        /// <summary>Adds the actions chosen in the import dialog to the solution's actions and saves them.</summary>
+        private void Import(List<IAction> imported)
+        {
+            var configurations = solutionService.GetSolutionConfigurations(Solution);
+            foreach (var action in imported) configurations.Actions.Add(action);
+            solutionService.SaveSolutionConfigurations(Solution, configurations);
+            actions.AddRange(imported);
+            appState.InvokeSuccessNotification($"{imported.Count} actions imported");
         }
     }
 }

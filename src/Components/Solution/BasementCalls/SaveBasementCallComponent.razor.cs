@@ -30,17 +30,34 @@ public partial class SaveBasementCallComponent : PelvevanSolutionComponentBase
     private string name;
     private string function;
     private string error;
+    private BasementCallEditModel opened;
 
+    /// <summary>
+    /// Opens the dialog on BasementCallEditModal. The list page sets the call it opens and calls
+    /// this before it re-renders, so a call that arrives afterwards replaces the one shown.
+    /// </summary>
     public void OpenModal()
     {
-        if (BasementCallEditModal is null) return;
+        opened = null;
+        showModal = true;
+        Load();
+        InvokeAsync(StateHasChanged);
+    }
+
+    protected override void OnParametersSet()
+    {
+        if (showModal) Load();
+    }
+
+    private void Load()
+    {
+        if (BasementCallEditModal is null || ReferenceEquals(BasementCallEditModal, opened)) return;
+        opened = BasementCallEditModal;
         var calls = Solution is null ? new List<BasementCallEditModel>() : basementCallEditService.GetList(Solution) ?? new();
         isNew = !calls.Contains(BasementCallEditModal);
         name = BasementCallEditModal.Name;
         function = BasementCallEditModal.Function;
         error = null;
-        showModal = true;
-        InvokeAsync(StateHasChanged);
     }
 
     private async Task Save()

@@ -32,7 +32,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ExportActions
 
         protected override void OnParametersSet()
         {
-            applicationPath = Path.Combine(Pelvevan.Application.PelvevanApplication.Instance.Configuration.ApplicationPath, "xml");
+            applicationPath = Path.Combine(Pelvevan.Application.PelvevanApplication.Instance.Configuration.ApplicationPath, "Xml");
             BeList = atService.GetIncomingVariableMetasByType(ExportAction, ActionVariableTypes.PARAMETER_BE).Select(p => p.Name).ToList();
             SbelList = atService.GetIncomingVariableMetasByType(ExportAction, ActionVariableTypes.PARAMETER_SBEL).Select(p => p.Name).ToList();
             DirectoryNames = atService.GetDirectories(applicationPath);

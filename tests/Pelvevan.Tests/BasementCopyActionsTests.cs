@@ -1,0 +1,133 @@
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using Pelvevan.Blazor.Editor.Components.Solution.Actions;
+using Pelvevan.Blazor.Editor.Components.Solution.BasementCalls;
+using Pelvevan.Blazor.Editor.Services;
+using Pelvevan.Models.Actions;
+using Pelvevan.Models.EditModel;
+using Pelvevan.Models.EditModel.BasementCalls;
+using Pelvevan.Models.EditModel.CopyAction;
+using Pelvevan.Services;
+using Pelvevan.Services.EditorServices;
+using Xunit;
+
+namespace Pelvevan.Tests;
+
+/// <summary>Issues 13 and 14: basement calls, copy actions, and the actions' export and import dialogs.</summary>
+[Collection(ApplicationCollection.Name)]
+public sealed class BasementCopyActionsTests : IDisposable
+{
+    private readonly TestApplication app = new(solution: s =>
+    {
+        s.CopyActions = new CopyActionsSection();
+        s.CopyActions.CopyAction.Add(new CopyActionEditModel { Id = Guid.NewGuid().ToString(), Name = "CopyOrder", Source = "Order", Target = "Invoice" });
+    });
+    private readonly BunitContext context = new();
+
+    public BasementCopyActionsTests()
+    {
+        app.AddSolution("Stock");
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        context.AddProgramServices(app.Path);
+    }
+
+    public void Dispose()
+    {
+        context.Dispose();
+        app.Dispose();
+    }
+
+    private T Get<T>() => context.Services.GetRequiredService<T>();
+
+    private IRenderedComponent<T> Render<T>(string solution, Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : Microsoft.AspNetCore.Components.IComponent
+        => context.Render<T>(p => { p.AddCascadingValue("Solution", Get<ISolutionService>().GetSolution(solution)); parameters?.Invoke(p); });
+
+    private static void Click<T>(IRenderedComponent<T> view, string selector, string text) where T : Microsoft.AspNetCore.Components.IComponent
+        => view.FindAll(selector).First(e => e.TextContent.Trim() == text).Click();
+
+    [Fact]
+    public void A_basement_call_saved_from_its_dialog_is_read_back_after_a_restart()
+    {
+        var dialog = Render<SaveBasementCallComponent>(app.SolutionName, p => p
+            .Add(x => x.BasementCallEditModal, new BasementCallEditModel { Function = "Basement:Users.Count()" })
+            .Add(x => x.OnSave, (BasementCallEditModel call) => Get<IEditorService>().ApplyChange(app.Solution, call)));
+        dialog.Find("button").Click();
+        dialog.Find(".e-dialog input").Change("CountUsers");
+        Click(dialog, ".e-dialog button", "Save");
+        app.Solution.ConfigurationManager.SaveConfiguration();
+
+        Blazor.Startup.RestartPelvevanApplication(app.Path);
+
+        var call = Assert.Single(Get<IBasementCallEditService>().GetList(app.Solution));
+        Assert.Equal(("CountUsers", "Basement:Users.Count()"), (call.Name, call.Function));
+    }
+
+    [Fact]
+    public void A_duplicated_copy_action_gets_its_own_id_and_keeps_the_original()
+    {
+        var service = Get<ICopyActionEditService>();
+        var original = service.GetCopyActions(app.Solution).Single();
+
+        Assert.True(service.Duplicate(app.Solution, original));
+
+        var list = service.GetCopyActions(app.Solution, false);
+        Assert.Equal(new[] { "CopyOrder", "CopyOrder_Copy" }, list.Select(x => x.Name));
+        Assert.Equal(original.Id, list[0].Id);
+        Assert.NotEqual(original.Id, list[1].Id);
+    }
+
+    [Fact]
+    public void A_deleted_copy_action_is_gone_from_the_list_and_the_file()
+    {
+        var list = Get<ICopyActionEditService>().GetCopyActions(app.Solution);
+
+        Get<ICleanUpService>().RemoveCopyAction(app.Solution, list.Single());
+        app.Solution.ConfigurationManager.SaveConfiguration();
+
+        Assert.Empty(list);
+        Assert.DoesNotContain("CopyOrder", File.ReadAllText(app.SolutionFile));
+    }
+
+    [Fact]
+    public void Two_actions_exported_to_a_sab_are_imported_into_another_solution()
+    {
+        var solutions = Get<ISolutionService>();
+        var sales = solutions.GetSolutionConfigurations(app.Solution);
+        foreach (var name in new[] { "Approve", "Ship" }) sales.Actions.Add(new UserAction { Name = name });
+        sales.Actions.Add(new MethodAction { Name = "Total" });
+        var download = context.JSInterop.Setup<bool>("downloadFromByteArray", _ => true);
+        download.SetResult(true);
+        var home = Environment.GetEnvironmentVariable("HOME");
+        Environment.SetEnvironmentVariable("HOME", app.Root);
+        try
+        {
+            var page = Render<MainActionPage>(app.SolutionName);
+            Click(page, "button", "Export");
+            Click(page, ".e-dialog tr", "Approve");
+            Click(page, ".e-dialog tr", "Total");
+            Click(page, ".e-dialog button", "Next");
+            page.Find(".e-dialog input").Change("two");
+            Click(page, ".e-dialog button", "Save");
+            var file = download.Invocations.Single().Arguments[0]!;
+            Directory.CreateDirectory(Path.Combine(app.Root, "Downloads"));
+            File.WriteAllBytes(Path.Combine(app.Root, "Downloads", "two.sab"), (byte[])file.GetType().GetProperty("bytes")!.GetValue(file)!);
+
+            var stock = Render<MainActionPage>("Stock");
+            Click(stock, "button", "Import");
+            Click(stock, ".e-dialog tr", "two.sab");
+            Click(stock, ".e-dialog button", "Next");
+            Click(stock, ".e-dialog tr", "Approve");
+            Click(stock, ".e-dialog tr", "Total");
+            Click(stock, ".e-dialog button", "Import");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("HOME", home);
+        }
+
+        var saved = File.ReadAllText(Path.Combine(app.XmlFolder, "Stock_Solution.json"));
+        Assert.Equal(new[] { "Approve", "Total" }, solutions.GetSolutionConfigurations(solutions.GetSolution("Stock")).Actions.Select(x => x.Name));
+        Assert.Contains("\"Approve\"", saved);
+        Assert.Contains("\"Total\"", saved);
+    }
+}
