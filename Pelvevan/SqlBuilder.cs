@@ -120,12 +120,12 @@ namespace Pelvevan
 
         /// <summary>
         /// The columns of a table ("table" or "schema.table", brackets allowed) from
-        /// INFORMATION_SCHEMA, with the primary key columns marked. Returns null when the database
-        /// cannot be read.
+        /// INFORMATION_SCHEMA, with the primary key columns marked. Returns an empty list when there is
+        /// no table name or the database cannot be read.
         /// </summary>
         public static List<DbColumnInfo> GetOledbDatabaseTableColumns(string tableName, string connectionString)
         {
-            if (string.IsNullOrWhiteSpace(tableName)) return null;
+            if (string.IsNullOrWhiteSpace(tableName)) return new List<DbColumnInfo>();
             var (schema, table) = SplitTableName(tableName);
             const string query = @"SELECT c.TABLE_NAME, c.COLUMN_NAME, c.DATA_TYPE, c.CHARACTER_MAXIMUM_LENGTH,
        CASE WHEN EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS tc
@@ -162,7 +162,7 @@ ORDER BY c.ORDINAL_POSITION";
             catch (Exception ex)
             {
                 Console.WriteLine("SqlBuilder.GetOledbDatabaseTableColumns: " + ex.Message);
-                return null;
+                return new List<DbColumnInfo>();
             }
         }
 

@@ -7,7 +7,7 @@ namespace Pelvevan.Blazor.Editor.Data
     public class UriInfo
     {
         /// <summary>
-        /// The list pages of the editor; the name is also the address segment
+        /// The list pages of the editor; the plural names are also the address segments
         /// ("/Editor/{solutionId}/BusinessEntities/...").
         /// </summary>
         public enum UriEntityType
@@ -43,12 +43,22 @@ namespace Pelvevan.Blazor.Editor.Data
         public List<string> Layers { get; set; }
 
         /// <summary>
-        /// "{EntityType}/{EntityName}/{layer}/...", without leading slash; empty parts are skipped.
+        /// "{route}/{EntityName}/{layer}/...", without leading slash; empty parts are skipped. The
+        /// route is the list page's ("BaseEntities", "BusinessEntities" for BusinessEntity and List
+        /// too, "BusinessControllers"); for Lookups the lookups page puts "Lookups/" before the path.
         /// For example BusinessEntities, "Order", {"List", "Name"} gives "BusinessEntities/Order/List/Name".
         /// </summary>
         public string UriPath =>
-            string.Join("/", new[] { EntityType.ToString(), EntityName }
+            string.Join("/", new[] { Route, EntityName }
                 .Concat(Layers)
                 .Where(x => !string.IsNullOrEmpty(x)));
+
+        private string Route => EntityType switch
+        {
+            UriEntityType.BaseEntity => nameof(UriEntityType.BaseEntities),
+            UriEntityType.BusinessEntity or UriEntityType.List => nameof(UriEntityType.BusinessEntities),
+            UriEntityType.Lookups => null,
+            _ => EntityType.ToString()
+        };
     }
 }

@@ -131,6 +131,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             {
                 // The controller is matched by exact, case-sensitive name. If nothing matches,
                 // gControllerModel stays null and no editor is shown.
+                gModelFactory.LoadGControllerJson(base.Solution);
                 gControllerModel = gModelFactory.GControllerList.GControllers.FirstOrDefault(x => x.ControllerName == ControllerName);
             }
             // A new GUID for each page instance keeps the editor element id unique when several

@@ -541,6 +541,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                                 property.Label.ControlType = "";
                             }
                         }
+                        ES.ApplyChange(Solution, baseEntityEditModel);
                     }
                 }
             }
@@ -572,6 +573,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 
                             }
                         }
+                        ES.ApplyChange(Solution, baseEntityEditModel);
                     }
                 }
             }

@@ -385,14 +385,13 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
         /// <summary>
         /// Each deeper segment is appended only when every shallower one is present. For example,
         /// SolutionId "abc", BaseEntityName "Order" and AccordionName "Props" give
-        /// "/Editor/abc/BaseEntity/Order/Props", and a PropertyName would be dropped if
-        /// AccordionName were empty. The middle segment is the enum name, not the "BaseEntities"
-        /// used in the routes.
+        /// "/Editor/abc/BaseEntities/Order/Props", and a PropertyName would be dropped if
+        /// AccordionName were empty.
         /// </summary>
         private void UpdateCascadingUri()
         {
             _uri = "";
-            baseUri = $"/Editor/{SolutionId.ToString()}/{(UriInfo.UriEntityType.BaseEntity).ToString()}";
+            baseUri = $"/Editor/{SolutionId.ToString()}/{(UriInfo.UriEntityType.BaseEntities).ToString()}";
             _uri += baseUri;
             if (!string.IsNullOrEmpty(BaseEntityName))
             {

@@ -5,7 +5,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers
 {
     /// <summary>
     /// The edit area of one business controller: its sub controllers, extended methods and
-    /// linked lists, one tab each, and the code generator of its model and repository. The open tab follows the page address
+    /// linked lists, one tab each, the code generator of its model and repository, and the extraction
+    /// of a basic copy of it. The open tab follows the page address
     /// (/Editor/{solution}/BusinessControllers/{controller}/{tab}).
     /// </summary>
     public partial class ControllersComponent : PelvevanSolutionComponentBase
@@ -15,7 +16,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers
             ["SubController"] = "Sub controllers",
             ["ExtendedMethods"] = "Extended methods",
             ["LinkedLists"] = "Linked lists",
-            ["CodeGenerator"] = "Code generator"
+            ["CodeGenerator"] = "Code generator",
+            ["ExtractBasic"] = "Extract basic"
         };
 
         [Inject] private NavigationManager navigationManager { get; set; } = null!;

@@ -11,8 +11,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.CodeGeneratorCo
 /// The controller screen's "Code generator" tab: loads the solution's generator models
 /// (IGeneratorModelFactory, {solution}.GeneratedCode.json), takes this controller's GController
 /// or builds one from the controller, and cascades it as "GController" to the model, property and
-/// repository editors. The code itself shows on the CodeEditor page, reached in the same circuit
-/// so that it reads the same (scoped) generator models.
+/// repository editors. The code itself shows on the CodeEditor page, which reads the same (scoped)
+/// generator models, or the saved ones when it is opened directly.
 /// </summary>
 public partial class CodeGeneratorComponent : PelvevanSolutionComponentBase, IDisposable
 {
