@@ -4,6 +4,7 @@ using Pelvevan.Configuration;
 using Pelvevan.Core;
 using Pelvevan.Extensions;
 using Pelvevan.Models.EditModel;
+using Pelvevan.Services.EditorServices;
 using Syncfusion.Blazor.Navigations;
 using System.Text.Json;
 
@@ -16,9 +17,11 @@ namespace Pelvevan.Blazor.Editor.Data;
 public class AppState : IEditorAppState
 {
     private readonly JsonSerializerSettings jsonSerializerSettings;
-    public AppState(JsonSerializerSettings jsonSerializerSettings)
+    public AppState(JsonSerializerSettings jsonSerializerSettings, IPelvevanBusinessEntityEditService sbeService)
     {
         this.jsonSerializerSettings = jsonSerializerSettings;
+        // The platform's orphan deletion changes the solution's XML, which then waits to be saved.
+        sbeService.OnSolutionChanged += AddPendingSolution;
     }
     public List<Guid> SearchResultFound { get; set; }
 

@@ -230,7 +230,8 @@ namespace Pelvevan.Blazor.Editor.Services
 
             var baseEntityEditList = baseEntityEditService.GetBaseEntityList(solution);
 
-            baseEntityEditList.Remove(baseEntity);
+            // By name: after a save the restarted application lists new instances of the same entities.
+            baseEntityEditList.RemoveAll(x => x.Name == baseEntity.Name);
             // Marks the solution as changed so the edited configuration is picked up as pending.
             editorAppState.AddPendingSolution(solution);
 

@@ -186,11 +186,12 @@ namespace Pelvevan.Blazor.Editor.Services
         public string GetODataEntityType(Property property)
         {
             // Float, single and double all map to "double", and byte, sbyte and int16 all map to
-            // "short". Any type not listed, including Int32, falls to the default and gives an
-            // empty string.
+            // "short". Any type not listed falls to the default and gives an empty string.
             switch (property.Type.ToLower().Replace("edm.", ""))
             {
 
+                case "int32":
+                    return "int";
                 case "int64":
                     return "long";
                 case "binary":

@@ -70,7 +70,7 @@ public sealed class EditorServicesTests : IDisposable
 
         var customer = Get<IBaseEntityEditService>().GetBaseEntity(Solution, "Customer");
         Assert.False(Get<IEditorService>().IsPromotable(Solution, customer));
-        Assert.NotEqual(PelvevanActionResult.PelvevanActionsResults.SUCCESS, Get<IEditorService>().PromoteBaseToBusinessEntity(Solution, customer, "Customer2").Result);
+        Assert.NotEqual(PelvevanActionResult.PelvevanActionsResults.SUCCESS, Get<IEditorService>().PromoteBaseToBusinessEntity(Solution, customer, "Customer").Result);
     }
 
     [Fact]

@@ -138,9 +138,11 @@ public class EditorService : IEditorService
             errors.Add(new Error("No base entity to promote."));
             return Fail(errors, "Promotion failed");
         }
-        if (!baseEntityEditService.IsPromotable(baseEntity, solution))
+        // A base entity may carry several business entities (the names are told apart below);
+        // IsPromotable, false once it has one, is the list's check for its promote button.
+        if (baseEntity.Properties?.Property?.Any(p => p.PrimaryKey) != true)
         {
-            errors.Add(new Error($"{baseEntity.Name} cannot be promoted: it has no primary key or it already has a business entity."));
+            errors.Add(new Error($"{baseEntity.Name} cannot be promoted: it has no primary key."));
             return Fail(errors, "Promotion failed");
         }
         var name = string.IsNullOrWhiteSpace(businessEntityName) ? baseEntity.Name : businessEntityName.Trim();

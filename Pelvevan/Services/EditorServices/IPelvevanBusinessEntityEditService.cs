@@ -11,6 +11,9 @@ public interface IPelvevanBusinessEntityEditService
 
     event Action OnLoadComplete;
 
+    /// <summary>Raised with the solution whose XML DeleteOrphanSbe changed (the editor marks it pending).</summary>
+    event Action<PelvevanSolution> OnSolutionChanged;
+
     List<PelvevanBusinessEntityEditModel> GetList(PelvevanSolution solution);
 
     /// <summary>The pelvevan business entities of the loaded solution with this id (empty when there is none).</summary>

@@ -7,6 +7,8 @@ namespace Pelvevan.Services.EditorServices;
 
 public class PelvevanBusinessEntityEditService : SolutionEntityEditService<PelvevanBusinessEntityEditModel>, IPelvevanBusinessEntityEditService
 {
+    public event Action<PelvevanSolution> OnSolutionChanged;
+
     public List<PelvevanBusinessEntityEditModel> GetList(PelvevanSolution solution) => List(solution);
 
     public List<PelvevanBusinessEntityEditModel> GetList(string solutionId) => List(SolutionById(solutionId));
@@ -36,6 +38,7 @@ public class PelvevanBusinessEntityEditService : SolutionEntityEditService<Pelve
             return new PelvevanActionResult(PelvevanActionResult.PelvevanActionsResults.FAIL, Errors, name + " is not found");
         }
         foreach (var sbe in orphans) store.Remove(sbe);
+        OnSolutionChanged?.Invoke(solution);
         return new PelvevanActionResult(PelvevanActionResult.PelvevanActionsResults.SUCCESS, Errors, name + " is deleted");
     }
 

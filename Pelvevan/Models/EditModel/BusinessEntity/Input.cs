@@ -23,8 +23,9 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
         [XmlAttribute(AttributeName = "editableOnUpdate")]
         public bool EditableOnUpdate { get => _editableOnUpdate; set { _editableOnUpdate = value; PropertyChange(); } }
 
-        private string _readOnly;
+        private string _readOnly = "false";
         [XmlAttribute(AttributeName = "readOnly")]
+        [System.ComponentModel.DefaultValue("false")]
         public string ReadOnly { get => _readOnly; set { _readOnly = value; PropertyChange(); } }
 
         private string _entryHelper;

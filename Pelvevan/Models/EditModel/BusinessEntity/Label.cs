@@ -35,8 +35,9 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
         [XmlAttribute(AttributeName = "falseIcon")]
         public string FalseIcon { get => _falseIcon; set { _falseIcon = value; PropertyChange(); } }
 
-        private string _alwaysShowHeader;
+        private string _alwaysShowHeader = "false";
         [XmlAttribute(AttributeName = "alwaysShowHeader")]
+        [System.ComponentModel.DefaultValue("false")]
         public string AlwaysShowHeader { get => _alwaysShowHeader; set { _alwaysShowHeader = value; PropertyChange(); } }
 
         private MethodCallerAction _alwaysShowHeaderMethod;

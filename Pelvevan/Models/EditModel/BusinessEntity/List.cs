@@ -11,8 +11,9 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
     [XmlType(TypeName = "BusinessEntityList")]
     public partial class List : BaseEditModel
     {
-        private string _listColumnField;
+        private string _listColumnField = "false";
         [XmlAttribute(AttributeName = "listColumnField")]
+        [System.ComponentModel.DefaultValue("false")]
         public string ListColumnField { get => _listColumnField; set { _listColumnField = value; PropertyChange(); } }
 
         private string _columnWidth;

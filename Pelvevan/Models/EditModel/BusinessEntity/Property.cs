@@ -55,8 +55,9 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
         [XmlAttribute(AttributeName = "dataType")]
         public string DataType { get => _dataType; set { _dataType = value; PropertyChange(); } }
 
-        private string _hideFromUI;
+        private string _hideFromUI = "false";
         [XmlAttribute(AttributeName = "hideFromUI")]
+        [System.ComponentModel.DefaultValue("false")]
         public string HideFromUI { get => _hideFromUI; set { _hideFromUI = value; PropertyChange(); } }
 
         private MethodCallerAction _hideFromUiMethod;

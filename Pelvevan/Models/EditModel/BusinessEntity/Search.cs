@@ -11,8 +11,9 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
     [XmlType(TypeName = "BusinessEntitySearch")]
     public partial class Search : BaseEditModel
     {
-        private string _searchField;
+        private string _searchField = "false";
         [XmlAttribute(AttributeName = "searchField")]
+        [System.ComponentModel.DefaultValue("false")]
         public string SearchField { get => _searchField; set { _searchField = value; PropertyChange(); } }
 
         private MethodCallerAction _searchFieldMethod;

@@ -15,8 +15,9 @@ namespace Pelvevan.Models.EditModel.BusinessEntity
         [XmlElement(ElementName = "RequiredFieldMethod")]
         public MethodCallerAction RequiredFieldMethod { get => _requiredFieldMethod; set => SetValue(ref _requiredFieldMethod, value); }
 
-        private string _requiredField;
+        private string _requiredField = "false";
         [XmlAttribute(AttributeName = "requiredField")]
+        [System.ComponentModel.DefaultValue("false")]
         public string RequiredField { get => _requiredField; set { _requiredField = value; PropertyChange(); } }
 
         private string _basementDomain;

@@ -29,9 +29,10 @@ namespace Pelvevan.Models.EditModel.Controller
         [XmlAttribute(AttributeName = "uiName")]
         public string UiName { get => _uiName; set { _uiName = value; PropertyChange(); } }
 
-        private string _visibility;
+        private string _visibility = "true";
         /// <summary>"true", "false" or decided by <see cref="VisibilityMethodAction"/> (tri-state).</summary>
         [XmlAttribute(AttributeName = "visibility")]
+        [System.ComponentModel.DefaultValue("true")]
         public string Visibility { get => _visibility; set { _visibility = value; PropertyChange(); } }
 
         private MethodCallerAction _visibilityMethodAction;

@@ -1040,9 +1040,9 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp
             }
             else
             {
-                foreach (var error in baseEES.Errors)
+                foreach (var error in result.Errors)
                 {
-                    appState.InvokeErrorNotification(BaseEntityModel.Name + " is promoted to BusinessEntity");
+                    appState.InvokeErrorNotification(error.Message);
                 }
 
             }

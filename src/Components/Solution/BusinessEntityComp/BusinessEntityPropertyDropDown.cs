@@ -78,7 +78,7 @@ public class BusinessEntityPropertyDropDown : PelvevanSolutionComponentBase
     {
         if (string.IsNullOrEmpty(property.BaseEntityPropertyName)) return false;
         if (ExcludedProperties != null && ExcludedProperties.Contains(property.BaseEntityPropertyName)) return false;
-        if (OnlySearchableFields && string.IsNullOrEmpty(property.Search?.SearchField)) return false;
+        if (OnlySearchableFields && !string.Equals(property.Search?.SearchField, "true", StringComparison.OrdinalIgnoreCase)) return false;
         return true;
     }
 
