@@ -20,9 +20,10 @@ public class MethodCallerAction : BaseAction
     /// <summary>Where the debugger stops at this call, when a breakpoint is set.</summary>
     public BreakpointPosition? BreakpointPosition { get; set; }
 
-    /// <summary>Whether the call is made (a cleared caller stays in place but does nothing).</summary>
+    /// <summary>Whether a chosen method decides (a state button's Method choice, a condition); a new
+    /// caller starts inactive, as the state buttons expect.</summary>
     [XmlAttribute(AttributeName = "isActive")]
-    public bool IsActive { get; set; } = true;
+    public bool IsActive { get; set; }
 
     /// <summary>The method's arguments, one per required variable of the method.</summary>
     [XmlArrayItem(ElementName = "Parameter")]
