@@ -30,10 +30,14 @@ public static class Startup
     /// <summary>The configuration section the central sign-in registry is seeded from.</summary>
     public const string CentralSectionName = "Central";
 
+    /// <summary>The file in the application folder that keeps what the editor registers in the central sign-in registry.</summary>
+    public const string CentralFileName = "Central.json";
+
     /// <summary>
     /// Loads <see cref="PelvevanApplication.Instance"/> from <paramref name="basePath"/> (the
     /// folder holding Xml/PelvevanApplication.xml; the host's content root when empty), seeds the
-    /// central sign-in registry from the "Central" settings, and registers:
+    /// central sign-in registry from the "Central" settings and reads what it registered before
+    /// from <see cref="CentralFileName"/> in that folder, and registers:
     /// <list type="bullet">
     /// <item>the platform's services (solutions, users, controllers, actions, layouts, resources,
     /// copy actions, outgoing authorization, the central registry's facade factory);</item>
@@ -53,6 +57,7 @@ public static class Startup
 
         PelvevanApplication.Load(basePath);
         CentralStore.Current.Seed(builder.Configuration.GetSection(CentralSectionName));
+        CentralStore.Current.Open(Path.Combine(basePath, CentralFileName));
 
         AddPelvevanBlazorServices(builder.Services);
         return builder;

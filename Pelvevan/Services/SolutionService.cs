@@ -21,6 +21,8 @@ public class SolutionService : ISolutionService
 
     private static readonly object FileGate = new();
     private readonly IServiceProvider serviceProvider;
+    /// <summary>The id of the solution <see cref="GetCurrentSolution"/> found in the address last (this service is one per circuit).</summary>
+    private string lastSolutionId;
 
     public SolutionService(IServiceProvider serviceProvider)
     {
@@ -43,6 +45,10 @@ public class SolutionService : ISolutionService
         return Solutions.FirstOrDefault(s => string.Equals(s.Configuration?.Name, solutionName.Trim(), StringComparison.OrdinalIgnoreCase));
     }
 
+    /// <summary>
+    /// The solution named by the address, or else the one this circuit's address named last
+    /// (pages such as /Preview/{controllerName} have no solution id of their own).
+    /// </summary>
     public PelvevanSolution GetCurrentSolution()
     {
         string uri;
@@ -56,18 +62,18 @@ public class SolutionService : ISolutionService
             // No address outside a circuit (the navigation manager is not initialized).
             return null;
         }
-        if (string.IsNullOrEmpty(uri)) return null;
+        if (string.IsNullOrEmpty(uri)) return GetSolutionById(lastSolutionId);
 
         var segments = new Uri(uri).AbsolutePath.Split('/', StringSplitOptions.RemoveEmptyEntries)
             .Select(Uri.UnescapeDataString)
             .ToList();
         var editor = segments.FindIndex(s => string.Equals(s, "Editor", StringComparison.OrdinalIgnoreCase));
-        if (editor >= 0 && editor + 1 < segments.Count)
-        {
-            var solution = GetSolutionById(segments[editor + 1]);
-            if (solution != null) return solution;
-        }
-        return segments.Select(GetSolutionById).FirstOrDefault(s => s != null);
+        var solution = editor >= 0 && editor + 1 < segments.Count ? GetSolutionById(segments[editor + 1]) : null;
+        solution ??= segments.Select(GetSolutionById).FirstOrDefault(s => s != null);
+        if (solution == null) return GetSolutionById(lastSolutionId);
+        // Kept by id, so that a reloaded application hands out its own solution.
+        lastSolutionId = solution.Configuration.ID;
+        return solution;
     }
 
     /// <summary>The JSON file beside the solution's XML file ("X_Solution.xml" -> "X_Solution.json").</summary>
@@ -88,10 +94,11 @@ public class SolutionService : ISolutionService
         {
             if (solution.SolutionConfigurations != null)
             {
-                // A page that let go of the configurations detaches its tracker (the save
-                // button does): the next reader gets a new one.
-                if (solution.SolutionConfigurations.ChangeTracker == null)
-                    solution.SolutionConfigurations.AttachTracker(new Pelvevan.Models.EditModel.ChangeTracker(), true);
+                // A page that let go of the configurations, or of a part of them, detaches its
+                // tracker (the save button, a closed menu editor): every reader gets all of them
+                // tracked again, by the tracker they still have or by a new one.
+                var configurationsTracker = solution.SolutionConfigurations.ChangeTracker ?? new Pelvevan.Models.EditModel.ChangeTracker();
+                solution.SolutionConfigurations.AttachTracker(configurationsTracker, true);
                 return solution.SolutionConfigurations;
             }
 

@@ -139,6 +139,7 @@ public class UserService : IUserService
             user.LanguageCode = languageCode;
             user.ExpirationDate = expirationDate;
             if (!string.IsNullOrEmpty(userControllerId)) store.LinkUserControllerId(user.Id, userControllerId);
+            store.Save();
             return true;
         }
         catch (Exception e) when (e is ArgumentException or InvalidOperationException)

@@ -1,5 +1,6 @@
-// Stand-in for the Pelvevan Central sign-in service: the records its in-memory registry keeps.
+// Stand-in for the Pelvevan Central sign-in service: the records its registry keeps.
 using System;
+using System.Text.Json.Serialization;
 
 namespace Pelvevan.Central
 {
@@ -24,8 +25,8 @@ namespace Pelvevan.Central
         /// <summary>The key of the user's row in the solution's own database.</summary>
         public string UserControllerId { get; set; }
         public bool Active { get; set; }
-        internal byte[] PasswordSalt { get; set; }
-        internal byte[] PasswordHash { get; set; }
+        [JsonInclude] internal byte[] PasswordSalt { get; set; }
+        [JsonInclude] internal byte[] PasswordHash { get; set; }
     }
 
     public class CentralSolution

@@ -1,20 +1,22 @@
 // Stand-in for the Pelvevan Central sign-in service (the central registry of partners, users,
 // roles, solutions and access controllers), which is a network service these machines lack.
-// It keeps the registry in memory, seeded from the host's configuration ("Central" section);
-// it holds no user or password of its own and grants only what the settings or a registration
-// made.
+// It keeps the registry in memory, seeded from the host's configuration ("Central" section),
+// and keeps what is registered afterwards in one file (see Open); it holds no user or password
+// of its own and grants only what the settings or a registration made.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using Microsoft.Extensions.Configuration;
 
 namespace Pelvevan.Central
 {
     /// <summary>
-    /// The in-memory central registry. One store per process (<see cref="Current"/>); all members
-    /// are thread-safe. Passwords are kept only as salted PBKDF2 hashes.
+    /// The central registry. One store per process (<see cref="Current"/>); all members are
+    /// thread-safe. Passwords are kept only as salted PBKDF2 hashes, in memory and in the file.
     /// </summary>
     public class CentralStore
     {
@@ -24,6 +26,10 @@ namespace Pelvevan.Central
         private readonly List<CentralSolution> solutions = new();
         private readonly List<CentralAccessController> accessControllers = new();
         private readonly List<CentralRoleLink> roleLinks = new();
+        /// <summary>The file the registrations are kept in (none: memory only), see <see cref="Open"/>.</summary>
+        private string file;
+        /// <summary>The records held before <see cref="Open"/> (the settings' seed): not written to the file.</summary>
+        private HashSet<object> seeded = new(ReferenceEqualityComparer.Instance);
 
         /// <summary>The store of this process.</summary>
         public static CentralStore Current { get; private set; } = new CentralStore();
@@ -47,10 +53,12 @@ namespace Pelvevan.Central
         /// </code>
         /// A user with "Partner" set is a partner login of that partner (a partner name that is
         /// not listed is added). A user without a password is not added. Users already known by
-        /// name are left as they are.
+        /// name are left as they are. A seed is not kept in a file: it closes the file of an
+        /// earlier <see cref="Open"/> until the next one.
         /// </summary>
         public void Seed(IConfiguration section)
         {
+            lock (gate) file = null;
             if (section == null) return;
             foreach (var partnerSection in section.GetSection("Partners").GetChildren())
             {
@@ -90,6 +98,67 @@ namespace Pelvevan.Central
             }
         }
 
+        // ---- the file ----
+
+        /// <summary>What the file holds: the registrations, roles by user name (a seeded user's id is new at each start).</summary>
+        private class Registrations
+        {
+            public List<CentralSolution> Solutions { get; set; } = new();
+            public List<CentralAccessController> AccessControllers { get; set; } = new();
+            public List<CentralUser> Users { get; set; } = new();
+            public List<KeptRole> Roles { get; set; } = new();
+        }
+
+        private class KeptRole
+        {
+            public string UserName { get; set; }
+            public string Role { get; set; }
+        }
+
+        /// <summary>
+        /// Reads the registrations kept in the file <paramref name="path"/>, when it is there, into
+        /// the store, and from now on keeps there every registration (solutions, access
+        /// controllers, users, roles) made after what the store held before (the settings' seed,
+        /// which is not written). A kept user whose name the seed already has is left out.
+        /// </summary>
+        public void Open(string path)
+        {
+            lock (gate)
+            {
+                seeded = new HashSet<object>(users.Concat<object>(solutions).Concat(accessControllers).Concat(roleLinks), ReferenceEqualityComparer.Instance);
+                file = path;
+                if (!File.Exists(path)) return;
+                var kept = JsonSerializer.Deserialize<Registrations>(File.ReadAllText(path));
+                solutions.AddRange(kept.Solutions.Where(x => !solutions.Any(y => y.Id == x.Id || string.Equals(y.Name, x.Name, StringComparison.OrdinalIgnoreCase))));
+                accessControllers.AddRange(kept.AccessControllers.Where(x => !accessControllers.Any(y => y.Id == x.Id)));
+                users.AddRange(kept.Users.Where(x => !users.Any(y => y.Id == x.Id || string.Equals(y.UserName, x.UserName, StringComparison.OrdinalIgnoreCase))));
+                foreach (var role in kept.Roles)
+                {
+                    var user = users.FirstOrDefault(x => string.Equals(x.UserName, role.UserName, StringComparison.OrdinalIgnoreCase));
+                    if (user != null && !roleLinks.Any(x => x.UserId == user.Id && x.Role == role.Role))
+                        roleLinks.Add(new CentralRoleLink { Id = Guid.NewGuid(), UserId = user.Id, Role = role.Role });
+                }
+            }
+        }
+
+        /// <summary>Writes the registrations to the file of <see cref="Open"/> (nothing without one); callers that change a record they got call it.</summary>
+        public void Save()
+        {
+            lock (gate)
+            {
+                if (file == null) return;
+                var kept = new Registrations
+                {
+                    Solutions = solutions.Where(x => !seeded.Contains(x)).ToList(),
+                    AccessControllers = accessControllers.Where(x => !seeded.Contains(x)).ToList(),
+                    Users = users.Where(x => !seeded.Contains(x)).ToList(),
+                    Roles = roleLinks.Where(x => !seeded.Contains(x))
+                        .Select(x => new KeptRole { UserName = users.FirstOrDefault(u => u.Id == x.UserId)?.UserName, Role = x.Role }).ToList(),
+                };
+                File.WriteAllText(file, JsonSerializer.Serialize(kept, new JsonSerializerOptions { WriteIndented = true }));
+            }
+        }
+
         // ---- partners ----
 
         public CentralPartner FindPartner(Guid id)
@@ -104,12 +173,16 @@ namespace Pelvevan.Central
                 var partner = partners.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
                 if (partner == null)
                 {
-                    partner = new CentralPartner { Id = Guid.NewGuid(), Name = name, MainPublisherId = Guid.NewGuid() };
+                    // Without ids from the settings a partner gets the same ones at every start
+                    // (made from its name), so the solutions kept in the file stay its own.
+                    partner = new CentralPartner { Id = NameGuid("partner:" + name), Name = name, MainPublisherId = NameGuid("publisher:" + name) };
                     partners.Add(partner);
                 }
                 return partner;
             }
         }
+
+        private static Guid NameGuid(string text) => new Guid(SHA256.HashData(Encoding.UTF8.GetBytes(text.ToUpperInvariant()))[..16]);
 
         // ---- users ----
 
@@ -137,6 +210,7 @@ namespace Pelvevan.Central
                     Active = true,
                 };
                 users.Add(user);
+                Save();
                 return user;
             }
         }
@@ -174,6 +248,7 @@ namespace Pelvevan.Central
                 var user = users.FirstOrDefault(x => x.Id == userId);
                 if (user == null) return false;
                 user.UserControllerId = userControllerId;
+                Save();
                 return true;
             }
         }
@@ -189,6 +264,7 @@ namespace Pelvevan.Central
                 if (!roleLinks.Any(x => x.UserId == userId && x.Role == role))
                 {
                     roleLinks.Add(new CentralRoleLink { Id = Guid.NewGuid(), UserId = userId, Role = role });
+                    Save();
                 }
             }
         }
@@ -210,6 +286,7 @@ namespace Pelvevan.Central
                     throw new InvalidOperationException("The solution " + solution.Name + " is already registered.");
                 }
                 solutions.Add(solution);
+                Save();
                 return solution;
             }
         }
@@ -226,6 +303,7 @@ namespace Pelvevan.Central
                 var solution = solutions.FirstOrDefault(x => x.Id == id);
                 if (solution == null) return false;
                 solution.Active = active;
+                Save();
                 return true;
             }
         }
@@ -242,6 +320,7 @@ namespace Pelvevan.Central
                     throw new InvalidOperationException("The access controller is already registered.");
                 }
                 accessControllers.Add(accessController);
+                Save();
                 return accessController;
             }
         }
@@ -258,6 +337,7 @@ namespace Pelvevan.Central
             {
                 var matches = accessControllers.Where(predicate).ToList();
                 matches.ForEach(change);
+                Save();
                 return matches.Count;
             }
         }

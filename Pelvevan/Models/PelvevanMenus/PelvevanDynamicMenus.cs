@@ -121,12 +121,13 @@ public class PelvevanDynamicMenu : BaseEditModel, IPelvevanMenuItemContainer
 /// An item of a dynamic menu: a link, a controller screen, a component, a separator ... (see
 /// <see cref="PelvevanDynamicMenu.GetMenuItemTypeList"/>), with its sub items. <see cref="Enable"/>
 /// and <see cref="Visibility"/> are "true", "false" or decided by a method
-/// (<see cref="EnableMethodAction"/>, <see cref="VisibilityMethodAction"/>).
+/// (<see cref="EnableMethodAction"/>, <see cref="VisibilityMethodAction"/>). A new item is named
+/// "New Item" (the editor numbers it when the name is taken).
 /// </summary>
 public class PelvevanMenuItem : BaseEditModel, IPelvevanMenuItemContainer
 {
     private Guid _id = Guid.NewGuid();
-    private string _name;
+    private string _name = "New Item";
     private string _text;
     private string _type;
     private string _target;
