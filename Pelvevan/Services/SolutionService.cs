@@ -1,7 +1,10 @@
+using System.Collections.Concurrent;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Pelvevan.Application;
+using Pelvevan.Blazor.Users;
 using Pelvevan.Core;
 using Pelvevan.Models;
 using Pelvevan.Services.EditorServices;
@@ -23,6 +26,8 @@ public class SolutionService : ISolutionService
     private readonly IServiceProvider serviceProvider;
     /// <summary>The id of the solution <see cref="GetCurrentSolution"/> found in the address last (this service is one per circuit).</summary>
     private string lastSolutionId;
+    /// <summary>The id of the solution each signed-in user's address named last, in any circuit (by user name).</summary>
+    private static readonly ConcurrentDictionary<string, string> LastSolutionIdByUser = new(StringComparer.OrdinalIgnoreCase);
 
     public SolutionService(IServiceProvider serviceProvider)
     {
@@ -46,8 +51,9 @@ public class SolutionService : ISolutionService
     }
 
     /// <summary>
-    /// The solution named by the address, or else the one this circuit's address named last
-    /// (pages such as /Preview/{controllerName} have no solution id of their own).
+    /// The solution named by the address, or else the one this circuit's address named last, or
+    /// else the one the signed-in user's address named last (pages such as
+    /// /Preview/{controllerName} have no solution id of their own, and a reload starts a new circuit).
     /// </summary>
     public PelvevanSolution GetCurrentSolution()
     {
@@ -62,7 +68,7 @@ public class SolutionService : ISolutionService
             // No address outside a circuit (the navigation manager is not initialized).
             return null;
         }
-        if (string.IsNullOrEmpty(uri)) return GetSolutionById(lastSolutionId);
+        if (string.IsNullOrEmpty(uri)) return LastSolution();
 
         var segments = new Uri(uri).AbsolutePath.Split('/', StringSplitOptions.RemoveEmptyEntries)
             .Select(Uri.UnescapeDataString)
@@ -70,11 +76,19 @@ public class SolutionService : ISolutionService
         var editor = segments.FindIndex(s => string.Equals(s, "Editor", StringComparison.OrdinalIgnoreCase));
         var solution = editor >= 0 && editor + 1 < segments.Count ? GetSolutionById(segments[editor + 1]) : null;
         solution ??= segments.Select(GetSolutionById).FirstOrDefault(s => s != null);
-        if (solution == null) return GetSolutionById(lastSolutionId);
+        if (solution == null) return LastSolution();
         // Kept by id, so that a reloaded application hands out its own solution.
         lastSolutionId = solution.Configuration.ID;
+        var userName = SignedInUserName();
+        if (userName != null) LastSolutionIdByUser[userName] = lastSolutionId;
         return solution;
     }
+
+    private PelvevanSolution LastSolution()
+        => GetSolutionById(lastSolutionId ?? LastSolutionIdByUser.GetValueOrDefault(SignedInUserName() ?? ""));
+
+    private string SignedInUserName()
+        => (serviceProvider.GetService<AuthenticationStateProvider>() as PelvevanAuthenticationStateProvider)?.CurrentUser?.UserName;
 
     /// <summary>The JSON file beside the solution's XML file ("X_Solution.xml" -> "X_Solution.json").</summary>
     internal static string ConfigurationsPath(PelvevanSolution solution)

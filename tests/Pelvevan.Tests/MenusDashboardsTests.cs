@@ -83,6 +83,19 @@ public sealed class MenusDashboardsTests : IDisposable
     }
 
     [Fact]
+    public async Task A_page_without_a_solution_id_after_a_reload_has_the_solution_the_user_opened_last()
+    {
+        await Get<PelvevanAuthenticationStateProvider>().SignInAsync(partner, password, true);
+        Get<NavigationManager>().NavigateTo($"/Editor/{app.SolutionId}");
+        Get<ISolutionService>().GetCurrentSolution();
+
+        using var reload = context.Services.CreateScope();
+        await reload.ServiceProvider.GetRequiredService<PelvevanAuthenticationStateProvider>().SignInAsync(partner, password, true);
+        Get<NavigationManager>().NavigateTo("/GridBusinessEntityDashboard");
+        Assert.Same(app.Solution, reload.ServiceProvider.GetRequiredService<ISolutionService>().GetCurrentSolution());
+    }
+
+    [Fact]
     public void A_registration_survives_a_new_store_read_from_the_same_folder()
     {
         var id = Guid.NewGuid();

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.ComponentModel.DataAnnotations;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 using Pelvevan.Models.Actions;
@@ -65,6 +66,7 @@ public class PelvevanDynamicMenu : BaseEditModel, IPelvevanMenuItemContainer
     [XmlAttribute(AttributeName = "id")]
     public Guid Id { get => _id; set => SetValue(ref _id, value); }
 
+    [Required]
     [XmlAttribute(AttributeName = "name")]
     public string Name { get => _name; set => SetValue(ref _name, value); }
 

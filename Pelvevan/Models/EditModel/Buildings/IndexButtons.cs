@@ -25,8 +25,8 @@ namespace Pelvevan.Models.EditModel.Buildings
         [XmlAttribute(AttributeName = "defaultCssClasses")]
         public string DefaultCssClasses { get => _defaultCssClasses; set { _defaultCssClasses = value; PropertyChange(); } }
 
-        private List<IndexButton> _buttons = new List<IndexButton>();
+        private ObservableCollection<IndexButton> _buttons;
         [XmlElement(ElementName = "IndexButton")]
-        public List<IndexButton> Buttons { get => _buttons; set => SetValue(ref _buttons, value); }
+        public ObservableCollection<IndexButton> Buttons { get => _buttons ??= TrackCollection(new ObservableCollection<IndexButton>()); set => SetObservableCollection(ref _buttons, value, ObservableCollectionChanged); }
     }
 }
