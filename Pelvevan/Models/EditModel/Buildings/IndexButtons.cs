@@ -27,6 +27,14 @@ namespace Pelvevan.Models.EditModel.Buildings
 
         private ObservableCollection<IndexButton> _buttons;
         [XmlElement(ElementName = "IndexButton")]
-        public ObservableCollection<IndexButton> Buttons { get => _buttons ??= TrackCollection(new ObservableCollection<IndexButton>()); set => SetObservableCollection(ref _buttons, value, ObservableCollectionChanged); }
+        public IndexButtonList Buttons { get => (IndexButtonList)(_buttons ??= TrackCollection(new IndexButtonList())); set => SetObservableCollection(ref _buttons, value, ObservableCollectionChanged); }
+    }
+
+    /// <summary>The index buttons as a tracked collection; the editor also sets it from a plain list, which is copied in.</summary>
+    public class IndexButtonList : ObservableCollection<IndexButton>
+    {
+        public IndexButtonList() { }
+        public IndexButtonList(IEnumerable<IndexButton> buttons) : base(buttons) { }
+        public static implicit operator IndexButtonList(List<IndexButton> buttons) => new(buttons);
     }
 }

@@ -49,7 +49,7 @@ public class IndexButtonsComponent : PelvevanSolutionComponentBase
     protected override void OnInitialized() {
         if (BuildingEditModel != null) {
             if (BuildingEditModel.IndexButtons.Buttons == null)
-                BuildingEditModel.IndexButtons.Buttons = new();
+                BuildingEditModel.IndexButtons.Buttons = new List<IndexButton>();
             StateHasChanged();
         }
 
