@@ -65,6 +65,7 @@ public sealed class EditorServicesTests : IDisposable
         var businessEntity = Get<IBusinessEntityEditService>().Get(Solution, "Customer");
         Assert.Equal("Main", businessEntity.BaseEntity.Single().Behaviour);
         Assert.Equal("string", businessEntity.GetBaseProperty("Country")?.DataType);
+        Assert.All(businessEntity.BaseEntity.Single().Property, x => Assert.NotNull(x.Source));
         Assert.Contains(Get<IBusinessEntityListEditService>().GetList(Solution), x => x.Name == "Customer_list" && x.BusinessEntityName == "Customer");
         Assert.NotNull(Solution.ConfigurationManager.ConfigurationFile.SelectSingleNode("//BusinessEntities/BusinessEntity[@name='Customer']"));
 

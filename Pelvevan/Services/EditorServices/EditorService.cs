@@ -177,6 +177,7 @@ public class EditorService : IEditorService
                     // The editor reads a list column as the text "True".
                     List = new List { ListColumnField = key ? "False" : "True" },
                     Domain = new Pelvevan.Models.EditModel.BusinessEntity.Domain(),
+                    Source = new Source(),
                 });
             }
 

@@ -797,7 +797,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp
                     // The lookup compares names exactly and case-sensitively. When no property
                     // carries that name, SelectedProperty becomes null and the detail pane shows
                     // its "not selected" placeholder.
-                    SelectedProperty = BaseEntityModel.Properties.Property.FirstOrDefault(x => x.BaseEntityPropertyName == checkUri[6]);
+                    SelectedProperty = BaseEntityModel?.Properties.Property.FirstOrDefault(x => x.BaseEntityPropertyName == checkUri[6]);
                 }
             }
         }

@@ -26,11 +26,23 @@ public partial class PropertyEditComponent : PelvevanSolutionComponentBase
 
     private BaseEntity BusinessBaseEntity => BSE?.BaseEntity?.FirstOrDefault(x => x.Name == BaseEntityName);
 
+    private Validators validators;
+
     protected override void OnParametersSet()
     {
         if (SelectedProperty == null) return;
         SelectedProperty.Label ??= new Label();
-        SelectedProperty.Validators ??= new Validators();
+        validators = SelectedProperty.Validators ?? NewValidators(SelectedProperty);
+    }
+
+    // A property without validators gets the shown ones only when the user sets a value in them.
+    private static Validators NewValidators(Property property)
+    {
+        var validators = new Validators();
+        var tracker = new Pelvevan.Models.EditModel.ChangeTracker();
+        tracker.Changed += () => property.Validators ??= validators;
+        validators.AttachTracker(tracker, false);
+        return validators;
     }
 
     private async Task Open(string section)
