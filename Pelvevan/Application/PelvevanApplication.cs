@@ -170,6 +170,21 @@ namespace Pelvevan.Application
                 changed = true;
             }
             if (changed) onDisk.Save(file);
+            HoldSolutionEntry(target);
+        }
+
+        /// <summary>
+        /// Puts a solution's entry as written to the application file into the held
+        /// <see cref="PelvevanApplicationConfiguration.ApplicationDocument"/>, in place of the entry
+        /// with its SolutionID (else its Name); the rest of the held document stays as it is.
+        /// </summary>
+        public void HoldSolutionEntry(XmlElement written)
+        {
+            var document = Configuration.ApplicationDocument;
+            var entries = document.DocumentElement?.SelectNodes("Solutions/Solution")?.OfType<XmlElement>().ToList() ?? new List<XmlElement>();
+            var held = entries.FirstOrDefault(e => e["SolutionID"]?.InnerText == written["SolutionID"]?.InnerText)
+                       ?? entries.FirstOrDefault(e => e["Name"]?.InnerText == written["Name"]?.InnerText);
+            held?.ParentNode.ReplaceChild(document.ImportNode(written, true), held);
         }
 
         /// <summary>

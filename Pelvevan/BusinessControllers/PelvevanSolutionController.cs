@@ -17,12 +17,12 @@ namespace Pelvevan.BusinessControllers
             => Facade.Store.FindSolutions(x => string.Equals(x.Name, solutionName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
 
         /// <summary>
-        /// The solutions matching every criterion given; a null criterion matches all.
+        /// The solutions with this realm and, unless it is null, this name.
         /// </summary>
         public List<CentralSolution> SearchEntities(string solutionName, string realm)
             => Facade.Store.FindSolutions(x =>
                 (solutionName == null || string.Equals(x.Name, solutionName, StringComparison.OrdinalIgnoreCase)) &&
-                (realm == null || string.Equals(x.Realm, realm, StringComparison.OrdinalIgnoreCase)));
+                string.Equals(x.Realm, realm, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>
         /// Registers a solution. <paramref name="description"/> and <paramref name="logo"/> are

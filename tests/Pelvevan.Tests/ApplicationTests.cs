@@ -76,6 +76,24 @@ public class ApplicationTests
     }
 
     [Fact]
+    public void A_saved_solution_entry_is_in_the_held_application_document_beside_the_general_edits()
+    {
+        using var app = new TestApplication();
+        var application = PelvevanApplication.Load(app.Path);
+        application.Configuration.Name = "Edited";
+        var entry = application.EditModel.Solutions.Solution.Single();
+        entry.PelvevanTheme = "Dark";
+        new Services.EditorServices.ConfigurationEditService(null).SaveSolution(entry);
+        entry.SolutionVariables.Variables.Add(new SolutionVariable { Name = "Tax", Value = "21" });
+        app.Solution.ConfigurationManager.SaveConfiguration();
+
+        var held = application.Configuration.ApplicationDocument.DocumentElement;
+        Assert.Equal("Edited", held["Name"]?.InnerText);
+        Assert.Equal("Dark", held.SelectSingleNode("Solutions/Solution/PelvevanTheme")?.InnerText);
+        Assert.Equal("21", held.SelectSingleNode("Solutions/Solution/SolutionVariables/Variable/Value")?.InnerText);
+    }
+
+    [Fact]
     public void Connection_string_encrypted_with_the_solution_key_is_read_back_by_the_domain_service_and_not_by_another_key()
     {
         const string connectionString = "Provider=MSOLEDBSQL;Data Source=localhost;Initial Catalog=Sales";

@@ -130,4 +130,42 @@ public sealed class BasementCopyActionsTests : IDisposable
         Assert.Contains("\"Approve\"", saved);
         Assert.Contains("\"Total\"", saved);
     }
+
+    [Fact]
+    public void An_imported_action_replaces_the_action_with_its_ActionId()
+    {
+        var solutions = Get<ISolutionService>();
+        var actions = solutions.GetSolutionConfigurations(app.Solution).Actions;
+        actions.Add(new UserAction { Name = "Approve" });
+        var download = context.JSInterop.Setup<bool>("downloadFromByteArray", _ => true);
+        download.SetResult(true);
+        var home = Environment.GetEnvironmentVariable("HOME");
+        Environment.SetEnvironmentVariable("HOME", app.Root);
+        try
+        {
+            var page = Render<MainActionPage>(app.SolutionName);
+            Click(page, "button", "Export");
+            Click(page, ".e-dialog tr", "Approve");
+            Click(page, ".e-dialog button", "Next");
+            page.Find(".e-dialog input").Change("one");
+            Click(page, ".e-dialog button", "Save");
+            var file = download.Invocations.Single().Arguments[0]!;
+            Directory.CreateDirectory(Path.Combine(app.Root, "Downloads"));
+            File.WriteAllBytes(Path.Combine(app.Root, "Downloads", "one.sab"), (byte[])file.GetType().GetProperty("bytes")!.GetValue(file)!);
+            actions[0].Name = "Old";
+
+            Click(page, "button", "Import");
+            Click(page, ".e-dialog tr", "one.sab");
+            Click(page, ".e-dialog button", "Next");
+            Click(page, ".e-dialog tr", "Approve");
+            Click(page, ".e-dialog button", "Import");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("HOME", home);
+        }
+
+        var action = Assert.Single(solutions.GetSolutionConfigurations(app.Solution).Actions);
+        Assert.Equal("Approve", action.Name);
+    }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using Pelvevan.BusinessControllers;
 using Pelvevan.Models.EditModel.Solution;
 
@@ -11,12 +12,14 @@ public class NewSolutionInputModel
 {
     public Guid SolutionID { get; set; } = Guid.NewGuid();
 
+    [Required(ErrorMessage = "Name field is empty")]
     public string SolutionName { get; set; }
 
     /// <summary>"{SolutionName}_Solution.xml", set when the solution is created.</summary>
     public string SolutionFileName { get; set; }
 
     /// <summary>The realm the solution's user names start with ("realm\user").</summary>
+    [Required(ErrorMessage = "Realm field is empty")]
     public string Realm { get; set; }
 
     public string BaseURL { get; set; }
@@ -59,6 +62,7 @@ public class NewSolutionInputModel
     public byte[] LogoData { get; set; }
 
     // The first user of the solution.
+    [Required(ErrorMessage = "User field is empty")]
     public string UserName { get; set; }
 
     public string Password { get; set; }

@@ -42,7 +42,7 @@ public class ConfigurationEditService : IConfigurationEditService
 
         lock (gate)
         {
-            // 1. The file: the entry's element is replaced, the rest of the file stays as it is.
+            // 1. The file and the held document: the entry's element is replaced, the rest stays as it is.
             var document = new XmlDocument { PreserveWhitespace = false };
             document.Load(file);
             var entries = document.DocumentElement?.SelectNodes("Solutions/Solution")?.OfType<XmlElement>().ToList() ?? new List<XmlElement>();
@@ -56,8 +56,10 @@ public class ConfigurationEditService : IConfigurationEditService
                 namespaces.Add(string.Empty, string.Empty);
                 EntrySerializer.Serialize(writer, solution, namespaces);
             }
-            target.ParentNode!.ReplaceChild(document.ImportNode(serialized.DocumentElement!, true), target);
+            var written = (XmlElement)document.ImportNode(serialized.DocumentElement!, true);
+            target.ParentNode!.ReplaceChild(written, target);
             document.Save(file);
+            application.HoldSolutionEntry(written);
 
             // 2. The loaded application: its entry takes the values (the entry object stays the
             // one the solution was loaded from), and the solution's configuration is read again.

@@ -42,13 +42,21 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
             appState.InvokeSuccessNotification($"Action {action.Name} deleted");
         }
 
-        /// <summary>Adds the actions chosen in the import dialog to the solution's actions and saves them.</summary>
+        /// <summary>
+        /// Adds the actions chosen in the import dialog to the solution's actions (an action with
+        /// the ActionId of one the solution has replaces that one) and saves them.
+        /// </summary>
         private void Import(List<IAction> imported)
         {
             var configurations = solutionService.GetSolutionConfigurations(Solution);
-            foreach (var action in imported) configurations.Actions.Add(action);
+            foreach (var action in imported)
+            {
+                var existing = configurations.Actions.FirstOrDefault(x => x.ActionId == action.ActionId);
+                if (existing == null) configurations.Actions.Add(action);
+                else configurations.Actions[configurations.Actions.IndexOf(existing)] = action;
+            }
             solutionService.SaveSolutionConfigurations(Solution, configurations);
-            actions.AddRange(imported);
+            actions = configurations.Actions.ToList();
             appState.InvokeSuccessNotification($"{imported.Count} actions imported");
         }
     }
