@@ -89,7 +89,7 @@ public sealed class BasementCopyActionsTests : IDisposable
     }
 
     [Fact]
-    public void Two_actions_exported_to_a_sab_are_imported_into_another_solution()
+    public void Two_actions_exported_to_a_sab_are_imported_into_another_solution_and_replace_them_there_when_imported_again()
     {
         var solutions = Get<ISolutionService>();
         var sales = solutions.GetSolutionConfigurations(app.Solution);
@@ -113,12 +113,17 @@ public sealed class BasementCopyActionsTests : IDisposable
             File.WriteAllBytes(Path.Combine(app.Root, "Downloads", "two.sab"), (byte[])file.GetType().GetProperty("bytes")!.GetValue(file)!);
 
             var stock = Render<MainActionPage>("Stock");
-            Click(stock, "button", "Import");
-            Click(stock, ".e-dialog tr", "two.sab");
-            Click(stock, ".e-dialog button", "Next");
-            Click(stock, ".e-dialog tr", "Approve");
-            Click(stock, ".e-dialog tr", "Total");
-            Click(stock, ".e-dialog button", "Import");
+            for (var round = 0; round < 2; round++)
+            {
+                // The second import replaces the actions of the first, which have the same ActionId.
+                if (round == 1) solutions.GetSolutionConfigurations(solutions.GetSolution("Stock")).Actions[0].Name = "Old";
+                Click(stock, "button", "Import");
+                Click(stock, ".e-dialog tr", "two.sab");
+                Click(stock, ".e-dialog button", "Next");
+                Click(stock, ".e-dialog tr", "Approve");
+                Click(stock, ".e-dialog tr", "Total");
+                Click(stock, ".e-dialog button", "Import");
+            }
         }
         finally
         {
@@ -129,43 +134,5 @@ public sealed class BasementCopyActionsTests : IDisposable
         Assert.Equal(new[] { "Approve", "Total" }, solutions.GetSolutionConfigurations(solutions.GetSolution("Stock")).Actions.Select(x => x.Name));
         Assert.Contains("\"Approve\"", saved);
         Assert.Contains("\"Total\"", saved);
-    }
-
-    [Fact]
-    public void An_imported_action_replaces_the_action_with_its_ActionId()
-    {
-        var solutions = Get<ISolutionService>();
-        var actions = solutions.GetSolutionConfigurations(app.Solution).Actions;
-        actions.Add(new UserAction { Name = "Approve" });
-        var download = context.JSInterop.Setup<bool>("downloadFromByteArray", _ => true);
-        download.SetResult(true);
-        var home = Environment.GetEnvironmentVariable("HOME");
-        Environment.SetEnvironmentVariable("HOME", app.Root);
-        try
-        {
-            var page = Render<MainActionPage>(app.SolutionName);
-            Click(page, "button", "Export");
-            Click(page, ".e-dialog tr", "Approve");
-            Click(page, ".e-dialog button", "Next");
-            page.Find(".e-dialog input").Change("one");
-            Click(page, ".e-dialog button", "Save");
-            var file = download.Invocations.Single().Arguments[0]!;
-            Directory.CreateDirectory(Path.Combine(app.Root, "Downloads"));
-            File.WriteAllBytes(Path.Combine(app.Root, "Downloads", "one.sab"), (byte[])file.GetType().GetProperty("bytes")!.GetValue(file)!);
-            actions[0].Name = "Old";
-
-            Click(page, "button", "Import");
-            Click(page, ".e-dialog tr", "one.sab");
-            Click(page, ".e-dialog button", "Next");
-            Click(page, ".e-dialog tr", "Approve");
-            Click(page, ".e-dialog button", "Import");
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("HOME", home);
-        }
-
-        var action = Assert.Single(solutions.GetSolutionConfigurations(app.Solution).Actions);
-        Assert.Equal("Approve", action.Name);
     }
 }
