@@ -181,10 +181,16 @@ namespace Pelvevan.Application
         public void HoldSolutionEntry(XmlElement written)
         {
             var document = Configuration.ApplicationDocument;
-            var entries = document.DocumentElement?.SelectNodes("Solutions/Solution")?.OfType<XmlElement>().ToList() ?? new List<XmlElement>();
-            var held = entries.FirstOrDefault(e => e["SolutionID"]?.InnerText == written["SolutionID"]?.InnerText)
-                       ?? entries.FirstOrDefault(e => e["Name"]?.InnerText == written["Name"]?.InnerText);
+            var held = SolutionEntry(document, written["SolutionID"]?.InnerText, written["Name"]?.InnerText);
             held?.ParentNode.ReplaceChild(document.ImportNode(written, true), held);
+        }
+
+        /// <summary>The Solution element of an application document with this SolutionID, else with this Name.</summary>
+        internal static XmlElement SolutionEntry(XmlDocument document, string solutionId, string name)
+        {
+            var entries = document.DocumentElement?.SelectNodes("Solutions/Solution")?.OfType<XmlElement>().ToList() ?? new List<XmlElement>();
+            return entries.FirstOrDefault(e => e["SolutionID"]?.InnerText == solutionId)
+                   ?? entries.FirstOrDefault(e => e["Name"]?.InnerText == name);
         }
 
         /// <summary>

@@ -45,9 +45,7 @@ public class ConfigurationEditService : IConfigurationEditService
             // 1. The file and the held document: the entry's element is replaced, the rest stays as it is.
             var document = new XmlDocument { PreserveWhitespace = false };
             document.Load(file);
-            var entries = document.DocumentElement?.SelectNodes("Solutions/Solution")?.OfType<XmlElement>().ToList() ?? new List<XmlElement>();
-            var target = entries.FirstOrDefault(e => e["SolutionID"]?.InnerText == solution.SolutionID)
-                         ?? entries.FirstOrDefault(e => e["Name"]?.InnerText == solution.Name)
+            var target = PelvevanApplication.SolutionEntry(document, solution.SolutionID, solution.Name)
                          ?? throw new InvalidOperationException($"Solution {solution.Name} is not in {PelvevanApplication.ApplicationFileName}.");
             var serialized = new XmlDocument();
             using (var writer = serialized.CreateNavigator()!.AppendChild())
