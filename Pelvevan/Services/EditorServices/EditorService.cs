@@ -167,18 +167,7 @@ public class EditorService : IEditorService
             main.Property ??= new();
             foreach (var property in baseEntity.Properties.Property)
             {
-                var key = property.PrimaryKey;
-                main.Property.Add(new Pelvevan.Models.EditModel.BusinessEntity.Property
-                {
-                    BaseEntityPropertyName = property.BaseEntityPropertyName,
-                    Label = new Pelvevan.Models.EditModel.BusinessEntity.Label { LabelText = property.Label?.LabelText ?? property.BaseEntityPropertyName },
-                    Input = new Pelvevan.Models.EditModel.BusinessEntity.Input { ShowOnAddNew = !key, ShowOnUpdate = !key, EditableOnUpdate = !key },
-                    Search = new Search(),
-                    // The editor reads a list column as the text "True".
-                    List = new List { ListColumnField = key ? "False" : "True" },
-                    Domain = new Pelvevan.Models.EditModel.BusinessEntity.Domain(),
-                    Source = new Source(),
-                });
+                main.Property.Add(Pelvevan.Models.EditModel.BusinessEntity.Property.FromBaseEntityProperty(property));
             }
 
             var businessEntity = new BusinessEntityEditModel

@@ -45,12 +45,10 @@ public partial class AvailablePropertiesComponent : PelvevanSolutionComponentBas
         var position = BusinessEntitybaseEntity.Property.Count;
         foreach (var property in available.Where(x => selected.Contains(x.BaseEntityPropertyName)))
         {
-            BusinessEntitybaseEntity.Property.Add(new BusinessEntityProperty
-            {
-                BaseEntityPropertyName = property.BaseEntityPropertyName,
-                DataType = property.DataType,
-                OrdinalPosition = ++position
-            });
+            var added = BusinessEntityProperty.FromBaseEntityProperty(property);
+            added.DataType = property.DataType;
+            added.OrdinalPosition = ++position;
+            BusinessEntitybaseEntity.Property.Add(added);
         }
         selected.Clear();
         await Close();
