@@ -58,12 +58,15 @@ public partial class DynamicMenuComponent : PelvevanSolutionComponentBase, IDisp
         {
             if (tracker != null)
             {
-                tracker.Changed -= StateHasChanged;
+                tracker.Changed -= OnTrackerChanged;
             }
             tracker = Menu.ChangeTracker;
-            tracker.Changed += StateHasChanged;
+            tracker.Changed += OnTrackerChanged;
         }
     }
+
+    // The menu's tracker is shared by every circuit: re-render on this component's own dispatcher.
+    private void OnTrackerChanged() => InvokeAsync(StateHasChanged);
 
     /// <summary>
     /// A fresh EditContext and message store are built on every parameter set. This keeps
@@ -279,7 +282,7 @@ public partial class DynamicMenuComponent : PelvevanSolutionComponentBase, IDisp
     /// </summary>
     void IDisposable.Dispose()
     {
-        if (tracker != null) tracker.Changed -= StateHasChanged;
+        if (tracker != null) tracker.Changed -= OnTrackerChanged;
         Menu?.DetachTracker();
     }
 
