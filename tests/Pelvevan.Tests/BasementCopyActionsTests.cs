@@ -15,29 +15,20 @@ namespace Pelvevan.Tests;
 
 /// <summary>Issues 13 and 14: basement calls, copy actions, and the actions' export and import dialogs.</summary>
 [Collection(ApplicationCollection.Name)]
-public sealed class BasementCopyActionsTests : IDisposable
+public sealed class BasementCopyActionsTests : ProgramServicesTests
 {
-    private readonly TestApplication app = new(solution: s =>
+    public BasementCopyActionsTests() : base(WithStock(new TestApplication(solution: s =>
     {
         s.CopyActions = new CopyActionsSection();
         s.CopyActions.CopyAction.Add(new CopyActionEditModel { Id = Guid.NewGuid().ToString(), Name = "CopyOrder", Source = "Order", Target = "Invoice" });
-    });
-    private readonly BunitContext context = new();
+    }))) { }
 
-    public BasementCopyActionsTests()
+    /// <summary>A second solution, Stock, beside the first, before the program loads them.</summary>
+    private static TestApplication WithStock(TestApplication app)
     {
         app.AddSolution("Stock");
-        context.JSInterop.Mode = JSRuntimeMode.Loose;
-        context.AddProgramServices(app.Path);
+        return app;
     }
-
-    public void Dispose()
-    {
-        context.Dispose();
-        app.Dispose();
-    }
-
-    private T Get<T>() => context.Services.GetRequiredService<T>();
 
     private IRenderedComponent<T> Render<T>(string solution, Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : Microsoft.AspNetCore.Components.IComponent
         => context.Render<T>(p => { p.AddCascadingValue("Solution", Get<ISolutionService>().GetSolution(solution)); parameters?.Invoke(p); });

@@ -20,30 +20,15 @@ namespace Pelvevan.Tests;
 
 /// <summary>Issue 16: the controller's tabs, deleting a used lookup, and the page addresses, on the program's services.</summary>
 [Collection(ApplicationCollection.Name)]
-public sealed class ControllerLookupTests : IDisposable
+public sealed class ControllerLookupTests : ProgramServicesTests
 {
-    private readonly TestApplication app = new(solution: s =>
+    public ControllerLookupTests() : base(new TestApplication(solution: s =>
     {
         var customer = TestApplication.Customer();
         customer.Domain = new Pelvevan.Models.EditModel.Domain();
         s.BaseEntities.BaseEntity.Add(customer);
         s.LookUps.LookUp.Add(new LookUpEditModel(true) { Name = "Countries", Id = Guid.NewGuid().ToString() });
-    });
-    private readonly BunitContext context = new();
-
-    public ControllerLookupTests()
-    {
-        context.JSInterop.Mode = JSRuntimeMode.Loose;
-        context.AddProgramServices(app.Path);
-    }
-
-    public void Dispose()
-    {
-        context.Dispose();
-        app.Dispose();
-    }
-
-    private T Get<T>() => context.Services.GetRequiredService<T>();
+    })) { }
 
     private PelvevanSolution Solution => app.Solution;
 

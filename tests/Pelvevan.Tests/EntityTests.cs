@@ -13,28 +13,13 @@ namespace Pelvevan.Tests;
 
 /// <summary>Issue 15: base entities, business entities and diagnostics, as they are saved.</summary>
 [Collection(ApplicationCollection.Name)]
-public sealed class EntityTests : IDisposable
+public sealed class EntityTests : ProgramServicesTests
 {
-    private readonly TestApplication app = new(solution: s =>
+    public EntityTests() : base(new TestApplication(solution: s =>
     {
         s.BaseEntities.BaseEntity.Add(TestApplication.Customer());
         s.PelvevanBusinessEntities.PelvevanBusinessEntity.Add(new PelvevanBusinessEntityEditModel { Name = "Orphan" });
-    });
-    private readonly BunitContext context = new();
-
-    public EntityTests()
-    {
-        context.JSInterop.Mode = JSRuntimeMode.Loose;
-        context.AddProgramServices(app.Path);
-    }
-
-    public void Dispose()
-    {
-        context.Dispose();
-        app.Dispose();
-    }
-
-    private T Get<T>() => context.Services.GetRequiredService<T>();
+    })) { }
 
     private PelvevanActionResult.PelvevanActionsResults Promote(string name)
         => Get<IEditorService>().PromoteBaseToBusinessEntity(app.Solution, Get<IBaseEntityEditService>().GetBaseEntity(app.Solution, "Customer"), name).Result;

@@ -110,6 +110,31 @@ public sealed class TestApplication : IDisposable
     }
 }
 
+/// <summary>
+/// Tests that render components on the program's services (<see cref="BunitContextExtensions.AddProgramServices"/>)
+/// over their own <see cref="TestApplication"/>; both are disposed after each test.
+/// </summary>
+public abstract class ProgramServicesTests : IDisposable
+{
+    protected readonly TestApplication app;
+    protected readonly BunitContext context = new();
+
+    protected ProgramServicesTests(TestApplication app)
+    {
+        this.app = app;
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        context.AddProgramServices(app.Path);
+    }
+
+    public void Dispose()
+    {
+        context.Dispose();
+        app.Dispose();
+    }
+
+    protected T Get<T>() => context.Services.GetRequiredService<T>();
+}
+
 public static class BunitContextExtensions
 {
     /// <summary>
