@@ -145,9 +145,12 @@ public partial class ConnectionStringBuilderPopup : PelvevanSolutionComponentBas
         object? isWindowsAuthenticated;
         connectionString.TryGetValue("integrated security", out isWindowsAuthenticated);
 
-        // Any non-empty integrated security value, whatever its text, counts as Windows sign-in;
+        // Any non-empty integrated security value other than false or no counts as Windows sign-in;
         // an absent key means SQL sign-in.
-        ConnectionStringBuilder.IsWindowsAuthenticated = string.IsNullOrEmpty(isWindowsAuthenticated?.ToString()) ? false : true;
+        var integratedSecurity = isWindowsAuthenticated?.ToString()?.Trim();
+        ConnectionStringBuilder.IsWindowsAuthenticated = !string.IsNullOrEmpty(integratedSecurity)
+            && !string.Equals(integratedSecurity, "false", StringComparison.OrdinalIgnoreCase)
+            && !string.Equals(integratedSecurity, "no", StringComparison.OrdinalIgnoreCase);
         // Missing keys become empty strings rather than null, so the text boxes bind to a value
         // and validation reports them as empty.
         ConnectionStringBuilder.DatabaseName = databaseName != null ? databaseName.ToString() : "";
