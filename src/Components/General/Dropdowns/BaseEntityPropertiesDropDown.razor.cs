@@ -42,6 +42,10 @@ public class BaseEntityPropertiesDropDown : PelvevanSolutionComponentBase
 
     private string cssString = "";
 
+    private BaseEntityEditModel loadedBaseEntity;
+
+    private string loadedBaseEntityName;
+
 
     private SfDropDownList<string, PelvevanComboBoxModel> comp;
 
@@ -92,13 +96,15 @@ public class BaseEntityPropertiesDropDown : PelvevanSolutionComponentBase
     {
         if (CssClass != null)
         {
-            cssString = CssClass;
+            this.UpdateUIOnValidation();
         }
 
         // load the baseEntity
-        if(BaseEntity == null && BaseEntityName != null)
+        if(BaseEntityName != null && (BaseEntity == null || (ReferenceEquals(BaseEntity, loadedBaseEntity) && loadedBaseEntityName != BaseEntityName)))
         {
             BaseEntity = baseEntityEs.GetBaseEntity(base.Solution, BaseEntityName);
+            loadedBaseEntity = BaseEntity;
+            loadedBaseEntityName = BaseEntityName;
         }
 
         if(BaseEntity != null)
