@@ -16,11 +16,12 @@ public partial class DatatypeDropDownlist : IDisposable
     private string value;
     private bool enabled = true;
     private string sourceType;
+    private Property subscribedProperty;
 
 
     /// <summary>
-    /// Render gate read by ShouldRender; set when Enabled or Value actually changes or the column
-    /// type changes, and cleared whenever either getter is read.
+    /// Render gate read by ShouldRender; set when Enabled or Value actually changes, the column
+    /// type changes or revalidation is requested, and cleared whenever either getter is read.
     /// </summary>
     private bool shouldRerender = false;
 
@@ -90,12 +91,20 @@ public partial class DatatypeDropDownlist : IDisposable
 
     protected override void OnParametersSet()
     {
-        if (Property != null)
+        if (!ReferenceEquals(subscribedProperty, Property))
         {
-            // Subscribes on every parameter set, so each call adds another handler; Dispose
-            // removes only one of each.
-            Property.RevalidateRequested += RefreshRequest;
-            Property.Input.RevalidateRequested += RefreshRequest;
+            // Subscribes only when the Property instance changes, releasing the previous one.
+            if (subscribedProperty != null)
+            {
+                subscribedProperty.RevalidateRequested -= RefreshRequest;
+                subscribedProperty.Input.RevalidateRequested -= RefreshRequest;
+            }
+            subscribedProperty = Property;
+            if (Property != null)
+            {
+                Property.RevalidateRequested += RefreshRequest;
+                Property.Input.RevalidateRequested += RefreshRequest;
+            }
         }
 
 
@@ -115,8 +124,7 @@ public partial class DatatypeDropDownlist : IDisposable
     }
 
     /// <summary>
-    /// Returning false suppresses re-renders, including those queued by RefreshRequest, until a
-    /// flagged change occurs.
+    /// Returning false suppresses re-renders until a flagged change occurs.
     /// </summary>
     protected override bool ShouldRender()
     {
@@ -244,15 +252,20 @@ public partial class DatatypeDropDownlist : IDisposable
     {
         // Marshals onto the renderer's context because revalidation may be raised off the UI
         // thread.
-        InvokeAsync(StateHasChanged);
+        InvokeAsync(() =>
+        {
+            shouldRerender = true;
+            StateHasChanged();
+        });
     }
 
     void IDisposable.Dispose()
     {
-        if (Property != null)
+        if (subscribedProperty != null)
         {
-            Property.RevalidateRequested -= RefreshRequest;
-            Property.Input.RevalidateRequested -= RefreshRequest;
+            subscribedProperty.RevalidateRequested -= RefreshRequest;
+            subscribedProperty.Input.RevalidateRequested -= RefreshRequest;
+            subscribedProperty = null;
         }
     }
 }
