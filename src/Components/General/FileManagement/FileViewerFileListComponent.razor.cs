@@ -3,7 +3,7 @@ using static Pelvevan.Blazor.Editor.Components.General.FileManagement.GoFileView
 
 namespace Pelvevan.Blazor.Editor.Components.General.FileManagement;
 
-public partial class FileViewerFileListComponent : PelvevanSolutionComponentBase
+public partial class FileViewerFileListComponent : PelvevanSolutionComponentBase, IDisposable
 {
     [Parameter]
     public List<FileEditModel> Files { get; set; }
@@ -24,13 +24,23 @@ public partial class FileViewerFileListComponent : PelvevanSolutionComponentBase
     /// </summary>
     protected override void OnInitialized()
     {
-        FileManagerShareState.OnDeSelecteFile += (string id) =>
+        FileManagerShareState.OnDeSelecteFile += DeSelecteFileHandler;
+    }
+
+    private void DeSelecteFileHandler(string id)
+    {
+        if (Files != null && Files.Any(f => f.Id == id))
         {
-            if (Files != null && Files.Any(f => f.Id == id))
-            {
-                StateHasChanged();
-            }
-        };
+            StateHasChanged();
+        }
+    }
+
+    public void Dispose()
+    {
+        if (FileManagerShareState != null)
+        {
+            FileManagerShareState.OnDeSelecteFile -= DeSelecteFileHandler;
+        }
     }
     /// <summary>
     /// In multi-select mode a click toggles the file; otherwise it always selects it. SelectedFiles
