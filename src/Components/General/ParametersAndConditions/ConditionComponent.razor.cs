@@ -34,10 +34,11 @@ public partial class ConditionComponent
     {
         await UpdateBEList();
         
-        // Properties load only while the shared list is still null; after that, later parameter
-        // changes reuse it.
-        if(propList == null)
+        // Properties load on first use and again whenever the copy action's source changes;
+        // otherwise later parameter changes reuse them.
+        if(propList == null || loadedSource != CopyAction?.Source)
         {
+            loadedSource = CopyAction?.Source;
             await LoadBaseEntityProperties();
         }
     }
@@ -49,10 +50,10 @@ public partial class ConditionComponent
     }
 
     /// <summary>
-    /// Static, so the loaded list is shared by every instance of this component in the process;
-    /// once set it is never reloaded, even when another copy action has a different source.
+    /// Per instance, and reloaded when the copy action's source changes.
     /// </summary>
-    private static List<Property> propList = null;
+    private List<Property> propList = null;
+    private string loadedSource;
 
     private async Task LoadBaseEntityProperties()
     {
