@@ -461,7 +461,7 @@ namespace Pelvevan.Blazor.Editor.Components.General.ParametersAndConditions
         /// </summary>
         private bool IsDeleteEnable()
         {
-            if (Constratins.Constraint != null && Constratins.Constraint.Count > 0)
+            if (Constratins?.Constraint != null && Constratins.Constraint.Count > 0)
             {
                 return false;
             }
