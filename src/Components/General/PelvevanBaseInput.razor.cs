@@ -18,8 +18,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
             // DataType must be set before rendering, because a null DataType throws here. A type
-            // with no matching case renders nothing, and "password" and "date" get no editor here
-            // even though OnParametersSet handles them.
+            // with no matching case renders nothing.
             switch (DataType.ToLower())
             {
                 case "int":
@@ -71,6 +70,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     __builder.CloseComponent();
                     break;
                 case "string":
+                case "password":
                     //If Mask Specified then build editor as mask editor
                     if (Mask.Length > 0)
                     {
@@ -80,9 +80,9 @@ namespace Pelvevan.Blazor.Editor.Components.General
                         __builder.AddComponentParameter(33, "CssClass", (object)(this.Invalid ? "invalid" : ""));
                         __builder.AddComponentParameter(34, "Value", (string)(this.StringValue));
                         string stringValue = this.StringValue;
-                        // The masked box has no oninput handler, so the parent is never notified
-                        // of changes to a masked field.
-                        __builder.AddComponentParameter(35, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<string>)(Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred((object)this, (Action<string>)(__value => this.StringValue = __value), stringValue)));
+                        // The masked box has no oninput handler, so the parent is notified from
+                        // ValueChanged.
+                        __builder.AddComponentParameter(35, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<string>)(Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred((object)this, (Action<string>)(__value => { this.StringValue = __value; NotifyChange(); }), stringValue)));
                         __builder.AddComponentParameter(36, "ValueExpression", (System.Linq.Expressions.Expression<System.Func<string>>)(() => this.StringValue));
                         // Keying on Mask makes Blazor rebuild the masked box when the mask
                         // changes, instead of reusing an instance built for the old pattern.
@@ -93,6 +93,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     {
                         __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(37);
                         __builder.AddComponentParameter(38, "Multiline", (bool)(this.MultiLine));
+                        __builder.AddComponentParameter(54, "Type", (object)(DataType.ToLower() == "password" ? Syncfusion.Blazor.Inputs.InputType.Password : Syncfusion.Blazor.Inputs.InputType.Text));
                         __builder.AddComponentParameter(39, "Placeholder", (string)(appState.Translate(this.PlaceHolder)));
                         __builder.AddComponentParameter(40, "CssClass", (object)(this.Invalid ? "invalid" : ""));
                         __builder.AddComponentParameter(41, "oninput", (Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.ChangeEventArgs>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>((object)this, new System.Action<Microsoft.AspNetCore.Components.ChangeEventArgs>(this.OnInput))));
@@ -107,12 +108,13 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     // Sequence numbers 0 and 1 also appear in the int case. This is allowed
                     // because only one switch branch is emitted per render.
                     __builder.OpenComponent<Syncfusion.Blazor.Buttons.SfSwitch<bool>>(0);
-                    // Checked is fixed to true and no value binding or change callback is
-                    // attached, so the switch's state never reaches Value.
-                    __builder.AddComponentParameter(1, "Checked", (object)true);
+                    // Checked follows Value, and a change is written back to Value and reported.
+                    __builder.AddComponentParameter(1, "Checked", (object)(Value is bool checkedBool ? checkedBool : bool.TryParse(Value?.ToString(), out var parsedBool) && parsedBool));
+                    __builder.AddComponentParameter(2, "CheckedChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>((object)this, (Action<bool>)(__value => { Value = __value; NotifyChange(); })));
                     __builder.CloseComponent();
                     break;
                 case "datetime":
+                case "date":
                     __builder.OpenComponent<Syncfusion.Blazor.Calendars.SfDateTimePicker<DateTime?>>(45);
                     __builder.AddComponentParameter(46, "Placeholder", (string)(appState.Translate(this.PlaceHolder)));
                     __builder.AddComponentParameter(47, "Value", (object)DateTimeValue);
@@ -155,7 +157,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
             {
                 stringValue = value;
                 // Every typed setter also writes Value, so Value always mirrors the last editor
-                // change. The Value setter ignores null, however.
+                // change.
                 this.Value = stringValue;
             }
         }
@@ -247,10 +249,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
             {
                 if (this.value != value)
                 {
-                    if (value != null)
-                    {
-                        this.value = value;
-                    }
+                    this.value = value;
                 }
             }
         }
@@ -383,8 +382,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     if (Value == null || Value.ToString() == "")
                     {
                         dateTimeValue = null;
-                        // The backing field is written directly because the Value setter would
-                        // ignore null. This is the only path that clears Value.
+                        // The backing field is written directly, which clears Value.
                         value = null;
                     }
                     else
@@ -403,15 +401,14 @@ namespace Pelvevan.Blazor.Editor.Components.General
         }
 
         /// <summary>
-        /// Only a null Value fails. An empty string or 0 counts as filled, and since the Value
-        /// setter ignores null, an entry that once had a value can never fail again.
+        /// A null Value or an empty string fails. 0 counts as filled.
         /// </summary>
         public bool Validate()
         {
             bool validated = true;
             if(Required)
             {
-                if (Value == null )
+                if (Value == null || Value.ToString() == "")
                 {
                     validated = false;
                     // The message is stored but not rendered by this component.
