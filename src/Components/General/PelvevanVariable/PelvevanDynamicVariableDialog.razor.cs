@@ -105,10 +105,12 @@ public class PelvevanDynamicVariableDialog : PelvevanSolutionComponentBase
 
     /// <summary>
     /// Reads the value before closing, because closing removes the input that sdvInput points to.
-    /// Clicking OK before the input appears leaves sdvInput unset.
+    /// Clicking OK before the input appears does nothing.
     /// </summary>
     private async Task Saved()
     {
+        if (sdvInput == null)
+            return;
         string val = await sdvInput.GetValueAsync();
         await CloseDialog();
         await OnSave.InvokeAsync(val);
@@ -121,5 +123,6 @@ public class PelvevanDynamicVariableDialog : PelvevanSolutionComponentBase
     {
         showDialog = false;
         showItem = false;
+        sdvInput = null;
     }
 }
