@@ -22,6 +22,8 @@ namespace Pelvevan.Blazor.Editor.Components.General
     {
         private bool showDialog = false;
 
+        private List<string> toolsOnOpen = new List<string>();
+
         [Parameter] public Property Property { get; set; }
 
         [Parameter] public bool IsBaseRichText { get; set; } = false;
@@ -48,7 +50,11 @@ namespace Pelvevan.Blazor.Editor.Components.General
             builder.OpenElement(3, "button");
             builder.AddAttribute(4, "type", "button");
             builder.AddAttribute(5, "class", "icon-button");
-            builder.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => this.showDialog = true));
+            builder.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
+            {
+                this.toolsOnOpen = new List<string>(this.SelectedTools);
+                this.showDialog = true;
+            }));
             builder.AddMarkupContent(7, "<i class=\"fas fa-align-justify\"></i>");
             builder.CloseElement();
             builder.CloseElement();
@@ -61,13 +67,17 @@ namespace Pelvevan.Blazor.Editor.Components.General
             builder.AddAttribute(13, "ShowCloseIcon", true);
             builder.AddAttribute(14, "Visible", this.showDialog);
             // Keeps showDialog in step when the dialog closes itself (close icon, Escape), so the
-            // next render does not reopen it.
-            builder.AddAttribute(15, "VisibleChanged", EventCallback.Factory.Create<bool>(this, value => this.showDialog = value));
+            // next render does not reopen it; closing that way discards the toggles, as Cancel does.
+            builder.AddAttribute(15, "VisibleChanged", EventCallback.Factory.Create<bool>(this, value =>
+            {
+                if (!value && this.showDialog) this.Revert();
+                this.showDialog = value;
+            }));
             builder.AddAttribute(16, "ChildContent", (RenderFragment)(dialogBuilder =>
             {
                 dialogBuilder.OpenComponent<DialogEvents>(17);
                 // Clicking outside the modal closes it without applying, the same as Cancel.
-                dialogBuilder.AddAttribute(18, "OnOverlayModalClick", EventCallback.Factory.Create<OverlayModalClickEventArgs>(this, () => this.showDialog = false));
+                dialogBuilder.AddAttribute(18, "OnOverlayModalClick", EventCallback.Factory.Create<OverlayModalClickEventArgs>(this, () => this.Revert()));
                 dialogBuilder.CloseComponent();
 
                 dialogBuilder.OpenComponent<DialogButtons>(19);
@@ -80,7 +90,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     buttonsBuilder.CloseComponent();
 
                     buttonsBuilder.OpenComponent<DialogButton>(25);
-                    buttonsBuilder.AddAttribute(26, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => this.showDialog = false));
+                    buttonsBuilder.AddAttribute(26, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => this.Revert()));
                     buttonsBuilder.AddAttribute(27, "Content", "Cancel");
                     buttonsBuilder.CloseComponent();
                 }));
@@ -137,13 +147,20 @@ namespace Pelvevan.Blazor.Editor.Components.General
         }
 
         /// <summary>
-        /// SelectedTools is edited in place while the dialog is open, so Cancel closes without
-        /// undoing those toggles; Apply only passes the same list instance on.
+        /// SelectedTools is edited in place while the dialog is open; Cancel restores the list as
+        /// it was on opening, and Apply only passes the same list instance on.
         /// </summary>
         private async Task Apply()
         {
             this.showDialog = false;
             await this.OnSelectedToolsApply.InvokeAsync(this.SelectedTools);
+        }
+
+        private void Revert()
+        {
+            this.SelectedTools.Clear();
+            this.SelectedTools.AddRange(this.toolsOnOpen);
+            this.showDialog = false;
         }
 
         /// <summary>
