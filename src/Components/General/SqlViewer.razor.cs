@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using BlazorMonaco;
 using BlazorMonaco.Editor;
 using Microsoft.AspNetCore.Components;
@@ -30,6 +31,16 @@ public class SqlViewer : PelvevanSolutionComponentBase
     public string Script { get; set; }
 
     private StandaloneCodeEditor editor { get; set; }
+
+    private string shownScript;
+
+    protected override async Task OnParametersSetAsync()
+    {
+        await base.OnParametersSetAsync();
+        if (editor != null && Script != shownScript)
+            await editor.SetValue(Script != null ? Script : "");
+        shownScript = Script;
+    }
 
     #region Monaco settings
 
