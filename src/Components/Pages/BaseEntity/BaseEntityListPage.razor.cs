@@ -99,12 +99,12 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
                 solutionBuilder.OpenComponent<AuthorizeView>(4);
                 // Access is granted by a role named after the solution. Users without that role
                 // get the Login form for this solution instead of the editor.
-                solutionBuilder.AddAttribute(5, "Roles", Solution.Configuration.Name);
+                solutionBuilder.AddAttribute(5, "Roles", Solution?.Configuration.Name);
                 solutionBuilder.AddAttribute(6, "Authorized", (RenderFragment<AuthenticationState>)(context => RenderAuthorized));
                 solutionBuilder.AddAttribute(7, "NotAuthorized", (RenderFragment<AuthenticationState>)(context => loginBuilder =>
                 {
                     loginBuilder.OpenComponent<Login>(8);
-                    loginBuilder.AddAttribute(9, "SolutionName", Solution.Configuration.Name);
+                    loginBuilder.AddAttribute(9, "SolutionName", Solution?.Configuration.Name);
                     loginBuilder.CloseComponent();
                 }));
                 solutionBuilder.CloseComponent();
@@ -421,7 +421,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
         {
             Solution = solutionService.GetSolutionById(SolutionId);
             SubscribeToEvents();
-            if (Solution == null) { error = "solution not found!"; }
+            if (Solution == null) { error = "solution not found!"; return; }
             await Task.Run(() =>
             {
                 ES.InitiateEntities(Solution);
@@ -605,6 +605,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
             if (result.Result == PelvevanActionResult.PelvevanActionsResults.Success)
             {
                 BaseEntityEditModelList = baseEES.GetBaseEntityList(Solution);
+                if (baseEntity == SelectedBaseEntity)
+                {
+                    SelectedBaseEntity = null;
+                }
                 appState.InvokeSuccessNotification($"{baseEntity.Name} is deleted successfully");
             }
             else
