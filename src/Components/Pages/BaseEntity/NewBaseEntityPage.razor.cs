@@ -436,10 +436,11 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
             {
                 if (controllerContext is BaseEntityEditModel bEntity && bEntity.CreateController)
                 {
-                    // The controller name is recomputed from the entity name on every render of
-                    // this cell. Text typed here is therefore replaced at the next render.
+                    // An empty controller name is filled from the entity name. Text typed here is
+                    // kept at the next render.
                     // Example: an entity named "Orders" gives "Order".
-                    bEntity.ControllerName = pluralizer.Singularize(bEntity.Name);
+                    if (string.IsNullOrEmpty(bEntity.ControllerName))
+                        bEntity.ControllerName = pluralizer.Singularize(bEntity.Name);
                     controllerBuilder.OpenElement(61, "div");
                     controllerBuilder.AddEventStopPropagationAttribute(62, "onclick", true);
                     controllerBuilder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(63);
@@ -463,9 +464,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
             {
                 if (listContext is BaseEntityEditModel bEntity && bEntity.CreateController)
                 {
-                    // The same applies to the list name, which is recomputed as the plural of the
+                    // The same applies to the list name, which is filled as the plural of the
                     // entity name, for example "Order" gives "Orders".
-                    bEntity.ControllerListName = pluralizer.Pluralize(bEntity.Name);
+                    if (string.IsNullOrEmpty(bEntity.ControllerListName))
+                        bEntity.ControllerListName = pluralizer.Pluralize(bEntity.Name);
                     listBuilder.OpenElement(75, "div");
                     listBuilder.AddEventStopPropagationAttribute(76, "onclick", true);
                     listBuilder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(77);
@@ -504,10 +506,11 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
             if (Solution is null)
             {
                 error = "solution not found!";
+                return;
             }
 
-            // ConstructData dereferences Solution.Configuration, so it still runs, and can fail,
-            // when the lookup above returned null.
+            // ConstructData dereferences Solution.Configuration, so it runs only when the lookup
+            // above found a solution.
             ConstructData();
             if (selectedDomain is not null)
             {
@@ -868,23 +871,23 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
         {
             if (beem.IsSelected)
             {
-                // The list-name check reads and writes the same ControllerName and
-                // InvalidControllerName fields as ValidateControllerName, so whichever runs last
-                // decides the flag.
-                if (beem.ControllerName is null || beem.ControllerName.Length == 0)
+                // The list-name check reads ControllerListName and sets InvalidControllerListName.
+                // Its message shares the InvalidControllerNameError field with ValidateControllerName.
+                if (beem.ControllerListName is null || beem.ControllerListName.Length == 0)
                 {
                     beem.InvalidControllerNameError = "Controller list name is Required";
-                    beem.InvalidControllerName = true;
+                    beem.InvalidControllerListName = true;
                     return;
                 }
 
-                if (pluralizer.IsSingular(beem.ControllerName))
+                if (pluralizer.IsSingular(beem.ControllerListName))
                 {
                     beem.InvalidControllerNameError = "Cannot Use singular name for controller";
-                    beem.InvalidControllerName = true;
+                    beem.InvalidControllerListName = true;
+                    return;
                 }
 
-                beem.InvalidControllerName = false;
+                beem.InvalidControllerListName = false;
             }
         }
 
@@ -930,7 +933,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
                 return;
             }
 
-            if (selectedEntities.Any(x => x.InvalidControllerName))
+            if (selectedEntities.Any(x => x.InvalidControllerName || x.InvalidControllerListName))
             {
                 error = "One or more Base entities have invalid Controller Name";
 
