@@ -63,6 +63,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         private ApplyChangeComponent applyChange;
         string? error;
         bool applicationReloadSubscribed;
+        bool editModalCaptured;
+        bool deepLinkOpened;
 
         #region Render
         /// <summary>
@@ -160,7 +162,11 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             builder.OpenComponent<SaveBasementCallComponent>(175);
             builder.AddComponentParameter(176, "BasementCallEditModal", editBCall);
             builder.AddComponentParameter(177, "OnClose", new Action(() => HandleClose()));
-            builder.AddComponentReferenceCapture(178, component => editBCallComponent = (SaveBasementCallComponent)component);
+            builder.AddComponentReferenceCapture(178, component =>
+            {
+                editBCallComponent = (SaveBasementCallComponent)component;
+                editModalCaptured = true;
+            });
             builder.CloseComponent();
         }
 
@@ -486,28 +492,28 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         {
             //Possibility for deep-link via route to open update page for a certain basement call
 
-            if (firstRender)
+            if (!deepLinkOpened && editModalCaptured && !string.IsNullOrEmpty(this.BasementCallName) && BasementCalls != null)
             {
-
-                if (!string.IsNullOrEmpty(this.BasementCallName) && BasementCalls != null)
+                deepLinkOpened = true;
+                // The route name is matched case-insensitively. With no match the modal is not
+                // opened.
+                var match = BasementCalls.FirstOrDefault(x => x.Name.ToLower() == this.BasementCallName.ToLower());
+                if (match != null)
                 {
-                    // The route name is matched case-insensitively. With no match editBCall
-                    // becomes null before the modal is opened.
-                    editBCall = BasementCalls.FirstOrDefault(x => x.Name.ToLower() == this.BasementCallName.ToLower());
+                    editBCall = match;
                     // Re-renders first so the modal receives the selected model as its parameter
                     // before it opens.
                     StateHasChanged();
                     editBCallComponent.OpenModal();
-                    return;
                 }
-                else
-                {
-                    string search = new Uri(navManager.Uri).Query;
-                    // Removes a "BasementCalls?new" suffix from the current address to form the
-                    // base used when closing the modal.
-                    baseUri  = navManager.Uri.Replace("BasementCalls?new", "");
-                }
-
+                return;
+            }
+            if (firstRender)
+            {
+                string search = new Uri(navManager.Uri).Query;
+                // Removes a "BasementCalls?new" suffix from the current address to form the
+                // base used when closing the modal.
+                baseUri  = navManager.Uri.Replace("BasementCalls?new", "");
             }
         }
 
@@ -684,7 +690,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                     showCopybutton = false;
                 }
 
-                await GenerateFunctionString();
+                if (this.basementFunction != null)
+                {
+                    await GenerateFunctionString();
+                }
                 StateHasChanged();
             }
 
