@@ -23,6 +23,7 @@ public partial class BuildingsPage: PelvevanSolutionComponentBase, IDisposable
     [Inject] private IEditorService editorService { get; set; }
 
     private string? error;
+    private string? loadedSolutionId;
 
     public BuildingEditModel BuildingEditModel { get; set; }
 
@@ -41,9 +42,10 @@ public partial class BuildingsPage: PelvevanSolutionComponentBase, IDisposable
             error = "Solution not found!";
         }
 
-        if (BuildingEditModel == null)
+        if (BuildingEditModel == null || loadedSolutionId != SolutionId)
         {
-            BuildingEditModel = solutionService.GetSolutionConfigurations(Solution).Building;
+            BuildingEditModel = solutionService.GetSolutionConfigurations(Solution)?.Building;
+            loadedSolutionId = SolutionId;
         }
         _ = InvokeAsync(StateHasChanged);
     }
