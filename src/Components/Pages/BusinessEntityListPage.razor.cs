@@ -82,13 +82,23 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 
 
         /// <summary>
-        /// Nothing is rendered until Solution is loaded. Every fragment below reads
+        /// Nothing but a load error is rendered until Solution is loaded. Every fragment below reads
         /// Solution.Configuration, so rendering earlier would fail.
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             if (Solution is null)
+            {
+                if (!String.IsNullOrEmpty(error))
+                {
+                    builder.OpenElement(4, "div");
+                    builder.AddAttribute(5, "class", "alert alert-danger");
+                    builder.AddAttribute(6, "role", "alert");
+                    builder.AddContent(7, error);
+                    builder.CloseElement();
+                }
                 return;
+            }
 
             // Child components receive the solution as a cascading value named "Solution".
             builder.OpenComponent<CascadingValue<PelvevanSolution>>(0);
@@ -473,6 +483,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
+            UpdateCascadingUri();
+
             await Task.Run(() =>
             {
                 Solution = solutionService.GetSolutionById(SolutionId);
@@ -480,6 +492,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 if (Solution is null)
                 {
                     error = "solution not found!";
+                    return;
                 }
 
                 es.InitiateEntities(Solution);
