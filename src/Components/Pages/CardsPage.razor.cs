@@ -342,9 +342,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 var result = await jsHandler.Confirm($"You have done some changes on current Card without applying. would you like to apply it?");
                 if (result == true)
                 {
-                    // Passes the card being selected, not EditingCard, so the pending edits
-                    // themselves are not what gets saved.
-                    await UpsertCard(card);
+                    // Saves the pending edits held in EditingCard.
+                    await UpsertCard(EditingCard);
                 }
                 else
                 {
@@ -352,9 +351,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 }
             }
 
-            // The new clone gets no tracker, and the old tracker stays, so HasChanges keeps
-            // reflecting the earlier card.
+            // The new clone gets its own tracker, so HasChanges reflects only this card.
             EditingCard = CardEs.Clone(card);
+            tracker = new ChangeTracker();
+            EditingCard?.AttachTracker(tracker, true);
 
             // Rewrites the address to the selected card's id so a reload reopens the same card.
             await jsHandler.UpdateUrl($"{baseUri}/{card.ControlId}", true);
