@@ -33,7 +33,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
     [Layout(typeof(EditorMainLayout))]
     [Route("/Editor/{SolutionId}/CopyActions")]
     [Route("/Editor/{SolutionId}/CopyActions/{CopyActionName}")]
-    public class CopyActionPage : PelvevanSolutionComponentBase
+    public class CopyActionPage : PelvevanSolutionComponentBase, IDisposable
     {
         [Parameter]
         public string? SolutionId { get; set; }
@@ -45,6 +45,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         private CopyActionEditModel? originalcopyAction = null;
         private string? baseUri = null;
         private CopyActionComponent? cpComp;
+        private Action? reloadHandler = null;
         #region Injection
         [Inject]
         private ICleanUpService cleanUpService { get; set; } = null!;
@@ -103,13 +104,16 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 
                 Solution = solutionService.GetSolutionById(SolutionId);
                 // The handler may be raised outside the render context. It reloads the solution
-                // and rerenders through InvokeAsync. Each pass through this branch subscribes
-                // another handler.
-                appState.OnApplicationReload += () =>
+                // and rerenders through InvokeAsync. It is subscribed once and removed in Dispose.
+                if (reloadHandler == null)
                 {
-                    Solution = solutionService.GetSolutionById(SolutionId);
-                    InvokeAsync(StateHasChanged);
-                };
+                    reloadHandler = () =>
+                    {
+                        Solution = solutionService.GetSolutionById(SolutionId);
+                        InvokeAsync(StateHasChanged);
+                    };
+                    appState.OnApplicationReload += reloadHandler;
+                }
 
                 if (Solution == null)
                 {
@@ -152,10 +156,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 else
                 {
 
-                    // With "?new", ".../Editor/abc/CopyActions?new" becomes ".../Editor/abc/".
+                    // With "?new", ".../Editor/abc/CopyActions?new" becomes ".../Editor/abc/CopyActions".
                     // Without it, the address is kept unchanged as baseUri.
                     var query = new Uri(navManager.Uri).Query;
-                    baseUri = navManager.Uri.Replace("CopyActions?new", "");
+                    baseUri = navManager.Uri.Replace("?new", "");
 
                     var queryValues = QueryHelpers.ParseQuery(query);
                     // The presence of the "new" key alone opens a blank action; its value is not
@@ -215,6 +219,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             {
                 copyAction.Id = Guid.NewGuid().ToString();
                 copyActions.Add(copyAction);
+                originalcopyAction = copyAction.Clone();
                 ES.ApplyChange(Solution, copyAction);
             }
             appState.AddPendingSolution(Solution);
@@ -311,13 +316,17 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 if (result.Errors.Count == 0)
                 {
                     appState.InvokeSuccessNotification($"{copyAction.Name} deleted successfully");
+                    copyActions = copyAES.GetCopyActions(Solution,false);
                     if (originalcopyAction != null || SelectedCopyAction != null)
                     {
                         // The address is reset to the list only when the deleted action is the one
                         // currently open.
-                        if (copyAction.Name == SelectedCopyAction!.Name) { await pelvevanJsHandler!.UpdateUrl(baseUri!, true); }
-                        originalcopyAction = null;
-                        SelectedCopyAction = null;
+                        if (copyAction.Name == SelectedCopyAction?.Name)
+                        {
+                            await pelvevanJsHandler!.UpdateUrl(baseUri!, true);
+                            originalcopyAction = null;
+                            SelectedCopyAction = null;
+                        }
                     }
                 }
                 else
@@ -344,7 +353,17 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             // A new model starts without an Id. UpsertCopyAction assigns one on the first save and
             // adds it to the list.
             SelectedCopyAction = new();
+            originalcopyAction = null;
             await pelvevanJsHandler!.UpdateUrl(baseUri ?? "", true);
+        }
+
+        public void Dispose()
+        {
+            if (reloadHandler != null)
+            {
+                appState.OnApplicationReload -= reloadHandler;
+                reloadHandler = null;
+            }
         }
 
         private void RenderAuthorization(RenderTreeBuilder builder)
