@@ -13,6 +13,7 @@ using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.ExtendedServices;
 using Pelvevan.Extensions;
 using Pelvevan.Models;
+using Pelvevan.Models.EditModel;
 using Pelvevan.Services;
 using Syncfusion.Blazor.Layouts;
 using Syncfusion.Blazor.Spinner;
@@ -258,8 +259,9 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                         if(cm != null)
                         {
                             // A clone keeps unsaved edits out of the shared configuration object
-                            // until saved.
+                            // until saved; its own tracker records them.
                             EditingCustomStyle = cm.Clone(jsonSerializerSettings);
+                            EditingCustomStyle.AttachTracker(new ChangeTracker(), true);
                         }
                         
                     }
@@ -286,15 +288,15 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         }
         async Task SelectStyle(CustomStylingModel csm)
         {
-            // The check runs on the style being selected, not on the one currently in the editor.
-            if(csm != null && csm.ChangeTracker.HasChanges)
+            // The check runs on the style currently in the editor, not on the one being selected.
+            if(EditingCustomStyle?.ChangeTracker?.HasChanges == true)
             {
                 var result = await jsHandler.Confirm($"You have done some changes on current styling without applying. would you like to apply it?");
                 if (result)
                 {
-                    // On confirm the selected style is saved and then selection continues; on
+                    // On confirm the style in the editor is saved and then selection continues; on
                     // decline the selection is abandoned.
-                    await UpsertStyling(csm);
+                    await UpsertStyling(EditingCustomStyle);
                 }
                 else 
                     return;
@@ -303,6 +305,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             // The Id is copied explicitly after cloning so the clone keeps the identity used for
             // matching and saving.
             EditingCustomStyle.Id = csm.Id;
+            EditingCustomStyle.AttachTracker(new ChangeTracker(), true);
             // The URL is updated so reloading the page reopens the same styling through the
             // CustomStyleId route.
             await jsHandler.UpdateUrl(baseUri + "/" + csm.Id, true);
@@ -327,6 +330,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             
             // The whole configuration is saved on every upsert, not just the changed styling.
             solutionService.SaveSolutionConfigurations(Solution, SolutionConfigurations);
+            csm.ChangeTracker?.Reset();
             userService.SetNotification(new Notification
             {
                 Message = "Styling Saved successfully!"
