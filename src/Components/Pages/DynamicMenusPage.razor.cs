@@ -408,11 +408,11 @@ public partial class DynamicMenusPage : PelvevanSolutionComponentBase, IDisposab
     {
         if (SolutionConfigurations.Building.DynamicMenus.Menus.Any(x => x.Id == SelectedSdm.Id))
         {
-            // The index is looked up by reference while the presence check uses Id. Both must
-            // refer to the same instance for the reinsert to land correctly.
-            var idx = SolutionConfigurations.Building.DynamicMenus.Menus.IndexOf(SelectedSdm);
+            // The index is looked up by Id, as the presence check is, so a reloaded list still
+            // yields the right position for the reinsert.
+            var idx = SolutionConfigurations.Building.DynamicMenus.Menus.IndexOf(SolutionConfigurations.Building.DynamicMenus.Menus.First(x => x.Id == SelectedSdm.Id));
 
-            SolutionConfigurations.Building.DynamicMenus.Menus.Remove(SelectedSdm);
+            SolutionConfigurations.Building.DynamicMenus.Menus.RemoveAt(idx);
             // Cloning again leaves originalSdm untouched, so Discard can be repeated.
             SelectedSdm = originalSdm.Clone();
             SolutionConfigurations.Building.DynamicMenus.Menus.Insert(idx, SelectedSdm);
