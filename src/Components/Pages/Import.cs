@@ -166,6 +166,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 		private async Task VerifyAccess(EditContext ec)
 		{
 		await ToggleLoading("Verifying access...");
+		try
+		{
 		// The service returns a view model that replaces the bound form model. From then on, the
 		// form, the endpoint check and the import all read the returned instance, not the one the
 		// user typed into.
@@ -181,7 +183,11 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 
 		projectName = (uri).Authority;
 		}
+		}
+		finally
+		{
 		await ToggleLoading();
+		}
 		}
 
 		private async Task ImportProject()
@@ -199,8 +205,9 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 		// during verification.
 		await pth.SaveProject(projectName, apiLoginViewModel);
 		}
-		catch (Exception)
+		catch (Exception ex)
 		{
+		projectValidationError = ex.Message;
 		}
 		}
 
