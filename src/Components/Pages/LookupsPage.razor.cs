@@ -441,11 +441,12 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 if (lookup != null && result.Errors.Count == 0)
                 {
                     appState.InvokeSuccessNotification($"{lookup.Name} deleted successfully");
+                    Lookups.Remove(lookup);
                     if (SelectedLookup != null || originalLookup != null)
                     {
                         // If the deleted lookup was the one open, the URL goes back to the list
                         // root so the route no longer names it.
-                        if (lookup.Name == SelectedLookup.Name)
+                        if (SelectedLookup != null && lookup.Name == SelectedLookup.Name)
                         {
                             await pelvevanJsHandler.UpdateUrl(baseUri, true);
                         }
@@ -498,7 +499,11 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             // already selected. Otherwise the selection is left as it is.
             if (uri.EntityName != null && SelectedLookup != null && Lookups != null)
             {
-                SelectedLookup = Lookups.FirstOrDefault(x => x.Name.ToLower() == uri.EntityName.ToLower());
+                var found = Lookups.FirstOrDefault(x => x.Name.ToLower() == uri.EntityName.ToLower());
+                // A tab switch names the open lookup itself; its snapshot stays, so Discard still
+                // restores the state from before the edits.
+                if (found != SelectedLookup) originalLookup = found?.Clone();
+                SelectedLookup = found;
                 LookupName = uri.EntityName;
             }
             if (uri.Layers != null && uri.Layers.Count > 0)
