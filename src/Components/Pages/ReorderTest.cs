@@ -78,7 +78,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 if (dragStarted && item != Games[currentIndex])
                 {
                     builder.OpenElement(23, "tr");
-                    builder.AddAttribute(24, "ondrop", EventCallback.Factory.Create<DragEventArgs>(this, () => Drop(item)));
+                    builder.AddAttribute(24, "ondrop", EventCallback.Factory.Create<DragEventArgs>(this, () => Drop(GetIndex(item) < currentIndex ? Games[GetIndex(item) + 1] : item)));
                     builder.AddAttribute(25, "class", "drag-zone " + (item == Games[dragOverIndex] ? "over" : ""));
                     builder.AddMarkupContent(27, "<td class=\"p-0\" colspan=\"10\"></td>");
                     builder.CloseElement();
