@@ -145,6 +145,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.SolutionPages
             // or navigating away.
             if (validationresult.Result != PelvevanActionResult.PelvevanActionsResults.Success)
             {
+                steps = 0;
+                await InvokeAsync(StateHasChanged);
                 return;
             }
 
@@ -152,6 +154,12 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.SolutionPages
             // which is null when nothing is selected or no Id matches.
             NSIM.SelectedPackage = PelvevanPackages.FirstOrDefault(x => x.Id == selectedPackageId);
             var result = await newSolutionService.CreateNewSolution();
+            if (result.Result != PelvevanActionResult.PelvevanActionsResults.Success)
+            {
+                steps = 0;
+                await InvokeAsync(StateHasChanged);
+                return;
+            }
             // The path is relative to the app base. forceLoad false keeps the current circuit, and
             // replace false adds a history entry.
             navManager.NavigateTo(uri: $"editor/{NSIM.SolutionID}", forceLoad: false, replace:false);
@@ -601,7 +609,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.SolutionPages
         /// Called on each validation request. The store is cleared first, so messages from an
         /// earlier submit do not linger.
         /// </summary>
-        async void HandleValidation(object? sender, ValidationRequestedEventArgs args)
+        void HandleValidation(object? sender, ValidationRequestedEventArgs args)
         {
             if (NSIM is not null)
             {
@@ -657,7 +665,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.SolutionPages
                     // connect to server" message to Domains.
                     foreach (var oLeDB in NSIM.Domains.OleDBDomains.OleDB)
                     {
-                        var result = await oleDBService.IsServerAvailable(oLeDB.ConnectionString);
+                        var result = Task.Run(() => oleDBService.IsServerAvailable(oLeDB.ConnectionString)).GetAwaiter().GetResult();
                         if (result.Result == PelvevanActionResult.PelvevanActionsResults.Fail)
                         {
                             messageStore?.Add(() => NSIM.Domains, "Cannot connect to server");
