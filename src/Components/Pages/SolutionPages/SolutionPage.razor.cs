@@ -62,6 +62,7 @@ public class SolutionPage : PelvevanSolutionComponentBase, IDisposable
             return;
         }
 
+        error = null;
         isLoading = false;
     }
     /// <summary>
@@ -71,6 +72,10 @@ public class SolutionPage : PelvevanSolutionComponentBase, IDisposable
     private void OnApplicationReload()
     {
         Solution = solutionService.GetSolutionById(SolutionId);
+        if (Solution is not null)
+        {
+            error = null;
+        }
         InvokeAsync(StateHasChanged);
     }
 
