@@ -175,9 +175,9 @@ namespace Pelvevan.Blazor.Editor.Components
                                                                         }
                                                                         else
                                                                         {
-                                                                            // The not-found message is shown inside
-                                                                            // PelvevanMainLayout, nested within the LayoutView
-                                                                            // chosen above.
+                                                                            // The not-found message is shown inside the
+                                                                            // PelvevanMainLayout of the LayoutView chosen above;
+                                                                            // the nested view adds only BlankLayout.
                                                                             __builder5.OpenComponent<LayoutView>(
                                                                                 21
                                                                             );
@@ -186,7 +186,7 @@ namespace Pelvevan.Blazor.Editor.Components
                                                                                 "Layout",
                                                                                 Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(
                                                                                     typeof(
-                                                                                        PelvevanMainLayout
+                                                                                        BlankLayout
                                                                                     )
                                                                                 )
                                                                             );
