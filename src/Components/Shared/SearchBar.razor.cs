@@ -57,7 +57,7 @@ namespace Pelvevan.Blazor.Editor.Components.Shared
         {            
             // The whole search text is placed after "?" as the query string, so with solution ID 7
             // and "foo bar" the target is "Editor/7/Search?foo%20bar".
-            navMan.NavigateTo("Editor/" + Solution.Configuration.ID + "/Search?" + System.Uri.EscapeUriString(searchValue), false);
+            navMan.NavigateTo("Editor/" + Solution.Configuration.ID + "/Search?" + System.Uri.EscapeDataString(searchValue), false);
         }
     }
 }
