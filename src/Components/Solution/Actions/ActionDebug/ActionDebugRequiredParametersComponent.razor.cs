@@ -83,7 +83,7 @@ public class ActionDebugRequiredParametersComponent : PelvevanSolutionComponentB
             case ActionVariableTypes.Byte:
             case ActionVariableTypes.Decimal:
             case ActionVariableTypes.Char:
-                BuildVariableDropdownRow(builder, parameter, false);
+                BuildVariableDropdownRow(builder, parameter, true);
                 break;
             case ActionVariableTypes.BusinessEntity:
                 BuildBusinessEntityRow(builder, parameter);
@@ -187,8 +187,8 @@ public class ActionDebugRequiredParametersComponent : PelvevanSolutionComponentB
         // parameter with no type is read as the enum's default value and matched against variables
         // that also have no type.
         builder.AddComponentParameter(7, "DataSource", Action.GetActionVariables(null, false).Where(av => av.Type.GetValueOrDefault() == type).ToList());
-        // Byte, Decimal and Char parameters show the dropdown but get no Value or ValueChanged, so
-        // a pick there never reaches parameter.Variable.
+        // When bindValue is false the dropdown shows but gets no Value or ValueChanged, so a pick
+        // there never reaches parameter.Variable.
         if (bindValue)
         {
             AddValueBinding(builder, 8, parameter);
