@@ -6,7 +6,7 @@ using Pelvevan.Models.Actions;
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Setting
 {
     /// <summary>
-    /// Shows a delay step's wait time as minutes and seconds.
+    /// Shows a delay step's wait time as minutes and seconds, with whole hours in front when present.
     /// </summary>
     public class DelayActionDebugSettingInfoComponent:PelvevanSolutionComponentBase
     {
@@ -28,7 +28,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIn
 
         private string ConvertTimeSpan()
         {
-            var result = TimeSpan.FromSeconds(Convert.ToDouble(DelayAction.Seconds)).ToString(@"mm\:ss");
+            var span = TimeSpan.FromSeconds(Convert.ToDouble(DelayAction.Seconds));
+            var result = span.TotalHours >= 1
+                ? (int)span.TotalHours + ":" + span.ToString(@"mm\:ss")
+                : span.ToString(@"mm\:ss");
             return result;
         }
     }
