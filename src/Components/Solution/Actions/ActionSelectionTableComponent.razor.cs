@@ -98,10 +98,10 @@ public class ActionSelectionTableComponent : PelvevanSolutionComponentBase
                 builder.OpenComponent<SfCheckBox<bool>>(29);
                 builder.AddComponentParameter(30, "Disabled", action.Disabled);
                 builder.AddComponentParameter(31, "Checked", action.IsSelected);
-                // The checkbox's own change flips the flag directly, bypassing the cascade to used
-                // methods.
+                // The checkbox's own change leaves the flag to the cell click, which toggles it once
+                // and cascades to used methods.
                 builder.AddComponentParameter(32, "CheckedChanged",
-                    EventCallback.Factory.Create<bool>(this, () => { action.IsSelected = !action.IsSelected; }));
+                    EventCallback.Factory.Create<bool>(this, () => { }));
                 builder.CloseComponent();
                 builder.CloseElement();
                 builder.AddMarkupContent(33, "\n                            ");
