@@ -295,6 +295,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices
 					var jsonSettings = new JsonSerializerSettings
 					{
 						TypeNameHandling = TypeNameHandling.Auto,
+						SerializationBinder = new ActionTypeBinder(),
 						Formatting = Newtonsoft.Json.Formatting.Indented,
 						ContractResolver = new CamelCasePropertyNamesContractResolver(),
 						NullValueHandling = NullValueHandling.Ignore
@@ -563,13 +564,43 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices
 						if (!usedMethodActionList.Any(a => a.ActionId == methodAction.ActionId))
 						{
 							usedMethodActionList.Add(methodAction);
-						}
 
-						GetUsedInMethodActions(methodAction, actionList, ref usedMethodActionList);
+							GetUsedInMethodActions(methodAction, actionList, ref usedMethodActionList);
+						}
 					}
 				}
 			}
 
+		}
+
+		private sealed class ActionTypeBinder : DefaultSerializationBinder
+		{
+			public override Type BindToType(string? assemblyName, string typeName)
+			{
+				var type = base.BindToType(assemblyName, typeName);
+
+				if (!IsAllowed(type))
+				{
+					throw new JsonSerializationException($"Type '{typeName}' is not allowed.");
+				}
+
+				return type;
+			}
+
+			private static bool IsAllowed(Type type)
+			{
+				if (type.IsArray)
+				{
+					return IsAllowed(type.GetElementType()!);
+				}
+
+				if (type.IsGenericType && type.Namespace == "System.Collections.Generic")
+				{
+					return type.GetGenericArguments().All(IsAllowed);
+				}
+
+				return type.Assembly == typeof(IAction).Assembly || typeof(IAction).IsAssignableFrom(type);
+			}
 		}
 	}
 }
