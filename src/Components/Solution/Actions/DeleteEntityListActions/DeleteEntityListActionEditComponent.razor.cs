@@ -37,12 +37,13 @@ public class DeleteEntityListActionEditComponent : PelvevanSolutionComponentBase
         if (!string.IsNullOrEmpty(DeleteEntityListAction.TargetName))
         {
             SelectedSource = BusinessEntityEs.Get(Solution, DeleteEntityListAction.TargetName);
+            sourceInitial = false;
         }
     }
 
     /// <summary>
-    /// True until the first pick that differs from SelectedSource, so constraints loaded with the
-    /// action survive that pick and only later changes clear them.
+    /// True until the action has a stored controller or one is first picked, so constraints
+    /// loaded with an action without a target survive that pick and later changes clear them.
     /// </summary>
     private bool sourceInitial = true;
     /// <summary>
