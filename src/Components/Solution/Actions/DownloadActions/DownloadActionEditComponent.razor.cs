@@ -31,8 +31,8 @@ public class DownloadActionEditComponent : PelvevanSolutionComponentBase
         builder.AddAttribute(4, "class", "card-element");
         if (DownloadAction.FileName != null)
         {
-            // FileName is never null here after OnParametersSet, but FileData is not initialised,
-            // so its table is left out until it has a value.
+            // FileName is never null here after OnParametersSet, and FileData is initialised
+            // there as well.
             RenderParameterTable(builder, DownloadAction.FileName, "File name", false);
         }
         builder.CloseElement();
@@ -91,6 +91,7 @@ public class DownloadActionEditComponent : PelvevanSolutionComponentBase
     {
 
         DownloadAction.FileName ??= new PelvevanParameter();
+        DownloadAction.FileData ??= new PelvevanParameter();
 
     }
     private List<ActionVariableMeta> GetActionDataSource()
