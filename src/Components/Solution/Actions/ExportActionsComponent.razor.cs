@@ -187,12 +187,15 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions
                     var methodCallerAction = allActionList.FirstOrDefault(a => a is MethodCallerAction) as MethodCallerAction;
                     if (methodCallerAction != null)
                     {
-                        // If no listed action has the matching ActionId, mc is null and the next
-                        // line throws.
+                        // If no listed action has the matching ActionId, mc is null and nothing
+                        // is selected.
                         var mc = allActionModels.FirstOrDefault(am => am.Action.ActionId == methodCallerAction.MethodId);
                         // Selecting here changes allActionModels while it is being iterated; that
                         // is allowed because only a property changes, not the list itself.
-                        mc.IsSelected = true;
+                        if (mc != null)
+                        {
+                            mc.IsSelected = true;
+                        }
                     }
                 }
             }
