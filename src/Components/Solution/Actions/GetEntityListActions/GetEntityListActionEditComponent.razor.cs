@@ -37,12 +37,13 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.GetEntityListAction
             if (!string.IsNullOrEmpty(GetEntitiesListAction.TargetName))
             {
                 SelectedSource = BusinessEntityEs.Get(Solution, GetEntitiesListAction.TargetName);
+                sourceInitial = false;
             }
         }
 
         /// <summary>
-        /// True until the first selection; the first pick keeps any existing conditions, later
-        /// picks of another source discard them.
+        /// True until a source is stored on the action or first selected; only a first pick on an
+        /// action without a source keeps existing conditions, later picks of another source discard them.
         /// </summary>
         private bool sourceInitial = true;
 
