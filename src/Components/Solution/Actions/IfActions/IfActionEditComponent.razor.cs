@@ -15,10 +15,10 @@ public partial class IfActionEditComponent : PelvevanSolutionComponentBase
         if (IfAction is not null)
         {
             // Makes sure at least one "or" group exists so the editor always shows a condition
-            // block. A null OrConstraint passes this check, but Add is then called on it, so the
-            // list must already exist.
+            // block. A null OrConstraint is replaced with a new list before the group is added.
             if (IfAction.OrConstraint == null || IfAction.OrConstraint.Count == 0)
             {
+                IfAction.OrConstraint ??= new();
                 IfAction.OrConstraint.Add(new ConstraintsEditModel());
             }
         }
