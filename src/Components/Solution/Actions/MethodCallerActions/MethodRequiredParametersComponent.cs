@@ -91,7 +91,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.MethodCallerActions
                         break;
                     case ActionVariableTypes.IncomingBusinessEntityList:
                         // A list entity binds to rpr.Parameter.Value and always shows the
-                        // dropdown. Unlike the other cases, Parameter is not created first.
+                        // dropdown. Parameter is created first, as in the other cases.
+                        rpr.Parameter ??= new PelvevanParameter();
                         RenderBusinessEntityRow(__builder, rpr, "i", incomingBusinessListEntityMeta, false, rpr.Parameter.Value, value => rpr.Parameter.Value = value);
                         break;
                     // Any type not listed above, including a null Type, gets a placeholder row
