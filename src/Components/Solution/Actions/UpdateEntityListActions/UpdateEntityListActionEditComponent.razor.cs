@@ -29,8 +29,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateEntityListAct
         /// </summary>
         BusinessEntityEditModel SelectedSource;
         /// <summary>
-        /// True until the first entity is selected, so the first selection keeps the constraints
-        /// and parameters already loaded with the action.
+        /// True until an entity is stored on the action or first selected; only a first pick on an
+        /// action without a target keeps the constraints and parameters already loaded with it.
         /// </summary>
         bool sourceInitial = true;
 
@@ -47,6 +47,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateEntityListAct
             if (!string.IsNullOrEmpty(UpdateEntityListAction.TargetName))
             {
                 SelectedSource = BusinessEntityEs.Get(Solution, UpdateEntityListAction.TargetName);
+                // A stored target counts as the first selection.
+                sourceInitial = false;
             }
           
         }
