@@ -18,6 +18,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.WhileLoopActions
                 // fill in.
                 if (WhileLoopAction.OrConstraint == null || !WhileLoopAction.OrConstraint.Any())
                 {
+                    WhileLoopAction.OrConstraint ??= new();
                     WhileLoopAction.OrConstraint.Add(new Pelvevan.Models.EditModel.CopyAction.ConstraintsEditModel());
                 }
             }
