@@ -182,7 +182,7 @@ public class BaseEntityBreadCrumbComponent : PelvevanSolutionComponentBase
                                 builder.AddAttribute(65, "class", "font-weight-bold");
                                 builder.OpenElement(66, "a");
                                 builder.AddAttribute(67, "style", "text-decoration:none;");
-                                builder.AddAttribute(68, "href", GetLink("bel", be.Name));
+                                builder.AddAttribute(68, "href", GetLink("bel", list.Name));
                                 builder.AddContent(69, list.Name);
                                 builder.CloseElement();
                                 builder.CloseElement();
@@ -382,10 +382,14 @@ public class BaseEntityBreadCrumbComponent : PelvevanSolutionComponentBase
             {
                 if (businessEntities.Count == 0)
                 {
-                    // IsPromotable is only set to true here, when no business entity uses the base
-                    // entity. Otherwise it keeps its previous value, which CreateBSEList may have
-                    // set.
+                    // IsPromotable is set to true when no business entity uses the base entity,
+                    // and recomputed when exactly one does. With several it keeps its previous
+                    // value, which CreateBSEList may have set.
                     IsPromotable = true;
+                }
+                else if (businessEntities.Count == 1)
+                {
+                    IsPromotable = ES.IsPromotable(Solution, businessEntities[0]);
                 }
 
                 var bels = belService.GetList(Solution);
@@ -433,10 +437,10 @@ public class BaseEntityBreadCrumbComponent : PelvevanSolutionComponentBase
             // CreateBSEList before it runs.
             if (relatedList.Count() > 0)
             {
-                // Both the entity segment and the list segment take the business entity name
-                // passed in. For example, entity "Order" in solution 5 gives
-                // /Editor/5/BusinessEntities/Order/List/Order.
-                var be = relatedList.FirstOrDefault(x => x.BusinessEntityName == value).BusinessEntityName;
+                // The entity segment comes from the list whose name is passed in, and the list
+                // segment is that name. For example, list "Order_list" of entity "Order" in
+                // solution 5 gives /Editor/5/BusinessEntities/Order/List/Order_list.
+                var be = relatedList.FirstOrDefault(x => x.Name == value).BusinessEntityName;
                 return
                     $"/Editor/{Solution.Configuration.ID.ToString()}/BusinessEntities/{be}/List/{value}";
             }
