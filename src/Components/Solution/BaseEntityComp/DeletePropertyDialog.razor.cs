@@ -74,13 +74,17 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp
 
         /// <summary>
         /// System-level properties get a disabled button instead of the remove button. The flag is
-        /// only ever set here, never cleared.
+        /// recomputed here on every parameter update.
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
             if (Property.Level == "System")
             {
                 deletePropertyDisabled = true;
+            }
+            else
+            {
+                deletePropertyDisabled = false;
             }
         }
 
