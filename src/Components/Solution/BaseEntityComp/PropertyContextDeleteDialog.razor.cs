@@ -191,7 +191,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp
                     contentBuilder.OpenElement(38, "button");
                     contentBuilder.AddAttribute(39, "type", "button");
                     contentBuilder.AddAttribute(40, "class", "btn");
-                    contentBuilder.AddAttribute(41, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { IsVisible = false; }));
+                    contentBuilder.AddAttribute(41, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, CloseDialog));
                     contentBuilder.AddMarkupContent(42, "\n                    Cancel\n                ");
                     contentBuilder.CloseElement();
                     contentBuilder.AddMarkupContent(43, "\n                ");
