@@ -150,8 +150,12 @@ public class CCParametersComponent : PelvevanSolutionComponentBase
                             if (CheckProperty(property))
                             {
                                 // Each shown property expects a parameter with the same name. If
-                                // none exists, parameter is null and reading its Value fails.
+                                // none exists, the row is skipped.
                                 var parameter = MenuItem.Parameters.FirstOrDefault(x => x.PropertyName == property.Name);
+                                if (parameter is null)
+                                {
+                                    continue;
+                                }
                                 __builder4.OpenElement(38, "tr");
                                 __builder4.OpenElement(39, "td");
                                 __builder4.AddContent(40, property.Name);
@@ -209,9 +213,13 @@ public class CCParametersComponent : PelvevanSolutionComponentBase
     {
         foreach (var item in MenuItem.Parameters)
         {
-            // Each parameter name must match a property, or FirstOrDefault returns null and
-            // reading Required throws.
-            var required = CustomComponent.Properties.FirstOrDefault(x => x.Name == item.PropertyName).Required;
+            // A parameter whose name matches no property is skipped.
+            var property = CustomComponent.Properties.FirstOrDefault(x => x.Name == item.PropertyName);
+            if (property is null)
+            {
+                continue;
+            }
+            var required = property.Required;
             if (required && string.IsNullOrEmpty(item.Value))
             {
                 messageStore?.Add(() => item.Value, "Value cannot be empty!");
