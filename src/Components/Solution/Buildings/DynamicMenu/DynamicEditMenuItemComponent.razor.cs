@@ -805,7 +805,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Buildings.DynamicMenu
 
             int counter = 0;
 
-            if (Menu.Items.Any(x => x.Name == prevName))
+            if (Menu.Items.Any(x => x != menuItem && x.Name == prevName))
             {
                 // Tries at most Menu.Items.Count suffixes. With n items some suffix between 1 and
                 // n is always free, since at most n names can be taken.
@@ -832,7 +832,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Buildings.DynamicMenu
         void OnCustomComponentSelect(SelectEventArgs<CustomComponentInfo> args)
         {
             selectedCustomComponent = args.ItemData;
-
+            MenuItem.Parameters.Clear();
 
             foreach(var item in selectedCustomComponent.Properties)
             {
