@@ -179,7 +179,7 @@ public partial class DynamicMenuComponent : PelvevanSolutionComponentBase, IDisp
         }
     }
 
-    void Submit(EditContext context)
+    async Task Submit(EditContext context)
     {
         // This only runs while prevent is true, which means a submit raised by the Enter key
         // inside the form is skipped.
@@ -194,7 +194,7 @@ public partial class DynamicMenuComponent : PelvevanSolutionComponentBase, IDisp
                 // A new menu gets its Id here, before OnMenuUpsert, so the saved menu always has a
                 // non-empty Id.
                 if (Menu.Id == Guid.Empty) Menu.Id = Guid.NewGuid();
-                OnMenuUpsert.InvokeAsync(Menu);
+                await OnMenuUpsert.InvokeAsync(Menu);
                 userService.GetLoggedInUser().SetNotification(new Core.Notification()
                 {
                     TypeOfNotification = INotification.NotificationType.Success,
@@ -248,9 +248,9 @@ public partial class DynamicMenuComponent : PelvevanSolutionComponentBase, IDisp
     /// </summary>
     void CheckMenuType(Syncfusion.Blazor.DropDowns.ChangeEventArgs<string, PelvevanComboBoxModel> args)
     {
-        cacheMenuName = this.Menu.Name;
         if (args.Value == "UserMenu")
         {
+            cacheMenuName = this.Menu.Name;
             Menu.Name = "User Menu";
             if (this.SolutionConfigurations.Building.DynamicMenus.Menus.Any(x => x.Name == "User Menu" && x.Id.ToString() != this.Menu.Id.ToString()) && args.Value == "UserMenu")
             {
@@ -267,7 +267,7 @@ public partial class DynamicMenuComponent : PelvevanSolutionComponentBase, IDisp
         }
         else
         {
-            Menu.Name = cacheMenuName;
+            if (cacheMenuName != null && Menu.Name == "User Menu") Menu.Name = cacheMenuName;
         }
     }
 
