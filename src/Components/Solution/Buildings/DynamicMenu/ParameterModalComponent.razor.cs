@@ -37,10 +37,10 @@ public partial class ParameterModalComponent : PelvevanSolutionComponentBase
 
     protected override void OnParametersSet()
     {
-        if (NewParameter)
+        if (NewParameter && !IsVisible)
         {
-            // Runs on every parameter set, so each parent re-render replaces the new parameter
-            // with a fresh empty one.
+            // Runs on every parameter set while the dialog is closed, so each parent re-render
+            // then replaces the new parameter with a fresh empty one.
             Parameter = new();
             StateHasChanged();
         }
