@@ -48,16 +48,17 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Buildings
                 beList = beService.GetList(Solution);
                 Controllers = controllerES.GetControllersList(Solution);
 
-                // Cleared before refilling because parameters can be set more than once; without
+                // A fresh list is filled because parameters can be set more than once; without
                 // it the drop-down would list every controller again each time.
-                ControllersComboBox.Clear();
+                var comboBox = new List<PelvevanComboBoxModel>();
                 // Controllers with a null or empty name are left out, so the drop-down never
                 // offers an empty value; each item uses the name as both value and text, which is
                 // what the row markup matches against beList.
                 foreach (var i in Controllers.Where(x => !string.IsNullOrEmpty(x.Name)).ToList())
                 {
-                    ControllersComboBox.Add(new PelvevanComboBoxModel(i.Name, i.Name, null, null));
+                    comboBox.Add(new PelvevanComboBoxModel(i.Name, i.Name, null, null));
                 }
+                ControllersComboBox = comboBox;
 
             });
 
