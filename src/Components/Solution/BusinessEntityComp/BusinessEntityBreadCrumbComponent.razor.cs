@@ -135,8 +135,8 @@ public partial class BusinessEntityBreadCrumbComponent : PelvevanSolutionCompone
             if (relatedList.Count() > 0)
             {
                 // Only reached for the "bel" link type; FirstOrDefault returns null when no list
-                // has this entity name, which makes the member access throw.
-                var belName = relatedList.FirstOrDefault(x => x.BusinessEntityName == value).BusinessEntityName;
+                // has this name, which makes the member access throw.
+                var belName = relatedList.FirstOrDefault(x => x.Name == value).BusinessEntityName;
                 return $"/Editor/{Solution.Configuration.ID.ToString()}/BusinessEntities/{belName}/List/{value}";
             }
             else
@@ -161,9 +161,9 @@ public partial class BusinessEntityBreadCrumbComponent : PelvevanSolutionCompone
                     bool confirm = await jsHandler.Confirm("Do you confirm to promote BusinessEntity " + bse.Name + " to controller");
                     if (confirm)
                     {
-                        // Promotion runs off the render thread, which is why PromoteBSE re-renders
-                        // through InvokeAsync.
-                        await Task.Run(() => PromoteBSE(bse));
+                        // Promotion runs on the render thread, so the fields that PromoteBSE reloads
+                        // are not changed while rendering reads them.
+                        PromoteBSE(bse);
                     }
                 }
             }
