@@ -158,11 +158,11 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp
 
         }
         
-        private void SelectCopyAction(CopyActionEditModel copyAction)
+        private Task SelectCopyAction(CopyActionEditModel copyAction)
         {
-            // The body runs off the renderer's thread. State is changed there, and the final
-            // StateHasChanged goes through InvokeAsync.
-            Task.Run( async () =>
+            // The body runs on the renderer's dispatcher through InvokeAsync, so state changes
+            // do not race a render; the click awaits it, so its exceptions are not lost.
+            return InvokeAsync( async () =>
             {
                 if (SelectedCopyAction != null && SelectedCopyAction.ChangeTracker.HasChanges)
                 {
@@ -253,6 +253,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp
                 if (res.Result == PelvevanActionResult.PelvevanActionsResults.Success)
                 {
                     copyActions = copyAES.GetCopyActions(Solution);
+                    if (SelectedCopyAction == copyAction)
+                    {
+                        SelectedCopyAction = null;
+                    }
                     appState.InvokeSuccessNotification("Copy action:" + copyAction.Name + " is deleted successfully");
                 }
                 else
