@@ -199,11 +199,15 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.MethodTa
                 }
             }
 
-            // This flag is only ever set to true. A later entity that is not "System" keeps delete
-            // disabled for the life of this component instance.
+            // This flag follows the current entity's level, so only a "System" entity disables
+            // delete.
             if (BusinessEntity.Level == "System")
             {
                 disableMethodDeleteButton = true;
+            }
+            else
+            {
+                disableMethodDeleteButton = false;
             }
         }
 
