@@ -6,7 +6,7 @@ using Pelvevan.Models.Template;
 using Pelvevan.Services;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Cards.CardsList;
-public partial class CardListViewComponent : PelvevanSolutionComponentBase
+public partial class CardListViewComponent : PelvevanSolutionComponentBase, IDisposable
 {
     #region parameters
 
@@ -21,13 +21,20 @@ public partial class CardListViewComponent : PelvevanSolutionComponentBase
     #endregion
     #region lifetime hooks
     /// <summary>
-    /// Subscribes on every parameter set with no matching unsubscribe, so the service may call
-    /// these handlers more than once per event.
+    /// Subscribes on every parameter set, removing any earlier subscription first, so the service
+    /// calls these handlers once per event.
     /// </summary>
     protected override void OnParametersSet()
     {
+        cardES.OnEditCardControlSelect -= onSelect;
+        cardES.OnEditCardDeselect -= onDeselect;
         cardES.OnEditCardControlSelect += onSelect;
         cardES.OnEditCardDeselect += onDeselect;
+    }
+    public void Dispose()
+    {
+        cardES.OnEditCardControlSelect -= onSelect;
+        cardES.OnEditCardDeselect -= onDeselect;
     }
     #endregion
     #region state hooking methods
