@@ -83,9 +83,9 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Cards.Containers
                     }
                     else
                     {
-                        builder.OpenElement(14, "BeViewActionButton");
-                        builder.AddAttribute(15, "CopyAction", copyAction);
-                        builder.CloseElement();
+                        builder.OpenComponent<BeViewActionButton>(14);
+                        builder.AddComponentParameter(15, "CopyAction", copyAction);
+                        builder.CloseComponent();
                     }
                 }
                 else
