@@ -6,12 +6,13 @@ using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.Controller;
 using Pelvevan.Services.EditorServices;
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers;
 
-public class ControllerBreadCrumbComponent : PelvevanSolutionComponentBase
+public class ControllerBreadCrumbComponent : PelvevanSolutionComponentBase, IDisposable
 {
     private const string Chevron = "<div><i class=\"fas fa-chevron-right text-steel\"></i></div>";
 
@@ -248,11 +249,20 @@ public class ControllerBreadCrumbComponent : PelvevanSolutionComponentBase
 
     protected override void OnInitialized()
     {
-        // These lambdas are never unsubscribed. InvokeAsync moves the redraw onto the renderer's
+        // These handlers are unsubscribed in Dispose. InvokeAsync moves the redraw onto the renderer's
         // dispatcher, because the app state may raise its events from another thread.
-        appState.BSEMethodUpdated += () => InvokeAsync(StateHasChanged);
-        appState.SBCListUpdated += () => InvokeAsync(StateHasChanged);
-        appState.SBCMethodUpdated += () => InvokeAsync(StateHasChanged);
+        appState.BSEMethodUpdated += OnAppStateUpdated;
+        appState.SBCListUpdated += OnAppStateUpdated;
+        appState.SBCMethodUpdated += OnAppStateUpdated;
+    }
+
+    private void OnAppStateUpdated() => InvokeAsync(StateHasChanged);
+
+    public void Dispose()
+    {
+        appState.BSEMethodUpdated -= OnAppStateUpdated;
+        appState.SBCListUpdated -= OnAppStateUpdated;
+        appState.SBCMethodUpdated -= OnAppStateUpdated;
     }
     /// <summary>
     /// targetType is one of "base", "business" or "bel". Any other value returns an empty href. The
