@@ -44,6 +44,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethods
 
             // The URLs are created whenever parameters arrive, even with no Security yet. The URL
             // editors then never receive a null NavigateUrl.
+            if (ExtendedMethod == null)
+            {
+                return;
+            }
             ExtendedMethod.SuccessUrl ??= new NewNavigationUrl();
             ExtendedMethod.FailureUrl ??= new NewNavigationUrl();
 
@@ -211,7 +215,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethods
         private void RenderSuccessUrl(RenderTreeBuilder builder)
         {
             bool hasParameters = ExtendedMethod?.SuccessUrl?.Parameters.Parameters != null
-                || ExtendedMethod?.SuccessUrl?.Parameters.Parameters.Count > 0;
+                && ExtendedMethod?.SuccessUrl?.Parameters.Parameters.Count > 0;
 
             builder.OpenElement(52, "div");
             builder.AddAttribute(53, "class", "d-flex  p-0 m-0");
@@ -242,7 +246,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethods
         private void RenderFailureUrl(RenderTreeBuilder builder)
         {
             bool hasParameters = ExtendedMethod?.FailureUrl?.Parameters.Parameters != null
-                || ExtendedMethod?.FailureUrl?.Parameters.Parameters.Count > 0;
+                && ExtendedMethod?.FailureUrl?.Parameters.Parameters.Count > 0;
 
             builder.OpenElement(69, "div");
             builder.AddAttribute(70, "class", "d-flex  p-0 m-0");
