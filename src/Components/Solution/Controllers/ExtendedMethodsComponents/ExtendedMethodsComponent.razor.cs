@@ -196,8 +196,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethods
             builder.OpenElement(0, "tr");
             builder.AddAttribute(1, "ondrop", EventCallback.Factory.Create<DragEventArgs>(this, () => Drop(exMethod)));
             // dragOverIndex is 0 until the first dragover event, so the first row's zone shows as
-            // "over" at the start of a drag; it must stay within the list or the indexer throws.
-            builder.AddAttribute(2, "class", "drag-zone " + (exMethod == SBC.ExtendedMethods.ExtendedMethod[dragOverIndex] ? "over" : ""));
+            // "over" at the start of a drag; an index left beyond the list marks no zone.
+            builder.AddAttribute(2, "class", "drag-zone " + (dragOverIndex < SBC.ExtendedMethods.ExtendedMethod.Count && exMethod == SBC.ExtendedMethods.ExtendedMethod[dragOverIndex] ? "over" : ""));
             builder.AddAttribute(3, CssScope);
             builder.AddMarkupContent(4, "<td class=\"p-0\" colspan=\"4\" height=\"1px\" b-b3kz1iqrxr></td>");
             builder.CloseElement();
@@ -232,7 +232,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethods
             builder.AddAttribute(16, "colspan", "2");
             builder.AddAttribute(17, CssScope);
 
-            // Set once in OnParametersSet for controllers whose Level is "System"; every row then
+            // Set in OnParametersSet from the controller's Level; for "System" every row then
             // gets the inert button and Delete is never wired.
             if (disableEcMethodDeleterButton)
             {
@@ -333,10 +333,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethods
                 }
             }
 
-            if (SBC.Level == "System")
-            {
-                disableEcMethodDeleterButton = true;
-            }
+            disableEcMethodDeleterButton = SBC.Level == "System";
 
             StateHasChanged();
         }
