@@ -35,7 +35,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers
         Sbel = pelvevanBeService.GetList(Solution);
         // Matching uses exact, case-sensitive name equality. SBE is null when no entity matches,
         // which hides the indicator.
-        SBE = Sbel.FirstOrDefault(x => x.Name == SBC.PelvevanBusinessEntities.PelvevanBusinessEntity.Name);
+        var beName = SBC.PelvevanBusinessEntities?.PelvevanBusinessEntity?.Name;
+        SBE = beName == null ? null : Sbel.FirstOrDefault(x => x.Name == beName);
       }
     }
 
