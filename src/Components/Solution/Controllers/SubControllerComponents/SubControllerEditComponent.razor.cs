@@ -54,7 +54,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.SubControllerCo
                 var subController = cs.FirstOrDefault(x => x.Name == SubController.BusinessController);
                 // Resolves the target controller by name, then its business entity, so the
                 // constraint list can offer properties from the joined side.
-                SubControllerBusinessEntityEditModel = bes.FirstOrDefault(x => x.Name == subController.PelvevanBusinessEntity.BusinessEntityName);
+                SubControllerBusinessEntityEditModel = subController is null ? null : bes.FirstOrDefault(x => x.Name == subController.PelvevanBusinessEntity.BusinessEntityName);
 
             }
 
