@@ -203,14 +203,15 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
         }
 
         /// <summary>
-        /// The source entity is refreshed on every parameter change, but the properties are loaded
-        /// only while the shared list is still null.
+        /// The source entity is refreshed on every parameter change; the properties are loaded
+        /// when the list is still null or the copy action's Source has changed.
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
             await UpdateBEList();
-            if (propList == null)
+            if (propList == null || CopyAction?.Source != propListSource)
             {
+                propListSource = CopyAction?.Source;
                 await LoadBaseEntityProperties();
             }
         }
@@ -224,10 +225,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
         [Inject] IEditorService ES { get; set; } = null;
         [Inject] IBusinessEntityEditService beService { get; set; } = null;
         /// <summary>
-        /// Static, so the property list is shared by every instance and is loaded only while it is
-        /// null; once set it is kept even if another copy action with a different source is shown.
+        /// Per instance, and reloaded when the copy action's Source changes.
         /// </summary>
-        static List<Property> propList;
+        List<Property> propList;
+        string propListSource;
         // Load the properties of the source base entity
         private async Task LoadBaseEntityProperties()
         {
