@@ -17,7 +17,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
     /// Panel listing the methods of the business entity named by CopyAction.Source, letting each be
     /// added to or removed from the copy action's pre methods by name.
     /// </summary>
-    public class PreMethodComponent : PelvevanSolutionComponentBase
+    public class PreMethodComponent : PelvevanSolutionComponentBase, IDisposable
     {
         [Inject]
         IToastService toastService { get; set; } = null;
@@ -139,8 +139,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
         }
 
         /// <summary>
-        /// The handler is subscribed here and no unsubscribe is shown, so the shared app state
-        /// keeps a reference to this component.
+        /// The handler is subscribed here and unsubscribed in Dispose, so the shared app state
+        /// holds a reference to this component only while it is on the page.
         /// </summary>
         protected override void OnInitialized()
         {
@@ -210,5 +210,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
         /// raised from another component's call path.
         /// </summary>
         private void OnBSEMethodUpdated() => InvokeAsync(StateHasChanged);
+
+        public void Dispose()
+        {
+            appState.BSEMethodUpdated -= OnBSEMethodUpdated;
+        }
     }
 }
