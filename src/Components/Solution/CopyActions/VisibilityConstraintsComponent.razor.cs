@@ -30,10 +30,11 @@ public partial class VisibilityConstraintsComponent : PelvevanSolutionComponentB
     string sourceName;
 
     /// <summary>
-    /// Static, so the list is shared by every instance of this component. It is loaded once and
-    /// never reloaded when the copy action's Source changes.
+    /// Held per instance of this component. It is reloaded when the copy action's Source changes.
     /// </summary>
-    static List<Property> propList;
+    List<Property> propList;
+
+    string propListSource;
 
     [Inject]
     private IBusinessEntityEditService beService { get; set; } = null;
@@ -46,8 +47,9 @@ public partial class VisibilityConstraintsComponent : PelvevanSolutionComponentB
 
         // Null only until the first load finishes. The markup shows the spinner instead of the
         // table while it is null.
-        if (propList == null)
+        if (propList == null || CopyAction?.Source != propListSource)
         {
+            propListSource = CopyAction?.Source;
             await LoadBaseEntityProperties();
         }
     }
