@@ -25,8 +25,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Diagnostics
         private List<BusinessControllerEditModel> controllerList;
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
-            // The table appears once both source lists are set. orphanSbeList is filled in the
-            // same background task, just before the render request.
+            // The table appears once both source lists are set. orphanSbeList is filled on the
+            // renderer's context after the background task loads them, just before the render request.
             if (sbeList != null && controllerList != null)
             {
                 __builder.OpenElement(0, "div");
@@ -103,9 +103,11 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Diagnostics
                     controllerList = controllerService.GetControllersList(Solution);
                 }
 
-                UpdateOrphanSBEList();
-
-                this.InvokeAsync(this.StateHasChanged);
+                this.InvokeAsync(() =>
+                {
+                    UpdateOrphanSBEList();
+                    this.StateHasChanged();
+                });
             });
         }
 
