@@ -300,6 +300,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Lookups
                 // "CSPelvevanBrowserInput".
                 prop.Input.ControlType = "";
                 prop.Input.LookupName = "";
+                ApplyChangesToBaseEntity(prop);
                 appState.AddPendingSolution(Solution);
             }
 
