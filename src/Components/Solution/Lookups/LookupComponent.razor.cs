@@ -59,9 +59,12 @@ public partial class LookupComponent
             // existing lookup opens with its dropdowns filled.
             if (!string.IsNullOrEmpty(Lookup.Domain.OleDB.Identifier))
             {
-                var domain = OldbDomains.FirstOrDefault(x => x.Identifier == Lookup.Domain.OleDB.Identifier);
-                TableInfos = DomainService.GetOledbDataBaseTableSchema(domain.ConnectionString);
-                TableColumns = SqlBuilder.GetOledbDatabaseTableColumns(Lookup.Domain.OleDB.DataSourceName, domain.ConnectionString);
+                var domain = OldbDomains?.FirstOrDefault(x => x.Identifier == Lookup.Domain.OleDB.Identifier);
+                if (domain != null)
+                {
+                    TableInfos = DomainService.GetOledbDataBaseTableSchema(domain.ConnectionString);
+                    TableColumns = SqlBuilder.GetOledbDatabaseTableColumns(Lookup.Domain.OleDB.DataSourceName, domain.ConnectionString);
+                }
             }
             // Set the identifier to the first one as default
             if (OldbDomains != null && OldbDomains.Count == 1)
