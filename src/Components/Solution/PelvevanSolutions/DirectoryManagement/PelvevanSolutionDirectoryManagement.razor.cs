@@ -21,10 +21,12 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.Directory
     {
 
         /// <summary>
-        /// One flag shared by all rows, so when it is set every row's selector renders, and each
-        /// writes its path into its own row.
+        /// Set while the file selector is open; it renders only for the row held in
+        /// fileSelectorDirectory, which receives the chosen path.
         /// </summary>
         bool showFileSelector = false;
+
+        private SolutionDirectory fileSelectorDirectory;
 
         [Parameter]
         public SASolutionEditModel OriginalSolution { get; set; }
@@ -111,12 +113,12 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.Directory
                 builder.AddAttribute(38, "class", "ms-2");
                 builder.OpenElement(39, "button");
                 builder.AddAttribute(40, "class", "btn btn-sm btn-primary");
-                builder.AddAttribute(41, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => showFileSelector = true));
+                builder.AddAttribute(41, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { fileSelectorDirectory = directory; showFileSelector = true; }));
                 builder.AddAttribute(42, "title", "Browse file");
                 builder.AddMarkupContent(43, "<i class=\"fas fa-search\"></i>");
                 builder.CloseElement();
 
-                if (showFileSelector)
+                if (showFileSelector && ReferenceEquals(fileSelectorDirectory, directory))
                 {
                     builder.OpenComponent<FileSelectorComponent>(44);
                     builder.AddAttribute(45, "ShowPopup", showFileSelector);
