@@ -182,9 +182,13 @@ public class ExactOnlineDomainCardComponent : PelvevanSolutionComponentBase, IDi
         if (loadedProfileId != Domain?.AuthorizationProfileId)
         {
             loadedProfileId = Domain?.AuthorizationProfileId;
-            // Runs without awaiting, so OnParametersSet stays synchronous; the load re-renders
-            // through its own event flow.
-            _ = InvokeAsync(LoadDivisionsAsync);
+            // Runs without awaiting, so OnParametersSet stays synchronous; the card re-renders
+            // once the load has finished.
+            _ = InvokeAsync(async () =>
+            {
+                await LoadDivisionsAsync();
+                StateHasChanged();
+            });
         }
     }
 
@@ -234,10 +238,10 @@ public class ExactOnlineDomainCardComponent : PelvevanSolutionComponentBase, IDi
             var result = await new ExactOnlineDivisionService(outgoingAuthorization)
                 .LoadAsync(SolutionId, profile, userId, cancellationToken);
 
-            divisions = result.ToList();
             // A load replaced by a newer one or by Dispose stops here, so only the newest load
-            // writes the loaded-count message.
+            // writes the divisions and the loaded-count message.
             cancellationToken.ThrowIfCancellationRequested();
+            divisions = result.ToList();
             // An empty result is not an error: the user is pointed to manual entry.
             divisionMessage = divisions.Count == 0
                 ? "No divisions returned. Enter a division manually."
