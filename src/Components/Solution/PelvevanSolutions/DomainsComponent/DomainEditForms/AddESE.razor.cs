@@ -1,5 +1,6 @@
 using System;
 using System.Linq.Expressions;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -167,12 +168,12 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.DomainsCo
         /// <summary>
         /// The current object goes to the parent and is then replaced rather than cleared, so the
         /// parent keeps the filled instance. The inputs show empty values on the next render. The
-        /// callback is not awaited, so the new object is in place before any async work in the
-        /// parent finishes.
+        /// callback is awaited, so the object is replaced only after the parent has finished
+        /// adding it.
         /// </summary>
-        private void AddESEDomain()
+        private async Task AddESEDomain()
         {
-            ESEAdded.InvokeAsync(ESEDomain);
+            await ESEAdded.InvokeAsync(ESEDomain);
             ESEDomain = new ESE();
 
         }
