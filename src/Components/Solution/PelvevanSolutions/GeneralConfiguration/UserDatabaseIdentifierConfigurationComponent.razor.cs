@@ -43,8 +43,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.GeneralCo
         private bool toggleCollapse = true;
 
         /// <summary>
-        /// Sequence numbers are hand-assigned and must stay unique and increasing within this
-        /// method. Blazor diffs by them, so inserting an element means renumbering what follows
+        /// Sequence numbers are hand-assigned and must stay unique within this method and
+        /// increasing within each element or component. Blazor diffs by them, so inserting an element means renumbering what follows
         /// rather than reusing a number.
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -138,10 +138,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.GeneralCo
             builder.AddAttribute(52, "class", "w-50");
             builder.AddMarkupContent(53, "<label for=\"Configuration.LocalUserDatabase\">Local User Database</label>\n                                ");
             builder.OpenElement(54, "div");
-            // Only Checked is passed here, with no change callback. Flipping this switch never
-            // writes back to Configuration.
+            // Flipping this switch writes back to Configuration through its change callback.
             builder.OpenComponent<SfSwitch<bool>>(55);
             builder.AddComponentParameter(56, "Checked", Configuration.LocalUserDatabase);
+            builder.AddComponentParameter(113, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetLocalUserDatabase));
             builder.CloseComponent();
             builder.CloseElement();
             builder.CloseElement();
@@ -149,10 +149,11 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.GeneralCo
             builder.AddAttribute(58, "class", "w-50");
             builder.AddMarkupContent(59, "<label for=\"Configuration.UsePelvevanCentralConnectionString\">UsePelvevanCentralConnectionString</label>\n                                ");
             builder.OpenElement(60, "div");
-            // Same one-way binding as the Local User Database switch: what it shows comes from
-            // Configuration, but toggling it changes nothing stored.
+            // Same binding as the Local User Database switch: what it shows comes from
+            // Configuration, and toggling it writes the new value back.
             builder.OpenComponent<SfSwitch<bool>>(61);
             builder.AddComponentParameter(62, "Checked", Configuration.UsePelvevanCentralConnectionString);
+            builder.AddComponentParameter(114, "CheckedChanged", EventCallback.Factory.Create<bool>(this, SetUsePelvevanCentralConnectionString));
             builder.CloseComponent();
             builder.CloseElement();
             builder.CloseElement();
@@ -257,6 +258,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.GeneralCo
         /// the dynamic URL field.
         /// </summary>
         private void SetUseDynamicWebserviceURL(bool value) => Configuration.UseDynamicWebserviceURL = value;
+
+        private void SetLocalUserDatabase(bool value) => Configuration.LocalUserDatabase = value;
+
+        private void SetUsePelvevanCentralConnectionString(bool value) => Configuration.UsePelvevanCentralConnectionString = value;
 
         private void SetUserDatabaseIdentifier(string value) => Configuration.UserDatabaseIdentifier = value;
 
