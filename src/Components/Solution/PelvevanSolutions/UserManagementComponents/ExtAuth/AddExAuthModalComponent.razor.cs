@@ -14,9 +14,8 @@ public partial class AddExAuthModalComponent : PelvevanSolutionComponentBase
     private string Icon = "";
 
     /// <summary>
-    /// One instance serves every use of the dialog, and AddExAuth passes this same instance to the
-    /// parent without replacing it, so later edits in the dialog change the object the parent
-    /// received.
+    /// AddExAuth passes this instance to the parent and then replaces it with a new one, so later
+    /// edits in the dialog do not change the object the parent received.
     /// </summary>
     private OAuth2Authentication oAuth2Authentication;
 
@@ -47,6 +46,7 @@ public partial class AddExAuthModalComponent : PelvevanSolutionComponentBase
         Icon = "";
         // Not awaited, so the dialog closes whatever the parent's handler does.
         OAuth2AuthenticationAdded.InvokeAsync(oAuth2Authentication);
+        oAuth2Authentication = new OAuth2Authentication();
         isVisible = false;
     }
 
