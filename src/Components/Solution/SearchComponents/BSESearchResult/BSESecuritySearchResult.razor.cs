@@ -86,8 +86,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.SearchComponents.BSESearchR
                     __builder.AddComponentParameter(26, "ComponentHasLink", new Action<bool>(val => BSEHasSecurity.Invoke(val)));
                     __builder.AddComponentParameter(27, "BaseEditModel", filter);
                     __builder.AddComponentParameter(28, "SearchTitleText", "Filter:");
-                    // Filter links use the "Prechecks" segment, not a filter-specific segment.
-                    __builder.AddComponentParameter(29, "UrlSegments", UrlSegments.Concat(new[] { "Prechecks" }).ToArray());
+                    // Filter links use the "Filters" segment.
+                    __builder.AddComponentParameter(29, "UrlSegments", UrlSegments.Concat(new[] { "Filters" }).ToArray());
                     __builder.AddComponentParameter(30, "Depth", Depth);
                     __builder.CloseComponent();
                 }
