@@ -82,7 +82,7 @@ public partial class NavigationSearchResult : PelvevanSolutionComponentBase
     {
         if (NavigationUrl != null)
             foreach (var property in NavigationUrl.BusinessEntityParameters.Parameters)
-                return uiSearchService.CheckModel(property, SearchViewModel, SearchTerm);
+                if (uiSearchService.CheckModel(property, SearchViewModel, SearchTerm)) return true;
 
         return false;
     }
@@ -91,7 +91,7 @@ public partial class NavigationSearchResult : PelvevanSolutionComponentBase
     {
         if (NavigationUrl != null)
             foreach (var property in NavigationUrl.PathParameters.Parameters)
-                return uiSearchService.CheckModel(property, SearchViewModel, SearchTerm);
+                if (uiSearchService.CheckModel(property, SearchViewModel, SearchTerm)) return true;
 
         return false;
     }
