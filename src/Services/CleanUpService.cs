@@ -323,13 +323,13 @@ namespace Pelvevan.Blazor.Editor.Services
         }
 
         /// <summary>
-        /// The XML node is matched by businessEntityName, not by the list's own name. When several
-        /// lists share a business entity, each call removes the first matching node.
+        /// The XML node is matched by both the list's own name and its businessEntityName, so when
+        /// several lists share a business entity, each call removes only this list's node.
         /// </summary>
         public PelvevanActionResult RemoveBusinessEntityList(PelvevanSolution solution, Pelvevan.Models.EditModel.BusinessEnitytList.BusinessEntityListEditModel blistEditModel)
         {
             //Remove from solution configuration
-            var beListXmlNode = solution.ConfigurationManager.ConfigurationFile.SelectSingleNode($"//BusinessEntityLists/BusinessEntityList[@businessEntityName='{blistEditModel.BusinessEntityName}']");
+            var beListXmlNode = solution.ConfigurationManager.ConfigurationFile.SelectSingleNode($"//BusinessEntityLists/BusinessEntityList[@name='{blistEditModel.Name}' and @businessEntityName='{blistEditModel.BusinessEntityName}']");
             if (beListXmlNode is XmlElement xmlElement)
             {
                 if (xmlElement.ParentNode != null)
@@ -503,6 +503,7 @@ namespace Pelvevan.Blazor.Editor.Services
             foreach (PropertyInfo property in properties)
             {
                 if (property.CustomAttributes.Any(x => x.AttributeType == typeof(XmlIgnoreAttribute))) continue;
+                if (property.GetIndexParameters().Length > 0) continue;
 
                 object? propertyValue = property.GetValue(obj, null);
                 if (propertyValue == null) continue;
