@@ -93,6 +93,10 @@ namespace Pelvevan.Blazor.Editor.Services
 
                 case "OData":
                     var pelvevanOdataIdentifier = solution.Configuration.Domains.OData.FirstOrDefault(x => x.Identifier == baseEntity.Domain.OData.Identifier);
+                    if (pelvevanOdataIdentifier == null)
+                    {
+                        break;
+                    }
                     if (pelvevanOdataIdentifier?.ODataType == "ExactOnline")
                     {
                         // The endpoint must exist in the bundled catalog. An unknown service name
