@@ -423,9 +423,10 @@ namespace Pelvevan.Blazor.Editor.Services
             {
                 // The Contains check lets a DataRow missing some columns still construct the
                 // model. Missing properties keep their default values.
-                temp += $"if (row.Table.Columns.Contains(nameof({property.Name})))" + "\n";
+                var name = !string.IsNullOrEmpty(property.CustomName) ? property.CustomName : property.Name;
+                temp += $"if (row.Table.Columns.Contains(\"{property.Name}\"))" + "\n";
                 temp += "{\n";
-                temp += $"{AddIdentation(1)}{property.Name} = row.GetProperty<{property.Type}>(nameof({property.Name}));\n";
+                temp += $"{AddIdentation(1)}{name} = row.GetProperty<{property.Type}>(\"{property.Name}\");\n";
                 temp += "}\n";
             }
 
@@ -456,7 +457,8 @@ namespace Pelvevan.Blazor.Editor.Services
             {
                 // Unlike the DataRow constructor, this one reads every property with no presence
                 // check.
-                temp += $"{property.Name} = be.GetProperty<{property.Type}>(nameof({property.Name}));" + "\n";
+                var name = !string.IsNullOrEmpty(property.CustomName) ? property.CustomName : property.Name;
+                temp += $"{name} = be.GetProperty<{property.Type}>(\"{property.Name}\");" + "\n";
             }
 
             temp = AddIdentationToLines(1, temp);
@@ -650,7 +652,7 @@ namespace Pelvevan.Blazor.Editor.Services
             // The key overload looks up the entity first and then calls the entity overload with
             // its Data.
             content +=
-                "public void DeleteAsync(string key)" + "\n";
+                "public async Task DeleteAsync(string key)" + "\n";
             content += "{\n";
 
             body = "";
@@ -769,7 +771,7 @@ namespace Pelvevan.Blazor.Editor.Services
                 
                 var header = lookup.Method.IsAsync
                     ? $"async Task<{returnType}> {methodName}"
-                    : $"{lookup.ReturnType} {methodName}";
+                    : $"{returnType} {methodName}";
 
                 if (!string.IsNullOrEmpty(lookup.Method.Summery))
                 {
@@ -819,7 +821,9 @@ namespace Pelvevan.Blazor.Editor.Services
                     }
                 }
 
-                body += "var table = await controllerService.GetLookup(nameOfLookup, filters);\n";
+                body += lookup.Method.IsAsync
+                    ? "var table = await controllerService.GetLookup(nameOfLookup, filters);\n"
+                    : "var table = controllerService.GetLookup(nameOfLookup, filters).GetAwaiter().GetResult();\n";
                 if (lookup.ReturnType != "DataTable")
                 {
                     body +=
