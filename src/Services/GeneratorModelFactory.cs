@@ -59,8 +59,8 @@ namespace Pelvevan.Blazor.Editor.Services
 
                 foreach (BaseEntity entity in entities)
                 {
-                    // A name with no matching base entity adds null here. AddGProperty later
-                    // throws on it, because it reads Properties from that entry.
+                    // A name with no matching base entity adds null here. AddGProperty then
+                    // gives that entity no properties.
                     foundEntities.Add(baseEntityList.FirstOrDefault(x => x.Name == entity.Name));
                 }
 
@@ -174,7 +174,7 @@ namespace Pelvevan.Blazor.Editor.Services
                 {
                     Main = beItem.Behaviour == "Main" ? true : false,
                     Name = beItem.Name,
-                    Properties = AddGProperty(baseEntities.FirstOrDefault(x => x.Name == beItem.Name), beItem)
+                    Properties = AddGProperty(baseEntities.FirstOrDefault(x => x != null && x.Name == beItem.Name), beItem)
                 });
             }
 
@@ -184,8 +184,12 @@ namespace Pelvevan.Blazor.Editor.Services
         {
             GProperties properties = new GProperties();
 
-            // Throws if no base entity with this name was found, because the lookup in
-            // AddGBaseEntities can return null.
+            // The lookup in AddGBaseEntities can return null when no base entity with this name
+            // was found. That entity then gets an empty property list.
+            if (baseEntities == null)
+            {
+                return properties;
+            }
             foreach (var item in baseEntities.Properties.Property)
             {
                 if (item.Input != null)
@@ -376,25 +380,25 @@ namespace Pelvevan.Blazor.Editor.Services
                 }
             }
             // An empty lookupName means the property's lookup was cleared. The lookup list is
-            // rebuilt from the properties of the first base entity that holds gProperty and still
-            // has a LookupName set.
+            // rebuilt from the properties of all base entities in the controller that still have
+            // a LookupName set.
             if (string.IsNullOrEmpty(lookupName))
             {
                 var tempForClean = gController.Model.GBaseEntities.BaseEntities.Where(x => x.Properties.Properties.Contains(gProperty)).ToList();
 
                 if (tempForClean.Count > 0)
                 {
-                    var gPropertiesRemoved = tempForClean.First().Properties.Properties.Where(x => !string.IsNullOrEmpty(x.LookupName)).ToList();
+                    var gPropertiesRemoved = gController.Model.GBaseEntities.BaseEntities.SelectMany(x => x.Properties.Properties).Where(x => !string.IsNullOrEmpty(x.LookupName)).ToList();
                     ObservableCollection<GLookup> gLookups = new ObservableCollection<GLookup>();
                     foreach (var item in gPropertiesRemoved)
                     {
                         // First throws if a property names a lookup that has no GLookup in the
-                        // repository. Every LookupName on that entity's properties must already
+                        // repository. Every LookupName on these properties must already
                         // have a matching entry here.
                         gLookups.Add(gController.Repository.Lookups.Lookups.First(x => x.LookupName == item.LookupName));
                     }
-                    // The list is replaced, so lookups used only by other base entities in this
-                    // controller are dropped too.
+                    // The list is replaced, so lookups no property in this controller uses any
+                    // more are dropped.
                     gController.Repository.Lookups.Lookups = gLookups;
                 }
 
@@ -408,7 +412,10 @@ namespace Pelvevan.Blazor.Editor.Services
             }
             // Distinct compares GLookup instances, not names. It only drops repeats of the same
             // object, so two separate GLookups that share a LookupName both survive.
-            gController.Repository.Lookups.Lookups = new ObservableCollection<GLookup>(gController.Repository.Lookups.Lookups.Distinct());
+            if (gController.Repository.Lookups != null)
+            {
+                gController.Repository.Lookups.Lookups = new ObservableCollection<GLookup>(gController.Repository.Lookups.Lookups.Distinct());
+            }
         }
         public bool SaveGControllerJson(PelvevanSolution solution)
         {
@@ -462,9 +469,11 @@ namespace Pelvevan.Blazor.Editor.Services
                     }
                     else
                     {
-                        // When there is no file, this returns before solutionId is recorded. The
-                        // next call with the same solution therefore checks the disk again instead
-                        // of treating that solution as loaded.
+                        // When there is no file, the list is cleared and this solution is recorded.
+                        // The next call with the same solution checks the disk again while the
+                        // list is still empty.
+                        GControllerList = new GControllerList();
+                        solutionId = solution.Configuration.ID;
                         return;
                     }
                     solutionId = solution.Configuration.ID;
