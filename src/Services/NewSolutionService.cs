@@ -333,7 +333,7 @@ namespace Pelvevan.Blazor.Editor.Services
                 return new PelvevanActionResult();
             }
 
-            return new PelvevanActionResult();
+            return validationResult;
 
         }
 
@@ -693,7 +693,7 @@ namespace Pelvevan.Blazor.Editor.Services
 
             editorService.ReloadEntities(solution);
 
-            var userId = Guid.NewGuid();
+            var userId = GetSuperUserId(identifier.ConnectionString);
             //Insert User OK
             InsertUser(identifier);
 
