@@ -105,6 +105,11 @@ namespace Pelvevan.Blazor.Editor.Services
         public void RemoveDatabase(PelvevanSolution solution)
         {
             var oledb = solution.Configuration.Domains.OleDB.FirstOrDefault();
+            if (oledb == null)
+            {
+                Console.WriteLine("No OleDB domain found.");
+                return;
+            }
 
             // The connection is never opened. It is used only to read the database name from the
             // connection string.
