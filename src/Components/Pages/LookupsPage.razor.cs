@@ -185,6 +185,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         /// </summary>
         protected override void OnParametersSet()
         {
+            UpdateCascadingUri();
+            error = null;
             // Cleared on every parameter change so a snapshot from the previous lookup can never
             // be restored onto a different one.
             originalLookup = null;
@@ -218,10 +220,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                     //navigate to ../lookups?new for creating new lookup
                     var query = new Uri(navManager.Uri)
                         .Query;
-                    // Keeps the navigation URI without the "Lookups?new" segment. Example:
-                    // "/Editor/abc/Lookups?new" becomes "/Editor/abc/". This value is later passed
-                    // to UpdateUrl.
-                    baseUri = navManager.Uri.Replace("Lookups?new", "");
+                    // Keeps the navigation URI without the "?new" query. Example:
+                    // "/Editor/abc/Lookups?new" becomes "/Editor/abc/Lookups". This value is later
+                    // passed to UpdateUrl.
+                    baseUri = navManager.Uri.Replace("?new", "");
                     var queryDictionary = QueryHelpers.ParseQuery(query);
                     // A "new" query key, with or without a value, opens an empty lookup ready for
                     // creation.
@@ -306,6 +308,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             {
                 lookup.Id = Guid.NewGuid().ToString();
                 Lookups.Add(lookup);
+                originalLookup = lookup.Clone();
             }
             ES.ApplyChange(Solution, lookup);
             // Marks the solution as having pending changes after the change has been applied to
@@ -445,13 +448,13 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                     if (SelectedLookup != null || originalLookup != null)
                     {
                         // If the deleted lookup was the one open, the URL goes back to the list
-                        // root so the route no longer names it.
+                        // root so the route no longer names it, and the selection is cleared.
                         if (SelectedLookup != null && lookup.Name == SelectedLookup.Name)
                         {
                             await pelvevanJsHandler.UpdateUrl(baseUri, true);
+                            SelectedLookup = null;
+                            originalLookup = null;
                         }
-                        SelectedLookup = null;
-                        originalLookup = null;
                     }
                 }
                 else
@@ -486,6 +489,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         {
             SelectedLookup = new LookUpEditModel(true);
             SelectedLookup.AttachTracker(new ChangeTracker(), true);
+            originalLookup = null;
             // baseUri can be null here, and an empty string is passed instead.
             await pelvevanJsHandler.UpdateUrl(baseUri ?? "", true);
         }
