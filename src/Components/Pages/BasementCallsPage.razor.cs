@@ -511,9 +511,9 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             if (firstRender)
             {
                 string search = new Uri(navManager.Uri).Query;
-                // Removes a "BasementCalls?new" suffix from the current address to form the
-                // base used when closing the modal.
-                baseUri  = navManager.Uri.Replace("BasementCalls?new", "");
+                // Removes a "?new" suffix from the current address to form the base used when
+                // closing the modal.
+                baseUri  = navManager.Uri.Replace("?new", "");
             }
         }
 
@@ -540,7 +540,6 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         /// </summary>
         private void GetList()
         {
-            this.BasementCalls.Clear();
             this.BasementCalls = basementCallEditService.GetList(Solution, false);
         }
         #region Delete
