@@ -255,7 +255,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                     bool isPromotable = es.IsPromotable(Solution, bse);
                     // An entity with a controller is one whose name equals the business entity
                     // name inside some controller's PelvevanBusinessEntities.
-                    bool hasController = controllers.Any(x => x.PelvevanBusinessEntities.PelvevanBusinessEntity.Name == bse.Name);
+                    bool hasController = controllers.Any(x => x.PelvevanBusinessEntities?.PelvevanBusinessEntity?.Name == bse.Name);
                     bool isSystem = bse.Level == "System";
 
                     builder.OpenElement(29, "tr");
@@ -483,6 +483,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
+            error = null;
             UpdateCascadingUri();
 
             await Task.Run(() =>
@@ -727,9 +728,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                         bool confirm = await jsHandler.Confirm("Do you confirm to promote BusinessEntity " + bse.Name + " to controller");
                         if (confirm)
                         {
-                            // Promotion runs off the render thread. The refresh comes from
+                            // Promotion runs on the render thread, so the lists it changes are not
+                            // changed while rendering reads them. The refresh comes from
                             // InvokeBSEPromoted, whose handler re-renders through InvokeAsync.
-                            await Task.Run(() => PromoteBSE(bse));
+                            PromoteBSE(bse);
                         }
                     }
 
