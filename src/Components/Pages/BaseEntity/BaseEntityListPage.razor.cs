@@ -419,6 +419,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
+            UpdateCascadingUri();
+            error = null;
             Solution = solutionService.GetSolutionById(SolutionId);
             SubscribeToEvents();
             if (Solution == null) { error = "solution not found!"; return; }
