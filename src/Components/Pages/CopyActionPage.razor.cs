@@ -96,6 +96,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
+            error = null;
             originalcopyAction = null;
             // SolutionId must parse as a Guid; any other value shows the "solutionIdNotValid"
             // message instead of the editor.
@@ -226,13 +227,13 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         }
 
         /// <summary>
-        /// The body runs in Task.Run so the click handler returns while the confirm dialog is
-        /// awaited. State changes are pushed back with InvokeAsync. If the user declines, the
-        /// current selection and address stay as they are.
+        /// The body runs on the renderer's dispatcher through InvokeAsync, so state changes do not
+        /// race a render; the click awaits it, so its exceptions are not lost. If the user
+        /// declines, the current selection and address stay as they are.
         /// </summary>
-        private void SelectCopyAction(CopyActionEditModel copyAction)
+        private Task SelectCopyAction(CopyActionEditModel copyAction)
         {
-            Task.Run(async () =>
+            return InvokeAsync(async () =>
             {
                 if (SelectedCopyAction != null)
                 {
