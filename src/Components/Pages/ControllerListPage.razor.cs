@@ -138,6 +138,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         /// <returns>Task</returns>
         protected override async Task OnParametersSetAsync()
         {
+            this.error = null;
             // The URI is rebuilt here only when a controller is named. The bare list URI comes
             // from OnInitialized.
             if (this.ControllerName != string.Empty && this.ControllerName != null)
