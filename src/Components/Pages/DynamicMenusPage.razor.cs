@@ -249,6 +249,7 @@ public partial class DynamicMenusPage : PelvevanSolutionComponentBase, IDisposab
     /// </summary>
     protected override async Task OnParametersSetAsync()
     {
+        error = null;
         await Task.Run(() =>
         {
             // SolutionId must parse as a Guid. Otherwise only the error is set and nothing is
