@@ -36,7 +36,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
     [Layout(typeof(EditorMainLayout))]
     [Route("/Editor/{SolutionId}/Cards")]
     [Route("/Editor/{SolutionId}/Cards/{CardId}")]
-    public class CardsPage : PelvevanSolutionComponentBase
+    public class CardsPage : PelvevanSolutionComponentBase, IDisposable
     {
         [Inject] IUserService userService { get; set; }
         [Inject] ICardEditorService CardEs { get; set; }
@@ -261,8 +261,9 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 {
 
                     Solution = solutionService.GetSolutionById(SolutionId);
-                    // Subscribes again on every parameter set and is never removed. The handler is
-                    // empty.
+                    // Removed before it is added, so one subscription is kept; Dispose removes it.
+                    // The handler is empty.
+                    appState.OnApplicationReload -= OnApplicationReload;
                     appState.OnApplicationReload += OnApplicationReload;
 
                     if (Solution == null)
@@ -324,12 +325,16 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         }
 
 
+        public void Dispose() => appState.OnApplicationReload -= OnApplicationReload;
+
         /// <summary>
-        /// A card made here has no tracker, so switching away from it never asks for confirmation.
+        /// A card made here gets its own tracker, so HasChanges reflects only this card.
         /// </summary>
         private async Task AddNew()
         {
             EditingCard = new();
+            tracker = new ChangeTracker();
+            EditingCard.AttachTracker(tracker, true);
         }
 
         async Task SelectCard(BeCard card)
