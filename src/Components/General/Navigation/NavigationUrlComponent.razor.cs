@@ -77,8 +77,8 @@ namespace Pelvevan.Blazor.Editor.Components.General.Navigation
             var emptyValues = this.NavigateUrl.PathParameters.Parameters.Where(p => string.IsNullOrEmpty(p.Value)).ToList();
             // Snapshots are taken before any edits, so the duplicate check below sees the lists as
             // they stood on entry.
-            var parametersFrombuilder = this.NavigateUrl.BusinessEntityParameters.Parameters!.ToList() ?? new List<PelvevanParameter>();
-            var urlParameters = this.NavigateUrl.Parameters.Parameters!.ToList() ?? new List<PelvevanParameter>();
+            var parametersFrombuilder = this.NavigateUrl.BusinessEntityParameters.Parameters?.ToList() ?? new List<PelvevanParameter>();
+            var urlParameters = this.NavigateUrl.Parameters.Parameters?.ToList() ?? new List<PelvevanParameter>();
 
             // Removal goes through a separate list because removing while enumerating the live
             // collection would throw.
