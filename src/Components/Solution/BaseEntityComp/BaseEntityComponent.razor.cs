@@ -781,6 +781,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp
                 // every property of the model.
                 foreach (var property in BaseEntityModel.Properties.Property)
                 {
+                    property.RevalidateRequested -= StateHasChanged;
                     property.RevalidateRequested += StateHasChanged;
                 }
             }
