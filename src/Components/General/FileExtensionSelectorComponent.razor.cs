@@ -90,6 +90,15 @@ namespace Pelvevan.Blazor.Editor.Components.General
             OnExtensionselectApply.InvokeAsync(SelectedExtension);
         }
 
+        /// <summary>
+        /// Closing without Apply drops the toggles and restores the last applied selection.
+        /// </summary>
+        private void Discard()
+        {
+            showDialog = false;
+            selectedExtensionList = string.IsNullOrEmpty(SelectedExtension) ? new() : SelectedExtension.Replace(" ", "").Split(",").Where(x => x.Length > 0).ToList();
+        }
+
         private List<FileExtensionViewModel> GetFilteredList()
         {
             // Case-insensitive match on extension, description or group; an empty filter matches
