@@ -30,6 +30,16 @@ public partial class CustomStylingEditCompnent : PelvevanSolutionComponentBase
         Minimap = new EditorMinimapOptions { Enabled = false }
     };
 
+    private CustomStylingModel shownModel;
+
+    protected override async Task OnParametersSetAsync()
+    {
+        // The editor reads its text only when it is created, so another model is pushed into it.
+        if (editor != null && CustomStyleEditModel != null && !ReferenceEquals(CustomStyleEditModel, shownModel))
+            await editor.SetValue(CustomStyleEditModel.Content ?? string.Empty);
+        shownModel = CustomStyleEditModel;
+    }
+
     private async Task ContentChanged(ModelContentChangedEvent _)
     {
         CustomStyleEditModel.Content = await editor.GetValue();
