@@ -50,9 +50,24 @@ public partial class PelvevanDynamicVariableInput : PelvevanSolutionComponentBas
     /// <summary>The editor's current text.</summary>
     public async Task<string> GetValueAsync() => editor is null ? Value : await editor.GetValue();
 
+    private string passedValue;
+    private string shownValue;
+
+    protected override async Task OnParametersSetAsync()
+    {
+        // The editor reads Value only when it is created, so a value the parent changed is pushed
+        // into it; the same value passed again (e.g. by a cascade update) leaves the editor alone.
+        if (Value == passedValue) return;
+        passedValue = Value;
+        if (editor != null && Value != shownValue)
+            await editor.SetValue(Value ?? string.Empty);
+        shownValue = Value;
+    }
+
     private async Task ContentChanged(ModelContentChangedEvent _)
     {
         Value = await editor.GetValue();
+        shownValue = Value;
         await ValueChanged.InvokeAsync(Value);
         await OnValueChange.InvokeAsync();
     }
