@@ -861,6 +861,7 @@ namespace Pelvevan.Blazor.Editor.Components.Pages.BaseEntity
                 {
                     beem.InvalidControllerNameError = "Cannot Use plural name for controller";
                     beem.InvalidControllerName = true;
+                    return;
                 }
 
                 beem.InvalidControllerName = false;
