@@ -16,10 +16,17 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIn
         public WebServiceAction WebServiceAction { get; set; }
 
         /// <summary>
-        /// TimeoutDelay is read as seconds and shown as minutes:seconds, e.g. 90 becomes "01:30".
-        /// The format has no hours field, so 3600 seconds shows as "00:00".
+        /// TimeoutDelay is read as seconds and shown as minutes:seconds, e.g. 90 becomes "01:30",
+        /// with whole hours in front when present, e.g. 3600 becomes "1:00:00".
         /// </summary>
-        private string ConvertTimeSpan() => TimeSpan.FromSeconds(WebServiceAction.TimeoutDelay).ToString(@"mm\:ss");
+        private string ConvertTimeSpan()
+        {
+            var span = TimeSpan.FromSeconds(WebServiceAction.TimeoutDelay);
+            var result = span.TotalHours >= 1
+                ? (int)span.TotalHours + ":" + span.ToString(@"mm\:ss")
+                : span.ToString(@"mm\:ss");
+            return result;
+        }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
