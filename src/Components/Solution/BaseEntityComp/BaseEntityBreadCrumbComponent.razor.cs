@@ -544,7 +544,7 @@ public class BaseEntityBreadCrumbComponent : PelvevanSolutionComponentBase
                             $"Do you confirm to promote BusinessEntity {bse.Name} to controller");
                     if (confirm)
                     {
-                        await Task.Run(() => PromoteBSE(bse));
+                        PromoteBSE(bse);
                     }
                 }
             }
@@ -558,8 +558,8 @@ public class BaseEntityBreadCrumbComponent : PelvevanSolutionComponentBase
     }
 
     /// <summary>
-    /// Reached both from the background task and from the dialog callback, so the re-render goes
-    /// through InvokeAsync.
+    /// Reached from the click handler and from the dialog callback; the re-render goes through
+    /// InvokeAsync.
     /// </summary>
     private void PromoteBSE(BusinessEntityEditModel bse)
     {
