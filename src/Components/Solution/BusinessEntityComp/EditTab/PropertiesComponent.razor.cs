@@ -167,9 +167,8 @@ public class PropertiesComponent : PelvevanSolutionComponentBase
     private string beName;
     protected override async Task OnParametersSetAsync()
     {
-        // Once the level is "System", deleting stays disabled for the life of this component,
-        // because nothing here sets the flag back to false.
-        if (BSE.Level == "System") deletePropertyDisabled = true;
+        // Deleting is disabled only for a "System" entity.
+        deletePropertyDisabled = BSE.Level == "System";
 
         var bse = this.BSE;
 
