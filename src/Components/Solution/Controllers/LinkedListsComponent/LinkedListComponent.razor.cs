@@ -51,10 +51,11 @@ public partial class LinkedListComponent : PelvevanSolutionComponentBase, IDispo
     #region LifeCycle Hooks
     protected override void OnInitialized()
     {
-        // The handler is an anonymous lambda, so it cannot be detached later; the empty Dispose
-        // leaves it subscribed.
-        appState.SBCListUpdated += () => InvokeAsync(StateHasChanged);
+        // Detached in Dispose.
+        appState.SBCListUpdated += OnSBCListUpdated;
     }
+
+    private void OnSBCListUpdated() => InvokeAsync(StateHasChanged);
 
     public void DeSelect()
     {
@@ -181,6 +182,7 @@ public partial class LinkedListComponent : PelvevanSolutionComponentBase, IDispo
 
     void IDisposable.Dispose()
     {
+        appState.SBCListUpdated -= OnSBCListUpdated;
     }
 
     void SbeSelected(ChangeEventArgs<string, PelvevanBusinessEntityEditModel> args)
