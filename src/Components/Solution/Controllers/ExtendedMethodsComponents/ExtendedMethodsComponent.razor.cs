@@ -14,7 +14,7 @@ using System.Collections.ObjectModel;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethodsComponents
 {
-    public class ExtendedMethodsComponent : PelvevanSolutionComponentBase
+    public class ExtendedMethodsComponent : PelvevanSolutionComponentBase, IDisposable
     {
         #region Parameters
         /// <summary>
@@ -285,11 +285,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethods
         protected override void OnInitialized()
         {
             // Re-renders from whatever thread raises the event; InvokeAsync marshals
-            // StateHasChanged onto the renderer's dispatcher.
-            appState.BSEMethodUpdated += async () =>
-            {
-                await InvokeAsync(StateHasChanged);
-            };
+            // StateHasChanged onto the renderer's dispatcher. Detached in Dispose.
+            appState.BSEMethodUpdated += OnBSEMethodUpdated;
 
             // Ensures every existing method has success and failure URLs so child editors can bind
             // to them without null checks.
@@ -305,6 +302,10 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.ExtendedMethods
             StateHasChanged();
 
         }
+
+        private void OnBSEMethodUpdated() => InvokeAsync(StateHasChanged);
+
+        public void Dispose() => appState.BSEMethodUpdated -= OnBSEMethodUpdated;
 
         protected override void OnParametersSet()
         {
