@@ -3,7 +3,7 @@ using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Models.EditModel.BusinessEntity;
 
 namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp;
-public partial class BSEMethodIndicator : PelvevanSolutionComponentBase
+public partial class BSEMethodIndicator : PelvevanSolutionComponentBase, IDisposable
 {
     #region parameters
     [Parameter]
@@ -32,6 +32,7 @@ public partial class BSEMethodIndicator : PelvevanSolutionComponentBase
 
     #region lifeTime Hooks
     protected override void OnInitialized() { appState.BSEMethodUpdated += onMethodUpdated; }
+    public void Dispose() { appState.BSEMethodUpdated -= onMethodUpdated; }
     #endregion
 
     #region componentMethods
