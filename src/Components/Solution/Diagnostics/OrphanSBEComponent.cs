@@ -156,7 +156,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Diagnostics
                     // Each controller exposes a single referenced entity name. An entity is
                     // orphaned when no controller's name equals its Name exactly, so with no
                     // controllers every entity is listed.
-                    if (!controllerList.Any(x => x.PelvevanBusinessEntities.PelvevanBusinessEntity.Name == sbe.Name))
+                    if (!controllerList.Any(x => x.PelvevanBusinessEntities?.PelvevanBusinessEntity?.Name == sbe.Name))
                     {
                         orphanSbeList.Add(sbe);
                     }
