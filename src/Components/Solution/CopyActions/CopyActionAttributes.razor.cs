@@ -80,7 +80,7 @@ public partial class CopyActionAttributes : PelvevanSolutionComponentBase
             // falls to the dropdown branch with no items.
             targetControllerList.Clear();
                 
-            var sbcList = SBCList.Where(bc => bc.PelvevanBusinessEntities.PelvevanBusinessEntity.Name == CopyAction.Target).ToList();
+            var sbcList = SBCList.Where(bc => bc.PelvevanBusinessEntities?.PelvevanBusinessEntity?.Name == CopyAction.Target).ToList();
             if (sbcList is { Count: > 0 })
             {
                 // Replaces the cleared list, so any earlier reference to the old instance keeps
