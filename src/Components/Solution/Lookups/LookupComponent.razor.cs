@@ -189,6 +189,7 @@ public partial class LookupComponent
     {
         // The domain is looked up by the identifier bound on the model, not by the selected table.
         var domain = OldbDomains.FirstOrDefault(x => x.Identifier == Lookup.Domain.OleDB.Identifier);
+        if (domain == null) return;
         TableColumns = SqlBuilder.GetOledbDatabaseTableColumns(args.ItemData.FullTableName, domain.ConnectionString);
 
         //Auto Set data column as Key
