@@ -65,15 +65,11 @@ public partial class NavigationSearchResult : PelvevanSolutionComponentBase
         return false;
     }
 
-    /// <summary>
-    /// Only the first parameter is checked: the loop returns on its first item, so a match in a
-    /// later one is missed and an empty list gives false.
-    /// </summary>
     private bool NavigationHasParameterList()
     {
         if (NavigationUrl != null)
             foreach (var property in NavigationUrl.Parameters.Parameters)
-                return uiSearchService.CheckModel(property, SearchViewModel, SearchTerm);
+                if (uiSearchService.CheckModel(property, SearchViewModel, SearchTerm)) return true;
 
         return false;
     }
