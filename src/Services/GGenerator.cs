@@ -681,7 +681,8 @@ namespace Pelvevan.Blazor.Editor.Services
             // The key comes from the first base entity marked Main, using its first KeyProperty.
             // The configuration must have such an entity with a key property, or FirstOrDefault
             // yields null and this line throws.
-            body += $"var sbe = await controllerService.GetSbeAsync(_controllerName, {LowerTheFirstChar(gController.Model.ClassName)}.{gController.Model.GBaseEntities.BaseEntities.FirstOrDefault(x => x.Main).Properties.Properties.FirstOrDefault(x => x.KeyProperty).Name});\n";
+            var key = gController.Model.GBaseEntities.BaseEntities.FirstOrDefault(x => x.Main).Properties.Properties.FirstOrDefault(x => x.KeyProperty);
+            body += $"var sbe = await controllerService.GetSbeAsync(_controllerName, {LowerTheFirstChar(gController.Model.ClassName)}.{(!string.IsNullOrEmpty(key.CustomName) ? key.CustomName : key.Name)});\n";
             body += $"await controllerService.UpdateSbeAsync({LowerTheFirstChar(gController.Model.ClassName)}.GetEntity(sbe.Data), true);\n";
             body += "if (controllerService.Errors.Count > 0)\n";
             body += "{\n";
