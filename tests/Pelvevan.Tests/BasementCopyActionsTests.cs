@@ -126,4 +126,22 @@ public sealed class BasementCopyActionsTests : ProgramServicesTests
         Assert.Contains("\"Approve\"", saved);
         Assert.Contains("\"Total\"", saved);
     }
+
+    [Fact]
+    public void Export_reaches_the_file_name_with_a_method_call_without_method_and_a_method_that_calls_itself()
+    {
+        var actions = Get<ISolutionService>().GetSolutionConfigurations(app.Solution).Actions;
+        actions.Add(new UserAction { Name = "Approve", Action = new MethodCallerAction() });
+        var loop = new MethodAction { Name = "Loop" };
+        loop.Action = new MethodCallerAction { MethodId = loop.ActionId };
+        actions.Add(loop);
+
+        var page = Render<MainActionPage>(app.SolutionName);
+        Click(page, "button", "Export");
+        Click(page, ".e-dialog tr", "Approve");
+        Click(page, ".e-dialog tr", "Loop");
+        Click(page, ".e-dialog button", "Next");
+
+        Assert.Contains("File Information", page.Find(".e-dialog").TextContent);
+    }
 }

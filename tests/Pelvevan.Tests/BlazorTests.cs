@@ -5,6 +5,9 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.DependencyInjection;
 using Pelvevan.Blazor.Components.User;
+using Pelvevan.Blazor.Editor.Components.General.ConnectionString;
+using Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.UserManagementComponents.ExtAuth;
+using Pelvevan.Models.EditModel.Solution;
 using Xunit;
 
 namespace Pelvevan.Tests;
@@ -100,6 +103,38 @@ public sealed class BlazorTests : IDisposable
 
         var unknown = context.Render<SolutionNameView>(p => p.Add(x => x.SolutionId, Guid.NewGuid().ToString()));
         Assert.Equal("none", unknown.Markup);
+    }
+
+    [Fact]
+    public void Connection_string_builder_keeps_the_sql_sign_in_of_a_string_without_integrated_security()
+    {
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        string created = null;
+        var popup = context.Render<ConnectionStringBuilderPopup>(p => p
+            .Add(x => x.ConnectionString, "Provider=SQLOLEDB;Data Source=srv;Initial Catalog=Sales;Integrated Security=False;User ID=ann;Password=secret;")
+            .Add(x => x.OnConnectionStringCreated, (string value) => created = value));
+
+        popup.Find("button.dialog-icon").Click();
+        popup.Find(".e-dialog form").Submit();
+
+        Assert.Equal("Provider=SQLOLEDB;Data Source=srv;Initial Catalog=Sales;User ID=ann;Password=secret;", created);
+    }
+
+    [Fact]
+    public void Two_external_sign_in_providers_added_through_the_dialog_stay_two()
+    {
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        var management = new PelvevanUserManagement();
+        var view = context.Render<ExternalAuthComponent>(p => p.Add(x => x.PelvevanUserManagement, management));
+
+        foreach (var identifier in new[] { "Google", "Microsoft" })
+        {
+            view.Find("button[title='Add OleDb domain']").Click();
+            view.FindAll(".e-dialog tr").First(x => x.QuerySelector("td")?.TextContent.Trim() == "Identifier").QuerySelector("input")!.Change(identifier);
+            view.FindAll(".e-dialog button").Single(x => x.TextContent.Trim() == "Add").Click();
+        }
+
+        Assert.Equal(new[] { "Google", "Microsoft" }, management.ExternalAuthentication.OAuthAuthentications.Select(x => x.Identifier));
     }
 
     /// <summary>A page that names its solution, declaring its SolutionId parameter as the editor's pages do.</summary>

@@ -9,6 +9,7 @@ using Pelvevan.Application;
 using Pelvevan.Blazor.Editor.Components.Pages;
 using Pelvevan.Blazor.Editor.Components.Pages.BaseEntity;
 using Pelvevan.Blazor.Editor.Components.Solution.Controllers;
+using Pelvevan.Blazor.Editor.Components.Solution.Lookups;
 using Pelvevan.Blazor.Editor.Data;
 using Pelvevan.Blazor.ExtendedServices;
 using Pelvevan.Models.EditModel.Lookup;
@@ -86,6 +87,23 @@ public sealed class ControllerLookupTests : ProgramServicesTests
         saved.Load(app.SolutionFile);
         Assert.Equal(copy, saved.SelectSingleNode("//BaseEntity[@name='Customer']//Property[@baseEntityPropertyName='Country']/Input/@lookupName")?.Value);
         Assert.Equal(new[] { "Colors", copy }, saved.SelectNodes("//LookUps/LookUp/@name")!.Cast<XmlNode>().Select(x => x.Value).Order());
+    }
+
+    [Fact]
+    public void Disabling_the_lookup_of_an_input_removes_it_from_the_saved_file()
+    {
+        context.JSInterop.SetupModule(PelvevanJsHandler.ModulePath).Setup<bool>("confirm", _ => true).SetResult(true);
+        var page = Render<LookupAssignComponent>(p => p.Add(x => x.Lookup, Get<ILookupEditService>().GetLookup(Solution, "Countries")));
+
+        Click(page, "Inputs");
+        page.WaitForAssertion(() => Click(page, "Disable"));
+        Get<IEditorAppState>().SaveSolution(Solution);
+
+        var saved = new XmlDocument();
+        saved.Load(app.SolutionFile);
+        var input = saved.SelectSingleNode("//BaseEntity[@name='Customer']//Property[@baseEntityPropertyName='Country']/Input");
+        Assert.NotNull(input);
+        Assert.Empty(input.Attributes!["lookupName"]?.Value ?? "");
     }
 
     [Fact]

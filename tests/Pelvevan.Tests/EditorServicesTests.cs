@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Pelvevan.Application;
+using Pelvevan.Blazor.Editor.Models;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Core;
 using Pelvevan.Models.Actions;
@@ -140,5 +141,23 @@ public sealed class EditorServicesTests : IDisposable
         Assert.IsType<ToastAction>(Assert.Single(read.Actions));
         Assert.Equal("Saved", read.Actions[0].Name);
         Assert.Equal("Customers", Assert.Single(read.BusinessEntityCards).ControllerName);
+    }
+
+    [Fact]
+    public void Generated_code_of_one_solution_is_not_saved_into_another_solution_without_any()
+    {
+        app.AddSolution("Purchase");
+        var purchase = Blazor.Startup.RestartPelvevanApplication(app.Path).Solutions.Single(x => x.Configuration.Name == "Purchase");
+        using var scope = services.CreateScope();
+        var generator = scope.ServiceProvider.GetRequiredService<IGeneratorModelFactory>();
+        generator.LoadGControllerJson(Solution);
+        generator.GControllerList.GControllers.Add(new GController { ControllerName = "Customer" });
+        Assert.True(generator.SaveGControllerJson(Solution));
+
+        generator.LoadGControllerJson(purchase);
+        generator.SaveGControllerJson(purchase);
+
+        Assert.Contains("Customer", File.ReadAllText(Path.Combine(app.XmlFolder, "Sales.GeneratedCode.json")));
+        Assert.DoesNotContain("Customer", File.ReadAllText(Path.Combine(app.XmlFolder, "Purchase.GeneratedCode.json")));
     }
 }

@@ -47,15 +47,20 @@ public sealed class MenusDashboardsTests : IDisposable
     /// <summary>The central controllers as the editor's New solution reaches them.</summary>
     private PelvevanCentralControllerFactory Central => new(Get<IAccessControllerNewFacadeFactory>().GetAccessControllerNewFacade(null));
 
+    /// <summary>Saves a menu of that name, signs the partner in and opens the menu's page.</summary>
+    private async Task<IRenderedComponent<DynamicMenusPage>> OpenMenu(string name)
+    {
+        var configurations = Get<ISolutionService>().GetSolutionConfigurations(app.Solution);
+        configurations.Building.DynamicMenus.Menus.Add(new PelvevanDynamicMenu(true) { Name = name });
+        Get<ISolutionService>().SaveSolutionConfigurations(app.Solution, configurations);
+        await Get<PelvevanAuthenticationStateProvider>().SignInAsync(partner, password, true);
+        return context.Render<DynamicMenusPage>(p => p.Add(x => x.SolutionId, app.SolutionId).Add(x => x.DynamicMenuName, name));
+    }
+
     [Fact]
     public async Task A_new_menu_item_is_named_and_saved()
     {
-        var configurations = Get<ISolutionService>().GetSolutionConfigurations(app.Solution);
-        configurations.Building.DynamicMenus.Menus.Add(new PelvevanDynamicMenu(true) { Name = "Main" });
-        Get<ISolutionService>().SaveSolutionConfigurations(app.Solution, configurations);
-        await Get<PelvevanAuthenticationStateProvider>().SignInAsync(partner, password, true);
-
-        var page = context.Render<DynamicMenusPage>(p => p.Add(x => x.SolutionId, app.SolutionId).Add(x => x.DynamicMenuName, "Main"));
+        var page = await OpenMenu("Main");
         page.WaitForAssertion(() => page.Find("button[title='Add new item']"));
         page.Find("button[title='Add new item']").Click();
         page.Find("button[title='Add new item']").Click();
@@ -64,6 +69,22 @@ public sealed class MenusDashboardsTests : IDisposable
         var saved = File.ReadAllText(Path.ChangeExtension(app.SolutionFile, ".json"));
         Assert.Contains("\"Name\": \"New Item\"", saved);
         Assert.Contains("\"Name\": \"New Item1\"", saved);
+    }
+
+    [Fact]
+    public async Task A_menu_switched_to_user_menu_and_back_keeps_its_name()
+    {
+        var page = await OpenMenu("Main");
+        foreach (var type in new[] { "User Menu", "Menu Column" })
+        {
+            page.WaitForAssertion(() => page.FindAll("tr").First(x => x.QuerySelector("td")?.TextContent.Trim() == "Type").QuerySelector(".e-ddl-value")!.Click());
+            page.FindAll("li.e-list-item").Single(x => x.TextContent.Trim() == type).MouseDown();
+        }
+        page.FindAll("button[type=submit]").Single(x => x.TextContent == "Update").Click();
+
+        app.Solution.SolutionConfigurations = null;
+        var menu = Get<ISolutionService>().GetSolutionConfigurations(app.Solution).Building.DynamicMenus.Menus.Single();
+        Assert.Equal(("Main", "MenuColumn"), (menu.Name, menu.Type));
     }
 
     [Fact]

@@ -136,9 +136,11 @@ public class StartTests
 
         page.Find("input[role=switch]").Change(false);
         Input(page, "Application Version").Change("3.0");
+        Input(page, "Local User Database").Change(true);
         Save().Click();
         Assert.Single(Directory.GetFiles(backups));
         Assert.Contains("<Version>3.0</Version>", File.ReadAllText(app.ApplicationFile));
+        Assert.Contains("<LocalUserDatabase>true</LocalUserDatabase>", File.ReadAllText(app.ApplicationFile));
     }
 
     [Fact]
