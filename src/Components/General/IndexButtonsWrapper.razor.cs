@@ -109,7 +109,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
         /// Resolves the solution and, if needed, the edit model. A failing check records a message
         /// in error and returns, leaving the previous model in place.
         /// </summary>
-        private async Task agg()
+        private async Task LoadBuilding()
         {
             if (appState.AppInstance == null) { error= "Application instance is not initiated yet!"; return; }
             if (SolutionId == null) { error= "Solution id is not set"; return; }
@@ -149,7 +149,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
 
             // Every parameter update starts a new lookup. Overlapping runs can each assign
             // Solution and the model.
-            await Task.Run(agg);
+            await Task.Run(LoadBuilding);
         }//end func
 
         /// <summary>

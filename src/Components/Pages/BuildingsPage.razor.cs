@@ -29,10 +29,10 @@ public partial class BuildingsPage: PelvevanSolutionComponentBase, IDisposable
 
     protected override async Task OnParametersSetAsync()
     {
-        await Task.Run(sw);
+        await Task.Run(LoadBuilding);
     }
 
-    private void sw()
+    private void LoadBuilding()
     {
         Solution = solutionService.GetSolutionById(SolutionId);
         appState.OnApplicationReload -= OnApplicationReload;

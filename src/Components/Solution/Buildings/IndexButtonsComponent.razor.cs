@@ -65,10 +65,10 @@ public class IndexButtonsComponent : PelvevanSolutionComponentBase
     
     /// <summary>
     /// Reloads the controller list each time parameters are set. The work runs off the render
-    /// thread, so alg marshals its re-render back through InvokeAsync.
+    /// thread, so LoadControllers marshals its re-render back through InvokeAsync.
     /// </summary>
     protected override async Task OnParametersSetAsync() {
-        await Task.Run(alg);
+        await Task.Run(LoadControllers);
     }
 
     private IndexButton IndexButton { get; set; }
@@ -181,7 +181,7 @@ public class IndexButtonsComponent : PelvevanSolutionComponentBase
     /// <summary>
     /// Until SBCList is assigned, the controller cell shows a spinner instead of the dropdown.
     /// </summary>
-    private void alg() {
+    private void LoadControllers() {
         SBCList = controllerEs.GetControllersList(Solution);
         InvokeAsync(StateHasChanged);
     }

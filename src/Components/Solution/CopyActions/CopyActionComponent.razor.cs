@@ -79,7 +79,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
                 editContext = new EditContext(CopyAction);
                 editContext.OnValidationRequested += HandleValidationRequested;
                 messageStore = new(editContext);
-                editContext.OnFieldChanged += cpx;
+                editContext.OnFieldChanged += HandleFieldChanged;
                 // Matches by exact name; if no entity has the source name, SelectedBse is null and
                 // the condition lists are hidden.
                 SelectedBse = BeList.FirstOrDefault(x => x.Name == CopyAction.Source);
@@ -206,7 +206,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.CopyActions
             }
         }
 
-        private void cpx(object? s, FieldChangedEventArgs e)
+        private void HandleFieldChanged(object? s, FieldChangedEventArgs e)
         {
             // Editing a field clears only that field's messages, so errors on other fields remain
             // until the next submit.
