@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 5: the application folder, its solutions, saving and the connection-string encryption.</summary>
+/// <summary>The application folder, its solutions, saving and the connection-string encryption.</summary>
 [Collection(ApplicationCollection.Name)]
 public class ApplicationTests
 {

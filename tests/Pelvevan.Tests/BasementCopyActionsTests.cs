@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issues 13 and 14: basement calls, copy actions, and the actions' export and import dialogs.</summary>
+/// <summary>Basement calls, copy actions, and the actions' export and import dialogs.</summary>
 [Collection(ApplicationCollection.Name)]
 public sealed class BasementCopyActionsTests : ProgramServicesTests
 {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 7: the sign-in and the solution state of the platform's Blazor layer, rendered with bUnit.</summary>
+/// <summary>The sign-in and the solution state of the platform's Blazor layer, rendered with bUnit.</summary>
 [Collection(ApplicationCollection.Name)]
 public sealed class BlazorTests : IDisposable
 {

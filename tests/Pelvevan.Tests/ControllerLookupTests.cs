@@ -19,7 +19,7 @@ using static Pelvevan.Blazor.Editor.Data.UriInfo;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 16: the controller's tabs, deleting a used lookup, and the page addresses, on the program's services.</summary>
+/// <summary>The controller's tabs, deleting a used lookup, and the page addresses, on the program's services.</summary>
 [Collection(ApplicationCollection.Name)]
 public sealed class ControllerLookupTests : ProgramServicesTests
 {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 6: the editor services on a loaded solution, resolved from the DI registrations.</summary>
+/// <summary>The editor services on a loaded solution, resolved from the DI registrations.</summary>
 [Collection(ApplicationCollection.Name)]
 public sealed class EditorServicesTests : IDisposable
 {

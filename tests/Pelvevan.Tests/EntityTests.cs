@@ -11,7 +11,7 @@ using ODataProperty = Pelvevan.Blazor.Editor.Models.ODataEditModel.Property;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 15: base entities, business entities and diagnostics, as they are saved.</summary>
+/// <summary>Base entities, business entities and diagnostics, as they are saved.</summary>
 [Collection(ApplicationCollection.Name)]
 public sealed class EntityTests : ProgramServicesTests
 {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 18: the items placed in a grid layout's cells are kept in the sidecar JSON.</summary>
+/// <summary>The items placed in a grid layout's cells are kept in the sidecar JSON.</summary>
 [Collection(ApplicationCollection.Name)]
 public sealed class GridDashboardTests : IDisposable
 {

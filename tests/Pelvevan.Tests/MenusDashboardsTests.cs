@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 17: dynamic menu items, user dashboards, and the central registrations kept in the application folder.</summary>
+/// <summary>Dynamic menu items, user dashboards, and the central registrations kept in the application folder.</summary>
 [Collection(ApplicationCollection.Name)]
 public sealed class MenusDashboardsTests : IDisposable
 {

@@ -7,7 +7,7 @@ using BE = Pelvevan.Models.EditModel.BusinessEntity;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 4: the edit models as the solution's XML configuration.</summary>
+/// <summary>The edit models as the solution's XML configuration.</summary>
 public class ModelTests
 {
     private static BE.BusinessEntityEditModel CustomerBusinessEntity()

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Pelvevan.Tests;
 
-/// <summary>Issue 9: the program, its root component and its first screens, on the program's own services.</summary>
+/// <summary>The program, its root component and its first screens, on the program's own services.</summary>
 [Collection(ApplicationCollection.Name)]
 public class StartTests
 {
