@@ -25,8 +25,8 @@ namespace Pelvevan.Blazor.Editor.Components.General
                 case "int32":
                     __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfNumericTextBox<int>>(2);
                     __builder.AddComponentParameter(3, "Width", "100%");
-                    __builder.AddComponentParameter(4, "Placeholder", (string)(appState.Translate(this.PlaceHolder)));
-                    __builder.AddComponentParameter(5, "CssClass", (string)(this.Invalid ? "invalid" : ""));
+                    __builder.AddComponentParameter(4, "Placeholder", appState.Translate(this.PlaceHolder));
+                    __builder.AddComponentParameter(5, "CssClass", this.Invalid ? "invalid" : "");
                     // oninput copies the raw event value into Value and raises OnUpdated, so the
                     // parent sees every keystroke rather than only committed changes.
                     __builder.AddComponentParameter(6, "oninput", (Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.ChangeEventArgs>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>((object)this, new System.Action<Microsoft.AspNetCore.Components.ChangeEventArgs>(this.OnInput))));
@@ -46,8 +46,8 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     // Currency only affects display when Format is a currency format; the value
                     // itself stays a plain double.
                     __builder.AddComponentParameter(13, "Currency", (object)"EUR");
-                    __builder.AddComponentParameter(14, "Placeholder", (string)(appState.Translate(this.PlaceHolder)));
-                    __builder.AddComponentParameter(15, "CssClass", (string)(this.Invalid ? "invalid" : ""));
+                    __builder.AddComponentParameter(14, "Placeholder", appState.Translate(this.PlaceHolder));
+                    __builder.AddComponentParameter(15, "CssClass", this.Invalid ? "invalid" : "");
                     __builder.AddComponentParameter(16, "oninput", (Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.ChangeEventArgs>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>((object)this, new System.Action<Microsoft.AspNetCore.Components.ChangeEventArgs>(this.OnInput))));
                     __builder.AddComponentParameter(17, "Value", (object)DoubleValue);
                     double doubleValue = DoubleValue;
@@ -60,8 +60,8 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     __builder.AddComponentParameter(21, "Format", (object)Format);
                     __builder.AddComponentParameter(22, "Width", "100%");
                     __builder.AddComponentParameter(23, "Currency", (object)"EUR");
-                    __builder.AddComponentParameter(24, "Placeholder", (string)(appState.Translate(this.PlaceHolder)));
-                    __builder.AddComponentParameter(25, "CssClass", (string)(this.Invalid ? "invalid" : ""));
+                    __builder.AddComponentParameter(24, "Placeholder", appState.Translate(this.PlaceHolder));
+                    __builder.AddComponentParameter(25, "CssClass", this.Invalid ? "invalid" : "");
                     __builder.AddComponentParameter(26, "oninput", (Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.ChangeEventArgs>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>((object)this, new System.Action<Microsoft.AspNetCore.Components.ChangeEventArgs>(this.OnInput))));
                     __builder.AddComponentParameter(27, "Value", (object)DecimalValue);
                     decimal decimalValue = DecimalValue;
@@ -76,9 +76,9 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     {
                         __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfMaskedTextBox>(30);
                         __builder.AddComponentParameter(31, "Mask", (object)Mask);
-                        __builder.AddComponentParameter(32, "Placeholder", (string)(appState.Translate(this.PlaceHolder)));
-                        __builder.AddComponentParameter(33, "CssClass", (object)(this.Invalid ? "invalid" : ""));
-                        __builder.AddComponentParameter(34, "Value", (string)(this.StringValue));
+                        __builder.AddComponentParameter(32, "Placeholder", appState.Translate(this.PlaceHolder));
+                        __builder.AddComponentParameter(33, "CssClass", this.Invalid ? "invalid" : "");
+                        __builder.AddComponentParameter(34, "Value", this.StringValue);
                         string stringValue = this.StringValue;
                         // The masked box has no oninput handler, so the parent is notified from
                         // ValueChanged.
@@ -92,12 +92,12 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     else
                     {
                         __builder.OpenComponent<Syncfusion.Blazor.Inputs.SfTextBox>(37);
-                        __builder.AddComponentParameter(38, "Multiline", (bool)(this.MultiLine));
-                        __builder.AddComponentParameter(54, "Type", (object)(DataType.ToLower() == "password" ? Syncfusion.Blazor.Inputs.InputType.Password : Syncfusion.Blazor.Inputs.InputType.Text));
-                        __builder.AddComponentParameter(39, "Placeholder", (string)(appState.Translate(this.PlaceHolder)));
-                        __builder.AddComponentParameter(40, "CssClass", (object)(this.Invalid ? "invalid" : ""));
+                        __builder.AddComponentParameter(38, "Multiline", this.MultiLine);
+                        __builder.AddComponentParameter(54, "Type", DataType.ToLower() == "password" ? Syncfusion.Blazor.Inputs.InputType.Password : Syncfusion.Blazor.Inputs.InputType.Text);
+                        __builder.AddComponentParameter(39, "Placeholder", appState.Translate(this.PlaceHolder));
+                        __builder.AddComponentParameter(40, "CssClass", this.Invalid ? "invalid" : "");
                         __builder.AddComponentParameter(41, "oninput", (Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.ChangeEventArgs>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>((object)this, new System.Action<Microsoft.AspNetCore.Components.ChangeEventArgs>(this.OnInput))));
-                        __builder.AddComponentParameter(42, "Value", (string)(this.StringValue));
+                        __builder.AddComponentParameter(42, "Value", this.StringValue);
                         string stringValue = this.StringValue;
                         __builder.AddComponentParameter(43, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<string>)(Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred((object)this, (Action<string>)(__value => this.StringValue = __value), stringValue)));
                         __builder.AddComponentParameter(44, "ValueExpression", (System.Linq.Expressions.Expression<System.Func<string>>)(() => this.StringValue));
@@ -109,14 +109,14 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     // because only one switch branch is emitted per render.
                     __builder.OpenComponent<Syncfusion.Blazor.Buttons.SfSwitch<bool>>(0);
                     // Checked follows Value, and a change is written back to Value and reported.
-                    __builder.AddComponentParameter(1, "Checked", (object)(Value is bool checkedBool ? checkedBool : bool.TryParse(Value?.ToString(), out var parsedBool) && parsedBool));
+                    __builder.AddComponentParameter(1, "Checked", Value is bool checkedBool ? checkedBool : bool.TryParse(Value?.ToString(), out var parsedBool) && parsedBool);
                     __builder.AddComponentParameter(2, "CheckedChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>((object)this, (Action<bool>)(__value => { Value = __value; NotifyChange(); })));
                     __builder.CloseComponent();
                     break;
                 case "datetime":
                 case "date":
                     __builder.OpenComponent<Syncfusion.Blazor.Calendars.SfDateTimePicker<DateTime?>>(45);
-                    __builder.AddComponentParameter(46, "Placeholder", (string)(appState.Translate(this.PlaceHolder)));
+                    __builder.AddComponentParameter(46, "Placeholder", appState.Translate(this.PlaceHolder));
                     __builder.AddComponentParameter(47, "Value", (object)DateTimeValue);
                     System.Nullable<DateTime> dateTimeValue = DateTimeValue;
                     __builder.AddComponentParameter(48, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<DateTime?>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, (Action<DateTime?>)(__value => DateTimeValue = __value), dateTimeValue))));

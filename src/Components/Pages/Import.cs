@@ -70,8 +70,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 			__builder2.OpenComponent<SfTextBox>(22);
 			__builder2.AddComponentParameter(23, "Placeholder", (Object)"Url");
 			__builder2.AddComponentParameter(24, "FloatLabelType", (Object)FloatLabelType.Auto);
-			__builder2.AddComponentParameter(25, "Value", (Object)((string)(apiLoginViewModel.Endpoint)));
-			__builder2.AddComponentParameter(26, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.Endpoint = __value, (string)(apiLoginViewModel.Endpoint))));
+			__builder2.AddComponentParameter(25, "Value", apiLoginViewModel.Endpoint);
+			__builder2.AddComponentParameter(26, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.Endpoint = __value, apiLoginViewModel.Endpoint)));
 			__builder2.AddComponentParameter(27, "ValueExpression", (global::System.Linq.Expressions.Expression<Func<string>>)(() => apiLoginViewModel.Endpoint));
 			__builder2.CloseComponent();
 			__builder2.CloseElement();
@@ -82,8 +82,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 			__builder2.OpenComponent<SfTextBox>(31);
 			__builder2.AddComponentParameter(32, "Placeholder", (Object)"Solution Username");
 			__builder2.AddComponentParameter(33, "FloatLabelType", (Object)FloatLabelType.Auto);
-			__builder2.AddComponentParameter(34, "Value", (Object)((string)(apiLoginViewModel.LoginViewModel.UserName)));
-			__builder2.AddComponentParameter(35, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.LoginViewModel.UserName = __value, (string)(apiLoginViewModel.LoginViewModel.UserName))));
+			__builder2.AddComponentParameter(34, "Value", apiLoginViewModel.LoginViewModel.UserName);
+			__builder2.AddComponentParameter(35, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.LoginViewModel.UserName = __value, apiLoginViewModel.LoginViewModel.UserName)));
 			__builder2.AddComponentParameter(36, "ValueExpression", (global::System.Linq.Expressions.Expression<Func<string>>)(() => apiLoginViewModel.LoginViewModel.UserName));
 			__builder2.CloseComponent();
 			__builder2.CloseElement();
@@ -93,8 +93,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 			__builder2.AddComponentParameter(40, "Type", (Object)InputType.Password);
 			__builder2.AddComponentParameter(41, "Placeholder", (Object)"Solution Password");
 			__builder2.AddComponentParameter(42, "FloatLabelType", (Object)FloatLabelType.Auto);
-			__builder2.AddComponentParameter(43, "Value", (Object)((string)(apiLoginViewModel.LoginViewModel.Password)));
-			__builder2.AddComponentParameter(44, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.LoginViewModel.Password = __value, (string)(apiLoginViewModel.LoginViewModel.Password))));
+			__builder2.AddComponentParameter(43, "Value", apiLoginViewModel.LoginViewModel.Password);
+			__builder2.AddComponentParameter(44, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => apiLoginViewModel.LoginViewModel.Password = __value, apiLoginViewModel.LoginViewModel.Password)));
 			__builder2.AddComponentParameter(45, "ValueExpression", (global::System.Linq.Expressions.Expression<Func<string>>)(() => apiLoginViewModel.LoginViewModel.Password));
 			__builder2.CloseComponent();
 			__builder2.CloseElement();
@@ -130,8 +130,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 				__builder.AddAttribute(51, "class", "form-group");
 				__builder.AddMarkupContent(52, "<label for=\"exampleInputEmail1\">Project name</label>\n                    ");
 				__builder.OpenComponent<SfTextBox>(53);
-				__builder.AddComponentParameter(54, "Value", (Object)((string)(projectName)));
-				__builder.AddComponentParameter(55, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => projectName = __value, (string)(projectName))));
+				__builder.AddComponentParameter(54, "Value", projectName);
+				__builder.AddComponentParameter(55, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => projectName = __value, projectName)));
 				__builder.AddComponentParameter(56, "ValueExpression", (global::System.Linq.Expressions.Expression<Func<string>>)(() => projectName));
 				__builder.CloseComponent();
 
