@@ -78,12 +78,10 @@ public class ActionDebugRequiredParametersComponent : PelvevanSolutionComponentB
             case ActionVariableTypes.Double:
             case ActionVariableTypes.Boolean:
             case ActionVariableTypes.Long:
-                BuildVariableDropdownRow(builder, parameter, true);
-                break;
             case ActionVariableTypes.Byte:
             case ActionVariableTypes.Decimal:
             case ActionVariableTypes.Char:
-                BuildVariableDropdownRow(builder, parameter, true);
+                BuildVariableDropdownRow(builder, parameter);
                 break;
             case ActionVariableTypes.BusinessEntity:
                 BuildBusinessEntityRow(builder, parameter);
@@ -170,7 +168,7 @@ public class ActionDebugRequiredParametersComponent : PelvevanSolutionComponentB
         builder.CloseRegion();
     }
 
-    private void BuildVariableDropdownRow(RenderTreeBuilder builder, ActionVariableMeta parameter, bool bindValue)
+    private void BuildVariableDropdownRow(RenderTreeBuilder builder, ActionVariableMeta parameter)
     {
         var type = parameter.Type.GetValueOrDefault();
 
@@ -187,12 +185,7 @@ public class ActionDebugRequiredParametersComponent : PelvevanSolutionComponentB
         // parameter with no type is read as the enum's default value and matched against variables
         // that also have no type.
         builder.AddComponentParameter(7, "DataSource", Action.GetActionVariables(null, false).Where(av => av.Type.GetValueOrDefault() == type).ToList());
-        // When bindValue is false the dropdown shows but gets no Value or ValueChanged, so a pick
-        // there never reaches parameter.Variable.
-        if (bindValue)
-        {
-            AddValueBinding(builder, 8, parameter);
-        }
+        AddValueBinding(builder, 8, parameter);
         builder.CloseComponent();
         builder.CloseElement();
         builder.CloseElement();
