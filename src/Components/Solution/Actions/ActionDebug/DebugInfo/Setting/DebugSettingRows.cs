@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugInfo.Setting
 {
     /// <summary>
-    /// One name/value row of a debug setting panel.
+    /// One name/value row of a debug setting panel, and the duration text two panels show.
     /// </summary>
     internal static class DebugSettingRows
     {
@@ -22,6 +22,18 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIn
             builder.CloseElement();
             builder.CloseElement();
             builder.CloseRegion();
+        }
+
+        /// <summary>
+        /// A number of seconds as minutes:seconds, e.g. 90 gives "01:30", with whole hours in front
+        /// when present, e.g. 3600 gives "1:00:00".
+        /// </summary>
+        public static string Duration(double seconds)
+        {
+            var span = TimeSpan.FromSeconds(seconds);
+            return span.TotalHours >= 1
+                ? (int)span.TotalHours + ":" + span.ToString(@"mm\:ss")
+                : span.ToString(@"mm\:ss");
         }
     }
 }

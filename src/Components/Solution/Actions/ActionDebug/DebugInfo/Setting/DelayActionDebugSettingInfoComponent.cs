@@ -28,11 +28,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIn
 
         private string ConvertTimeSpan()
         {
-            var span = TimeSpan.FromSeconds(Convert.ToDouble(DelayAction.Seconds));
-            var result = span.TotalHours >= 1
-                ? (int)span.TotalHours + ":" + span.ToString(@"mm\:ss")
-                : span.ToString(@"mm\:ss");
-            return result;
+            return DebugSettingRows.Duration(Convert.ToDouble(DelayAction.Seconds));
         }
     }
 }

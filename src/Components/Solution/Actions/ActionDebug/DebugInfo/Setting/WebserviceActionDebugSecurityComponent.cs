@@ -19,14 +19,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionDebug.DebugIn
         /// TimeoutDelay is read as seconds and shown as minutes:seconds, e.g. 90 becomes "01:30",
         /// with whole hours in front when present, e.g. 3600 becomes "1:00:00".
         /// </summary>
-        private string ConvertTimeSpan()
-        {
-            var span = TimeSpan.FromSeconds(WebServiceAction.TimeoutDelay);
-            var result = span.TotalHours >= 1
-                ? (int)span.TotalHours + ":" + span.ToString(@"mm\:ss")
-                : span.ToString(@"mm\:ss");
-            return result;
-        }
+        private string ConvertTimeSpan() => DebugSettingRows.Duration(WebServiceAction.TimeoutDelay);
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
