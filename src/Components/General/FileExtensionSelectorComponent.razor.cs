@@ -30,8 +30,14 @@ namespace Pelvevan.Blazor.Editor.Components.General
         protected override void OnParametersSet()
         {
             filter = "";
-            // When SelectedExtension is null or empty, the previous selection list is kept as it
-            // was.
+            ReadSelectedExtension();
+        }
+
+        /// <summary>
+        /// When SelectedExtension is null or empty, the previous selection list is kept as it was.
+        /// </summary>
+        private void ReadSelectedExtension()
+        {
             if (SelectedExtension != null && SelectedExtension.Length > 0)
             {
                 // Removes spaces and splits on commas, e.g. " png, jpg ,," becomes
@@ -96,7 +102,8 @@ namespace Pelvevan.Blazor.Editor.Components.General
         private void Discard()
         {
             showDialog = false;
-            selectedExtensionList = string.IsNullOrEmpty(SelectedExtension) ? new() : SelectedExtension.Replace(" ", "").Split(",").Where(x => x.Length > 0).ToList();
+            selectedExtensionList = new();
+            ReadSelectedExtension();
         }
 
         private List<FileExtensionViewModel> GetFilteredList()
