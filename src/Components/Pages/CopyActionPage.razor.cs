@@ -45,7 +45,6 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         private CopyActionEditModel? originalcopyAction = null;
         private string? baseUri = null;
         private CopyActionComponent? cpComp;
-        private Action? reloadHandler = null;
         #region Injection
         [Inject]
         private ICleanUpService cleanUpService { get; set; } = null!;
@@ -105,16 +104,10 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 
                 Solution = solutionService.GetSolutionById(SolutionId);
                 // The handler may be raised outside the render context. It reloads the solution
-                // and rerenders through InvokeAsync. It is subscribed once and removed in Dispose.
-                if (reloadHandler == null)
-                {
-                    reloadHandler = () =>
-                    {
-                        Solution = solutionService.GetSolutionById(SolutionId);
-                        InvokeAsync(StateHasChanged);
-                    };
-                    appState.OnApplicationReload += reloadHandler;
-                }
+                // and rerenders through InvokeAsync. It is removed before it is added, so one
+                // subscription is kept; Dispose removes it.
+                appState.OnApplicationReload -= OnApplicationReload;
+                appState.OnApplicationReload += OnApplicationReload;
 
                 if (Solution == null)
                 {
@@ -358,14 +351,13 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
             await pelvevanJsHandler!.UpdateUrl(baseUri ?? "", true);
         }
 
-        public void Dispose()
+        private void OnApplicationReload()
         {
-            if (reloadHandler != null)
-            {
-                appState.OnApplicationReload -= reloadHandler;
-                reloadHandler = null;
-            }
+            Solution = solutionService.GetSolutionById(SolutionId);
+            InvokeAsync(StateHasChanged);
         }
+
+        public void Dispose() => appState.OnApplicationReload -= OnApplicationReload;
 
         private void RenderAuthorization(RenderTreeBuilder builder)
         {
