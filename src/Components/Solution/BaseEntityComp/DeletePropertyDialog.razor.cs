@@ -78,14 +78,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BaseEntityComp
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
-            if (Property.Level == "System")
-            {
-                deletePropertyDisabled = true;
-            }
-            else
-            {
-                deletePropertyDisabled = false;
-            }
+            deletePropertyDisabled = Property.Level == "System";
         }
 
         /// <summary>

@@ -201,14 +201,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp.MethodTa
 
             // This flag follows the current entity's level, so only a "System" entity disables
             // delete.
-            if (BusinessEntity.Level == "System")
-            {
-                disableMethodDeleteButton = true;
-            }
-            else
-            {
-                disableMethodDeleteButton = false;
-            }
+            disableMethodDeleteButton = BusinessEntity.Level == "System";
         }
 
         private void SelectMethod(Method method)
