@@ -320,6 +320,11 @@ namespace Pelvevan.Blazor.Editor.Services
 
                 }
                 var userIsCreated = _userService.RegisterNewPelvevanUser(nsim.IntialUserId, nsim.SolutionName,userName , nsim.Password, nsim.Email, accessControllerID, nsim.DefaultLanguageCode, null, null, null, new DateTime(2025, 12, 31), nsim.UserControllerID);
+                // Stops before the role link if the central store refused the user.
+                if (!userIsCreated)
+                {
+                    return new PelvevanActionResult(PelvevanActionsResults.FAIL, new Errors { new("User:" + nsim.UserName + " could not be registered in the Pelvevan Central!") }, "RegisterNewPelvevanUser method failed");
+                }
 
                 await LogProgress("User:" + nsim.UserName + " is successfully registered in the Pelvevan Central!");
 

@@ -163,12 +163,12 @@ namespace Pelvevan.Blazor.Editor.Services
             EntitySetList = new List<EntitySet>();
             if (Edmx != null && Edmx.DataServices != null)
             {
-               // Entity sets are read only from the second schema (index 1); ElementAt throws if
-               // the document has fewer than two schemas.
-               var schema = Edmx.DataServices.Schema.ElementAt(1);
+               // Entity sets are read from the schema that holds the entity container, which may be
+               // the only schema or one of several.
+               var schema = Edmx.DataServices.Schema.FirstOrDefault(x => x.EntityContainer != null);
                 if (schema != null)
                 {
-                    foreach (var i in Edmx.DataServices.Schema.ElementAt(1).EntityContainer.EntitySetList)
+                    foreach (var i in schema.EntityContainer.EntitySetList)
                     {
                         EntitySetList.Add(i);
                     }

@@ -94,7 +94,6 @@ namespace Pelvevan.Blazor.Editor.Components.General
             builder.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => showHelpDialog = true));
             builder.AddMarkupContent(7, "<i class=\"fas fa-info-circle\"></i>");
             builder.CloseElement();
-            builder.CloseElement();
 
             builder.OpenComponent<SfDialog>(8);
             builder.AddAttribute(9, "IsModal", true);
@@ -108,6 +107,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
             builder.AddAttribute(14, "VisibleChanged", EventCallback.Factory.Create<bool>(this, value => showHelpDialog = value));
             builder.AddAttribute(15, "ChildContent", (RenderFragment)RenderDialogContent);
             builder.CloseComponent();
+            builder.CloseElement();
         }
 
         private void RenderDialogContent(RenderTreeBuilder builder)

@@ -36,6 +36,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     // notified on this path; only oninput raises OnUpdated.
                     __builder.AddComponentParameter(8, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<int>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, (Action<int>)(__value => IntValue = __value), intValue))));
                     __builder.AddComponentParameter(9, "ValueExpression", (System.Linq.Expressions.Expression<System.Func<int>>)(() => IntValue));
+                    __builder.AddMultipleAttributes(55, AdditionalAttributes);
                     __builder.CloseComponent();
                     break;
                 case "float":
@@ -53,6 +54,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     double doubleValue = DoubleValue;
                     __builder.AddComponentParameter(18, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<double>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, (Action<double>)(__value => DoubleValue = __value), doubleValue))));
                     __builder.AddComponentParameter(19, "ValueExpression", (System.Linq.Expressions.Expression<System.Func<double>>)(() => DoubleValue));
+                    __builder.AddMultipleAttributes(56, AdditionalAttributes);
                     __builder.CloseComponent();
                     break;
                 case "decimal":
@@ -67,6 +69,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     decimal decimalValue = DecimalValue;
                     __builder.AddComponentParameter(28, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<decimal>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, (Action<decimal>)(__value => DecimalValue = __value), decimalValue))));
                     __builder.AddComponentParameter(29, "ValueExpression", (System.Linq.Expressions.Expression<System.Func<decimal>>)(() => DecimalValue));
+                    __builder.AddMultipleAttributes(57, AdditionalAttributes);
                     __builder.CloseComponent();
                     break;
                 case "string":
@@ -84,6 +87,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                         // ValueChanged.
                         __builder.AddComponentParameter(35, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<string>)(Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred((object)this, (Action<string>)(__value => { this.StringValue = __value; NotifyChange(); }), stringValue)));
                         __builder.AddComponentParameter(36, "ValueExpression", (System.Linq.Expressions.Expression<System.Func<string>>)(() => this.StringValue));
+                        __builder.AddMultipleAttributes(58, AdditionalAttributes);
                         // Keying on Mask makes Blazor rebuild the masked box when the mask
                         // changes, instead of reusing an instance built for the old pattern.
                         __builder.SetKey((object)this.Mask);
@@ -101,6 +105,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                         string stringValue = this.StringValue;
                         __builder.AddComponentParameter(43, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<string>)(Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred((object)this, (Action<string>)(__value => this.StringValue = __value), stringValue)));
                         __builder.AddComponentParameter(44, "ValueExpression", (System.Linq.Expressions.Expression<System.Func<string>>)(() => this.StringValue));
+                        __builder.AddMultipleAttributes(59, AdditionalAttributes);
                         __builder.CloseComponent();
                     }
                     break;
@@ -111,6 +116,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     // Checked follows Value, and a change is written back to Value and reported.
                     __builder.AddComponentParameter(1, "Checked", Value is bool checkedBool ? checkedBool : bool.TryParse(Value?.ToString(), out var parsedBool) && parsedBool);
                     __builder.AddComponentParameter(2, "CheckedChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>((object)this, (Action<bool>)(__value => { Value = __value; NotifyChange(); })));
+                    __builder.AddMultipleAttributes(60, AdditionalAttributes);
                     __builder.CloseComponent();
                     break;
                 case "datetime":
@@ -121,6 +127,7 @@ namespace Pelvevan.Blazor.Editor.Components.General
                     System.Nullable<DateTime> dateTimeValue = DateTimeValue;
                     __builder.AddComponentParameter(48, "ValueChanged", (Microsoft.AspNetCore.Components.EventCallback<DateTime?>)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, (Action<DateTime?>)(__value => DateTimeValue = __value), dateTimeValue))));
                     __builder.AddComponentParameter(49, "ValueExpression", (System.Linq.Expressions.Expression<System.Func<DateTime?>>)(() => DateTimeValue));
+                    __builder.AddMultipleAttributes(61, AdditionalAttributes);
                     __builder.AddAttribute(50, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                         __builder2.OpenComponent<Syncfusion.Blazor.Calendars.DateTimePickerEvents<DateTime?>>(51);
                         // Only a picked date raises OnUpdated, and it passes the picker's selected

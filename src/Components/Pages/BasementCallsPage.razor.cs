@@ -168,6 +168,17 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
                 editModalCaptured = true;
             });
             builder.CloseComponent();
+
+            // The confirmation that Delete opens: it lists the references and removes the call.
+            builder.OpenComponent<DeleteBCallReferenceComponent>(182);
+            builder.AddComponentParameter(183, "IsLoading", isLoadingDeleteRefrence);
+            builder.AddComponentParameter(184, "BCallName", deleteBasement);
+            builder.AddComponentParameter(185, "CloseDialog", EventCallback.Factory.Create(this, () => { deleteBasementRefrences = null; deleteBasement = null; }));
+            builder.AddComponentParameter(186, "DeleteBCallReferences", deleteBasementRefrences);
+            builder.AddComponentParameter(187, "ClearBCall", EventCallback.Factory.Create(this, () => UpdateBasementCalls("")));
+            builder.AddComponentParameter(188, "DeleteBCall", EventCallback.Factory.Create(this, DeleteBCall));
+            builder.AddComponentParameter(189, "ApplyReplaceBCall", EventCallback.Factory.Create<string>(this, value => UpdateBasementCalls("BasementCall:" + value)));
+            builder.CloseComponent();
         }
 
         private void RenderListPane(RenderTreeBuilder builder)
@@ -547,8 +558,8 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         List<BaseEditModel> deleteBasementRefrences;
         bool isLoadingDeleteRefrence = false;
         /// <summary>
-        /// Only records which call is pending deletion and loads the places that use it. Nothing is
-        /// removed here; DeleteBCall does that by the stored name.
+        /// Only records which call is pending deletion and loads the places that use it, which
+        /// opens the confirmation. Nothing is removed here; DeleteBCall does that by the stored name.
         /// </summary>
         private async Task Delete(BasementCallEditModel bCall)
         {

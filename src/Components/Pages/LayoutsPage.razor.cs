@@ -333,17 +333,17 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
 		/// <param name="layout">The layout.</param>
 		private async Task SelectLayout(PelvevanLayout layout)
 		{
-			// Unsaved changes are checked on the clicked list entry, not on the layout being
-			// edited.
-			if (layout != null)
+			// Unsaved changes are checked on the layout being edited before the clicked one
+			// replaces it; a new layout has no tracker.
+			if (EditingLayout?.ChangeTracker != null)
 			{
-				if (layout.ChangeTracker.HasChanges)
+				if (EditingLayout.ChangeTracker.HasChanges)
 				{
 					var result = await jsHandler.Confirm("You have done some changes on current Layout without applying. would you like to apply it?");
 					// If the user declines, the method returns without switching layouts.
 					if (result)
 					{
-						await UpsertLayout(layout);
+						await UpsertLayout(EditingLayout);
 					}
 					else
 					{

@@ -81,7 +81,7 @@ public class SfSwitch<TChecked> : ComponentBase
         builder.AddAttribute(7, "class", "e-control e-switch e-lib");
         builder.AddAttribute(8, "name", Name);
         builder.AddAttribute(9, "checked", state.IsOn);
-        builder.AddAttribute(10, "disabled", Disabled);
+        if (Disabled) builder.AddAttribute(10, "disabled", true);
         builder.AddAttribute(11, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => state.Toggle(e, CheckedChanged, ValueChange)));
         builder.CloseElement();
         builder.OpenElement(12, "span");

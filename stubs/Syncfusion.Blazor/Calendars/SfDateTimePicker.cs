@@ -18,6 +18,7 @@ public class SfDateTimePicker<TValue> : ComponentBase
     [Parameter] public DateTime Min { get; set; }
     [Parameter] public string Placeholder { get; set; }
     [Parameter] public RenderFragment ChildContent { get; set; }
+    [Parameter(CaptureUnmatchedValues = true)] public Dictionary<string, object> HtmlAttributes { get; set; }
 
     internal DateTimePickerEvents<TValue> Events { get; set; }
     private ElementReference input;
@@ -55,6 +56,7 @@ public class SfDateTimePicker<TValue> : ComponentBase
         builder.OpenElement(4, "span");
         builder.AddAttribute(5, "class", "e-input-group e-control-wrapper e-datetime-wrapper");
         builder.OpenElement(6, "input");
+        builder.AddMultipleAttributes(15, HtmlAttributes);
         builder.AddAttribute(7, "class", "e-control e-datetimepicker e-lib e-input");
         builder.AddAttribute(8, "type", "datetime-local");
         builder.AddAttribute(9, "placeholder", Placeholder);

@@ -17,6 +17,7 @@ public class SfMaskedTextBox : ComponentBase
     [Parameter] public Expression<Func<string>> ValueExpression { get; set; }
     [Parameter] public string Placeholder { get; set; }
     [Parameter] public string CssClass { get; set; }
+    [Parameter(CaptureUnmatchedValues = true)] public Dictionary<string, object> HtmlAttributes { get; set; }
 
     private bool initialized;
     private string lastParameter, text, current;
@@ -98,6 +99,7 @@ public class SfMaskedTextBox : ComponentBase
         builder.OpenElement(0, "span");
         builder.AddAttribute(1, "class", StandInSupport.Classes("e-input-group e-control-wrapper e-mask", CssClass));
         builder.OpenElement(2, "input");
+        builder.AddMultipleAttributes(9, HtmlAttributes);
         builder.AddAttribute(3, "class", "e-control e-maskedtextbox e-lib e-input");
         builder.AddAttribute(4, "type", "text");
         builder.AddAttribute(5, "placeholder", string.IsNullOrEmpty(Placeholder) ? Prompt() : Placeholder);

@@ -148,7 +148,7 @@ public class SfNumericTextBox<TValue> : ComponentBase
         builder.AddAttribute(9, "type", "text");
         builder.AddAttribute(10, "inputmode", "decimal");
         builder.AddAttribute(11, "placeholder", floating ? null : Placeholder);
-        builder.AddAttribute(12, "disabled", !Enabled);
+        if (!Enabled) builder.AddAttribute(12, "disabled", true);
         builder.AddAttribute(13, "value", text);
         builder.AddAttribute(14, "onfocus", EventCallback.Factory.Create(this, () => focused = true));
         builder.AddAttribute(15, "onblur", EventCallback.Factory.Create(this, () => { focused = false; typed = null; }));

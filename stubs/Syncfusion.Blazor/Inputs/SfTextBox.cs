@@ -105,7 +105,7 @@ public class SfTextBox : ComponentBase
         builder.AddAttribute(10, "class", "e-control e-textbox e-lib e-input");
         if (!Multiline) builder.AddAttribute(11, "type", Type == InputType.Password ? "password" : "text");
         builder.AddAttribute(12, "placeholder", floating ? null : Placeholder);
-        builder.AddAttribute(13, "disabled", !Enabled);
+        if (!Enabled) builder.AddAttribute(13, "disabled", true);
         builder.AddAttribute(14, "readonly", Readonly);
         if (Autocomplete == AutoComplete.Off) builder.AddAttribute(15, "autocomplete", "off");
         builder.AddAttribute(16, "value", text);

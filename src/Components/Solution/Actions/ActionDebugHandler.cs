@@ -38,7 +38,7 @@ public class ActionDebugRun
 /// <summary>
 /// The graph editor's view of a debug run (cascaded as "ActionDebugHandler"): which action the
 /// run is paused at, and the debugger's commands (continue, step, step into a called method,
-/// next action, stop). Stepping into a method starts a child handler with Parent set, whose
+/// step out of it, next action, stop). Stepping into a method starts a child handler with Parent set, whose
 /// graph the editor shows until the method's run finishes and steps out again.
 /// </summary>
 public class ActionDebugHandler
@@ -112,6 +112,9 @@ public class ActionDebugHandler
     public Task NextStep() => Resume(BreakpointResult.Step);
 
     public Task NextAction() => Resume(BreakpointResult.NextAction);
+
+    /// <summary>The stepped-into method runs on to its end, where Finished returns to its caller.</summary>
+    public Task StepOut() => Resume(BreakpointResult.StepOut);
 
     /// <summary>
     /// At a method call, opens the called method's graph with a child run before the run goes on

@@ -144,6 +144,9 @@ public class ActionDebugInformationComponent : PelvevanSolutionComponentBase
             case BreakpointResult.StepIn:
                 await ActionDebugHandler.StepInto();
                 return;
+            case BreakpointResult.StepOut:
+                await ActionDebugHandler.StepOut();
+                return;
             case BreakpointResult.NextAction:
                 await ActionDebugHandler.NextAction();
                 break;

@@ -488,9 +488,9 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.ActionServices
 
 			var sourceAction = actionMetas.FirstOrDefault(x => x.ActionId == targetMethodVariable.SourceActionId);
 
-			var returnActions = sourceAction.GetChildrenOfType<ReturnAction>().ToList();
+			var returnActions = sourceAction?.GetChildrenOfType<ReturnAction>().ToList();
 
-			var returnedBse = returnActions.First().ReturnParameters.FirstOrDefault(a => a.Type == ActionVariableTypes.BusinessEntity);
+			var returnedBse = returnActions?.FirstOrDefault()?.ReturnParameters.FirstOrDefault(a => a.Type == ActionVariableTypes.BusinessEntity);
 
 			if (returnedBse != null)
 			{

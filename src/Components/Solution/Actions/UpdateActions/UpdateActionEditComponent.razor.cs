@@ -25,8 +25,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateActions
     public class UpdateActionEditComponent : PelvevanSolutionComponentBase
     {
         /// <summary>
-        /// True until the first record type change; the first selection keeps any saved update
-        /// values, and later changes clear them.
+        /// True until the action has a stored record type or one is first picked; that first pick
+        /// keeps any saved update values, and later changes clear them.
         /// </summary>
         bool sourceInitial = true;
         #region Injections
@@ -180,6 +180,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateActions
             if (!string.IsNullOrEmpty(UpdateAction.TargetName))
             {
                 SelectedSource = BusinessEntityEs.Get(Solution, UpdateAction.TargetName);
+                sourceInitial = false;
             }
         }
         /// <summary>

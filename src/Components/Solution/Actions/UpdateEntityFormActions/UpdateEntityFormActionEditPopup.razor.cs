@@ -25,8 +25,8 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateEntityFormAct
 
         BusinessEntityEditModel SelectedSource;
         /// <summary>
-        /// True until the first selection, so the parameters loaded with the action survive the
-        /// first pick.
+        /// True until the action has a stored entity or one is first picked, so the parameters
+        /// loaded with an action without a target survive that pick.
         /// </summary>
         bool sourceInitial = true;
 
@@ -42,6 +42,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateEntityFormAct
             if (!string.IsNullOrEmpty(UpdateEntityFormAction.TargetName))
             {
                 SelectedSource = BusinessEntityEs.Get(Solution, UpdateEntityFormAction.TargetName);
+                sourceInitial = false;
             }
 
         }

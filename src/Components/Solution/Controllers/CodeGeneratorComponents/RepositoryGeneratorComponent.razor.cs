@@ -30,7 +30,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.CodeGeneratorCo
         /// </summary>
         public GLookup GLookup { get; set; }
 
-        private IChangeTracker tracker;
+        private IChangeTracker tracker = new ChangeTracker();
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
@@ -129,8 +129,7 @@ namespace Pelvevan.Blazor.Editor.Components.Solution.Controllers.CodeGeneratorCo
 
                 foreach (GLookup lookup in GController.Repository.Lookups.Lookups)
                 {
-                    // Every lookup of the new controller is handed this component's tracker field,
-                    // which nothing in this class assigns.
+                    // Every lookup of the new controller is handed this component's tracker.
                     lookup.AttachTracker(tracker, false);
                 }
 
