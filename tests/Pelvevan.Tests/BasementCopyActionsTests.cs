@@ -1,12 +1,18 @@
+using System.Security.Claims;
 using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
+using Pelvevan.Blazor.Editor.Components.Pages;
 using Pelvevan.Blazor.Editor.Components.Solution.Actions;
+using Pelvevan.Blazor.Editor.Components.Solution.Actions.UpdateActions;
 using Pelvevan.Blazor.Editor.Components.Solution.BasementCalls;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Models.Actions;
 using Pelvevan.Models.EditModel;
 using Pelvevan.Models.EditModel.BasementCalls;
 using Pelvevan.Models.EditModel.CopyAction;
+using Pelvevan.Models.PelvevanModels;
 using Pelvevan.Services;
 using Pelvevan.Services.EditorServices;
 using Xunit;
@@ -51,6 +57,23 @@ public sealed class BasementCopyActionsTests : ProgramServicesTests
 
         var call = Assert.Single(Get<IBasementCallEditService>().GetList(app.Solution));
         Assert.Equal(("CountUsers", "Basement:Users.Count()"), (call.Name, call.Function));
+    }
+
+    [Fact]
+    public void A_basement_call_deleted_from_its_list_is_gone_from_the_saved_file()
+    {
+        Get<IEditorService>().ApplyChange(app.Solution, new BasementCallEditModel { Name = "CountUsers", Function = "Basement:Users.Count()" });
+        var user = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Role, app.SolutionName) }, "test"));
+        context.RenderTree.Add<CascadingValue<Task<AuthenticationState>>>(p => p.Add(x => x.Value, Task.FromResult(new AuthenticationState(user))));
+        var page = Render<BasementCallsPage>(app.SolutionName, p => p.Add(x => x.SolutionId, app.SolutionId));
+
+        page.WaitForElement("button[title='Delete CountUsers']").Click();
+        page.WaitForAssertion(() => Assert.Contains("Found no reference", page.Find(".e-dialog").TextContent));
+        Click(page, ".e-dialog button", "Delete");
+        app.Solution.ConfigurationManager.SaveConfiguration();
+
+        Assert.Empty(Get<IBasementCallEditService>().GetList(app.Solution));
+        Assert.DoesNotContain("CountUsers", File.ReadAllText(app.SolutionFile));
     }
 
     [Fact]
@@ -143,5 +166,26 @@ public sealed class BasementCopyActionsTests : ProgramServicesTests
         Click(page, ".e-dialog button", "Next");
 
         Assert.Contains("File Information", page.Find(".e-dialog").TextContent);
+    }
+
+    [Fact]
+    public void A_saved_update_action_retargeted_to_another_record_type_drops_the_old_values()
+    {
+        var editor = Get<IEditorService>();
+        editor.ApplyChange(app.Solution, TestApplication.Customer());
+        foreach (var name in new[] { "Customer", "Supplier" })
+        {
+            editor.PromoteBaseToBusinessEntity(app.Solution, Get<IBaseEntityEditService>().GetBaseEntity(app.Solution, "Customer"), name);
+            editor.PromoteBusinessEntityToBusinessController(app.Solution, Get<IBusinessEntityEditService>().Get(app.Solution, name), name);
+        }
+        var action = new UpdateEntityAction { TargetName = "Customer", UpdateParameters = new PelvevanParameters() };
+        action.UpdateParameters.Parameters.Add(new PelvevanParameter { Name = "Country", Value = "NL" });
+        var view = Render<UpdateActionEditComponent>(app.SolutionName, p => p.Add(x => x.UpdateAction, action));
+
+        view.Find(".e-ddl-value").Click();
+        view.FindAll("li.e-list-item").Single(x => x.TextContent.Trim() == "Supplier").MouseDown();
+
+        Assert.Equal("Supplier", action.TargetName);
+        Assert.Empty(action.UpdateParameters.Parameters);
     }
 }

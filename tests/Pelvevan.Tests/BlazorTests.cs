@@ -5,8 +5,11 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.DependencyInjection;
 using Pelvevan.Blazor.Components.User;
+using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Blazor.Editor.Components.General.ConnectionString;
 using Pelvevan.Blazor.Editor.Components.Solution.PelvevanSolutions.UserManagementComponents.ExtAuth;
+using Pelvevan.Core;
+using Pelvevan.Models.NewSolutionInputModels;
 using Pelvevan.Models.EditModel.Solution;
 using Xunit;
 
@@ -92,6 +95,26 @@ public sealed class BlazorTests : IDisposable
         page.WaitForAssertion(() => Assert.NotEmpty(page.Find(".pelvevan-login-error").TextContent));
         Assert.Empty(page.FindAll("#editor"));
         Assert.False(await IsAuthenticated());
+    }
+
+    [Fact]
+    public async Task A_new_solution_whose_first_user_is_refused_is_not_validated()
+    {
+        var page = RenderPartnerGuard();
+        SignIn(page, partnerName, password);
+        page.WaitForAssertion(() => page.Find("#editor"));
+
+        // The form does not require a password; the central store refuses a user without one.
+        var input = context.Services.GetRequiredService<NewSolutionInputModel>();
+        input.SolutionName = "New-" + Guid.NewGuid().ToString("N");
+        input.Realm = "realm-" + Guid.NewGuid().ToString("N");
+        input.UserName = "ann";
+        var service = context.Services.GetRequiredService<INewSolutionService>();
+        service.OnProgress = (_, _, _) => { };
+
+        var result = await service.Validate();
+
+        Assert.NotEqual(PelvevanActionResult.PelvevanActionsResults.SUCCESS, result.Result);
     }
 
     [Fact]

@@ -1,7 +1,11 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
 using Pelvevan.Blazor.Editor.Components.Solution.BusinessEntityComp;
 using Pelvevan.Blazor.Editor.Data;
+using Pelvevan.Blazor.Editor.Models.ODataEditModel;
 using Pelvevan.Blazor.Editor.Services;
 using Pelvevan.Core;
 using Pelvevan.Models.EditModel.PelvevanBusinessEntity;
@@ -77,6 +81,29 @@ public sealed class EntityTests : ProgramServicesTests
         appState.SaveSolution(app.Solution);
 
         Assert.DoesNotContain("Orphan", File.ReadAllText(app.SolutionFile));
+    }
+
+    [Fact]
+    public async Task OData_metadata_with_a_single_schema_lists_its_entity_sets()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var address = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+        probe.Stop();
+        using var server = new HttpListener { Prefixes = { address } };
+        server.Start();
+        var answer = Task.Run(async () =>
+        {
+            var request = await server.GetContextAsync();
+            await request.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes($"<edmx:Edmx Version=\"4.0\" xmlns:edmx=\"{ODataNamespaces.Edmx}\"><edmx:DataServices><Schema Namespace=\"Default\" xmlns=\"{ODataNamespaces.Edm}\"><EntityType Name=\"Customer\" /><EntityContainer Name=\"Container\"><EntitySet Name=\"Customers\" EntityType=\"Default.Customer\" /></EntityContainer></Schema></edmx:DataServices></edmx:Edmx>"));
+            request.Response.Close();
+        });
+
+        var odata = Get<IODataService>();
+        await odata.GetEdmxObject(address + "$metadata");
+        await answer;
+
+        Assert.Equal("Customers", Assert.Single(odata.GetAvailableEntitySetList()).Name);
     }
 
     [Fact]

@@ -1,4 +1,7 @@
+using Bunit;
 using Microsoft.Extensions.DependencyInjection;
+using Pelvevan.Blazor.Editor.Components.Solution.GridDashboardComponents.Grid.EditPopups.Charts;
+using Pelvevan.Models.Actions;
 using Pelvevan.Models.Dashboard.Grid;
 using Pelvevan.Services;
 using Xunit;
@@ -31,5 +34,21 @@ public sealed class GridDashboardTests : IDisposable
         Assert.Equal("https://example.org", link.NavigationUrl);
         Assert.True(link.IsButton);
         Assert.Equal("m1", Assert.IsType<GridHeaderBarItem>(items.Single(x => x.Row == 2 && x.Column == 3).Item).SourceMethodAction.MethodId);
+    }
+
+    [Fact]
+    public void A_chart_on_a_list_whose_source_action_is_not_a_solution_action_offers_no_columns()
+    {
+        using var context = new BunitContext();
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        context.AddProgramServices(app.Path);
+        var list = new ActionVariableMeta { Name = "Orders", Type = ActionVariableTypes.BusinessEntityList, SourceActionId = Guid.NewGuid().ToString() };
+
+        var popup = context.Render<GridChartEditPopup>(p => p
+            .AddCascadingValue("Solution", app.Solution)
+            .AddCascadingValue("ReturnVariables", new List<ActionVariableMeta> { list })
+            .Add(x => x.GridChartItem, new GridChartItem { Source = list.ID }));
+
+        Assert.Contains("Categories", popup.Markup);
     }
 }
