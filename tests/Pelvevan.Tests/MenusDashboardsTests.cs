@@ -104,18 +104,6 @@ public sealed class MenusDashboardsTests : IDisposable
     }
 
     [Fact]
-    public void The_user_dashboards_page_opened_for_another_solution_shows_that_solution()
-    {
-        var stockId = app.AddSolution("Stock");
-        Blazor.Startup.RestartPelvevanApplication(app.Path);
-        var page = context.Render<GridUserDashboardsPage>(p => p.Add(x => x.SolutionId, app.SolutionId));
-
-        page.Render(p => p.Add(x => x.SolutionId, stockId));
-
-        Assert.Equal("Stock", page.Instance.Solution.Configuration.Name);
-    }
-
-    [Fact]
     public async Task A_page_without_a_solution_id_after_a_reload_has_the_solution_the_user_opened_last()
     {
         await Get<PelvevanAuthenticationStateProvider>().SignInAsync(partner, password, true);

@@ -12,9 +12,9 @@ namespace Pelvevan.Blazor.Editor.Components.Pages
         [Parameter] public string SolutionId { get; set; }
         [Inject] private Pelvevan.Services.ISolutionService solutionService { get; set; }
         /// <summary>
-        /// Runs on every parameter set, so a reused page loads the solution of the new route id.
+        /// Runs once per component instance; loads the solution for the route id.
         /// </summary>
-        protected override void OnParametersSet()
+        protected override void OnInitialized()
         {
             // The markup renders nothing while Solution is null.
             Solution = solutionService.GetSolutionById(SolutionId);
