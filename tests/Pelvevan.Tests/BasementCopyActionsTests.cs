@@ -1,4 +1,3 @@
-using System.Security.Claims;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -63,8 +62,7 @@ public sealed class BasementCopyActionsTests : ProgramServicesTests
     public void A_basement_call_deleted_from_its_list_is_gone_from_the_saved_file()
     {
         Get<IEditorService>().ApplyChange(app.Solution, new BasementCallEditModel { Name = "CountUsers", Function = "Basement:Users.Count()" });
-        var user = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Role, app.SolutionName) }, "test"));
-        context.RenderTree.Add<CascadingValue<Task<AuthenticationState>>>(p => p.Add(x => x.Value, Task.FromResult(new AuthenticationState(user))));
+        context.RenderTree.Add<CascadingValue<Task<AuthenticationState>>>(p => p.Add(x => x.Value, SolutionUser));
         var page = Render<BasementCallsPage>(app.SolutionName, p => p.Add(x => x.SolutionId, app.SolutionId));
 
         page.WaitForElement("button[title='Delete CountUsers']").Click();

@@ -1,4 +1,3 @@
-using System.Security.Claims;
 using System.Xml;
 using AngleSharp.Dom;
 using Bunit;
@@ -36,8 +35,7 @@ public sealed class ControllerLookupTests : ProgramServicesTests
     /// <summary>Renders the component inside the solution and a user in the solution's role.</summary>
     private IRenderedComponent<IComponent> Render<T>(Action<ComponentParameterCollectionBuilder<T>> parameters) where T : IComponent
     {
-        var user = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Role, app.SolutionName) }, "test"));
-        var auth = context.Render<CascadingValue<Task<AuthenticationState>>>(p => p.Add(x => x.Value, Task.FromResult(new AuthenticationState(user)))
+        var auth = context.Render<CascadingValue<Task<AuthenticationState>>>(p => p.Add(x => x.Value, SolutionUser)
             .AddChildContent<CascadingValue<PelvevanSolution>>(s => s.Add(x => x.Name, "Solution").Add(x => x.Value, Solution).AddChildContent(parameters)));
         return auth;
     }

@@ -1,5 +1,7 @@
+using System.Security.Claims;
 using Bunit;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Pelvevan.Application;
@@ -133,6 +135,10 @@ public abstract class ProgramServicesTests : IDisposable
     }
 
     protected T Get<T>() => context.Services.GetRequiredService<T>();
+
+    /// <summary>A user in the solution's role, as the editor's solution pages ask for.</summary>
+    protected Task<AuthenticationState> SolutionUser
+        => Task.FromResult(new AuthenticationState(new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Role, app.SolutionName) }, "test"))));
 }
 
 public static class BunitContextExtensions

@@ -38,8 +38,8 @@ public class ActionDebugRun
 /// <summary>
 /// The graph editor's view of a debug run (cascaded as "ActionDebugHandler"): which action the
 /// run is paused at, and the debugger's commands (continue, step, step into a called method,
-/// step out of it, next action, stop). Stepping into a method starts a child handler with Parent set, whose
-/// graph the editor shows until the method's run finishes and steps out again.
+/// step out of it, next action, stop). Stepping into a method starts a child handler with Parent
+/// set, whose graph the editor shows until the method's run finishes and steps out again.
 /// </summary>
 public class ActionDebugHandler
 {
